@@ -1,0 +1,120 @@
+using System.CodeDom.Compiler;
+using System.Globalization;
+
+namespace MobileCommon.Helpers
+{
+    public static class OddsFormatters
+    {
+        //{{ oddFormatInFirstPage
+
+        public static string FormatQuote(decimal? quote, string cultureName = "")
+        {
+
+
+            if (quote >= 100)
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0}", quote);
+            }
+            else if (quote >= 10)
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0.0}", quote);
+            }
+            else if (quote <= 1)
+            {
+                return "0.00";
+            }
+            else
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0.00}", quote);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Parses with the invariant culture, so "2.5" is read as a decimal point; unparseable or
+        /// empty input gives "0.00".
+        /// </summary>
+        public static string FormatQuote(string quote, string cultureName = "")
+        {
+            decimal Amount = 0;
+
+            if (string.IsNullOrEmpty(quote))
+            { return "0.00"; }
+
+            if (decimal.TryParse(quote.ToString(),
+                                  System.Globalization.NumberStyles.Number,
+                                  CultureInfo.InvariantCulture,
+                                 out Amount))
+            {
+                return FormatQuote(Amount, cultureName);
+            }
+            else
+            {
+                return "0.00";
+            }
+
+        }
+
+
+
+
+        //}} oddFormatInFirstPage
+    }
+
+    //{{ ForAddingInUserProfileMobileModel
+    public static class OddFormattersCommon
+    {
+        //{{ oddFormatInFirstPage
+
+        public static string FormatQuote(decimal? quote, string cultureName = "")
+        {
+
+
+            if (quote >= 100)
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0}", quote);
+            }
+            else if (quote >= 10)
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0.0}", quote);
+            }
+            else if (quote <= 1)
+            {
+                return "0.00";
+            }
+            else
+            {
+                return string.Format(CultureInfo.InvariantCulture, "{0:0.00}", quote);
+            }
+
+
+        }
+
+        public static string FormatQuote(string quote, string cultureName = "")
+        {
+            decimal Amount = 0;
+
+            if (string.IsNullOrEmpty(quote))
+            { return "0.00"; }
+
+            // Unlike OddsFormatters, this parse uses the current culture, so "2.5" can be read
+            // differently depending on the device settings.
+            if (decimal.TryParse(quote.ToString(), out Amount))
+            {
+                return FormatQuote(Amount, cultureName);
+            }
+            else
+            {
+                return "0.00";
+            }
+
+        }
+
+
+
+
+        //}} oddFormatInFirstPage
+    }
+    //}} ForAddingInUserProfileMobileModel
+}

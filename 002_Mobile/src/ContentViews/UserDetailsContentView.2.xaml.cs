@@ -1,0 +1,12 @@
+using Mobile.Services;
+using Mobile.ViewModels;
+using Mobile.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Mobile.ContentViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UserDetailsContentView : ContentView
+    { }
+}

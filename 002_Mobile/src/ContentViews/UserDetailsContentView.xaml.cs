@@ -1,0 +1,22 @@
+using Mobile.Helpers;
+using Mobile.Helpers.Extensions;
+using Mobile.Resources;
+using Mobile.ViewModels;
+using Messaging = MobileCommon.ViewModels.Messaging;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Mobile.ContentViews
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class UserDetailsContentView : ContentView
+	{
+		public UserDetailsContentView()
+		{
+			// Builds the layout and view model declared in markup; named elements stay null until
+			// this runs.
+			InitializeComponent();
+		}
+	}
+}

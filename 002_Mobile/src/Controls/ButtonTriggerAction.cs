@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+
+namespace Mobile.Controls
+{
+    public partial class ButtonTriggerAction:TriggerAction<VisualElement>
+    {
+        /// <summary>
+        /// Only Buttons are recoloured. Any other VisualElement is left unchanged.
+        /// </summary>
+        protected override void Invoke(VisualElement visual)
+        {
+            if(!(visual is Button button))
+            {
+                return;
+            }
+
+            if(BackgroundColor!=null)
+                button.BackgroundColor = BackgroundColor;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mobile.Models
+{
+    class MyBetKarticka
+    {
+    }
+}

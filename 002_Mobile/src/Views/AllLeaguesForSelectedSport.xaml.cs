@@ -1,0 +1,23 @@
+using Mobile.Helpers;
+using Mobile.Models.Common;
+using Mobile.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AllLeaguesForSelectedSport : ContentView
+    {
+        private AllLeaguesForSelectedSportViewModel viewModel;
+
+        public AllLeaguesForSelectedSport(int sportId)
+        {
+            InitializeComponent();
+
+            // The XAML's tap commands bind through listViewLeagues' BindingContext, so this view
+            // model must expose NavigateCommand and NavigateLeagueCommand.
+            BindingContext = viewModel = new AllLeaguesForSelectedSportViewModel(sportId);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Mobile.Views
+{
+    public partial class LiveScoreAllScoresForSelectedLeague : ContentPage
+    {
+    }
+}

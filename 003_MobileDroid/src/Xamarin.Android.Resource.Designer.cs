@@ -1,0 +1,11 @@
+namespace Mobile.Droid {
+    public partial class Resource {
+        public partial class Style {
+            static Style() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            private Style() {
+            }
+        }
+    }
+}
