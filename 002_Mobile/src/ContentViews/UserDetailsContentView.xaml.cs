@@ -1,6 +1,4 @@
 using Mobile.Helpers;
-using Mobile.Helpers.Extensions;
-using Mobile.Resources;
 using Mobile.ViewModels;
 using Messaging = MobileCommon.ViewModels.Messaging;
 using Xamarin.CommunityToolkit.Extensions;

@@ -1,4 +1,3 @@
-using Mobile.Services.LocalizationResources;
 
 namespace Mobile.Helpers
 {

@@ -9,7 +9,7 @@ namespace Mobile.Helpers
 {
     public class HeaderFiltersMatchDetailAdjust
     {
-        public static TypeConverter converter = TypeDescriptor.GetConverter(typeof(Font));
+        public static System.ComponentModel.TypeConverter converter = TypeDescriptor.GetConverter(typeof(Font));
 
         //Adjusting dictionary filters for live match detail
         //Changing Goals with Points for basketball

@@ -1,4 +1,3 @@
-using Mobile.Models.UserSession;
 using System.IdentityModel.Tokens.Jwt;
 using Xamarin.Forms;
 

@@ -48,7 +48,7 @@ namespace Mobile.Services
             }), Encoding.UTF8, "application/json");
             try
             {
-                string uri = "https://bib.eway2pay.com/fim/est3Dgate";
+                string uri = App.CardGatewayUrl;
                 HttpResponseMessage responseMessage = await client.GetAsync(uri);
 
                 // Any 2xx reply counts as available; the body is read but not inspected.

@@ -81,7 +81,7 @@ namespace Mobile.Services
                 // calls this with a non-empty list.
                 parIdsString = parIdsString.Remove(parIdsString.Length - 1);
 
-                var parigran = await client.GetAsync(@"https://liveapi.oddsfeed.example/api/LiveOdds/GetByParIDs?SLID=" + SLID + "&parids=" + parIdsString);
+                var parigran = await client.GetAsync(App.LiveOddsByPairsApi + "/api/LiveOdds/GetByParIDs?SLID=" + SLID + "&parids=" + parIdsString);
                 parigran.EnsureSuccessStatusCode();
 
                 var parigranTsonString = await parigran.Content.ReadAsStringAsync();

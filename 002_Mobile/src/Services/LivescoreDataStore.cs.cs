@@ -309,7 +309,7 @@ namespace Mobile.Services
                
                 //For all events
 
-                HttpResponseMessage response = await client.GetAsync($"https://dapi.example/Results/GetAllFlatSkr?DatumParovi={datum}");
+                HttpResponseMessage response = await client.GetAsync($"{App.LivescoreApi}/Results/GetAllFlatSkr?DatumParovi={datum}");
                 response.EnsureSuccessStatusCode();
 
                 string jsonResponse = await response.Content.ReadAsStringAsync();
@@ -360,7 +360,7 @@ namespace Mobile.Services
                 IEnumerable<LiveScore> liveScoreFilteredEvents;
                 string datum = DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                
-                HttpResponseMessage response = await client.GetAsync($"https://dapi.example/Results/GetAllFlatSkr?DatumParovi={datum}");
+                HttpResponseMessage response = await client.GetAsync($"{App.LivescoreApi}/Results/GetAllFlatSkr?DatumParovi={datum}");
                 response.EnsureSuccessStatusCode();
 
                 string jsonResponse = await response.Content.ReadAsStringAsync();
@@ -470,7 +470,7 @@ namespace Mobile.Services
                 if (App.SPLIDLIvescore != 0)
                     {
 
-                    HttpResponseMessage response = await client.GetAsync($"https://dapi.example/Results/GetAllFlatSkr?ChangeNO={App.SPLIDLIvescore.ToString()}");
+                    HttpResponseMessage response = await client.GetAsync($"{App.LivescoreApi}/Results/GetAllFlatSkr?ChangeNO={App.SPLIDLIvescore.ToString()}");
                     response.EnsureSuccessStatusCode();
 
                         string jsonResponse = await response.Content.ReadAsStringAsync();

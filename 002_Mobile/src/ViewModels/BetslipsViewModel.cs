@@ -1,4 +1,3 @@
-using Mobile.Algoritms;
 using Mobile.Models;
 using Mobile.Services;
 using MvvmHelpers.Commands;

@@ -7,7 +7,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Mobile.ViewModels;
 using System.Web;
-using Mobile.RequestModels;
 
 namespace Mobile.ViewModels
 {

@@ -42,7 +42,7 @@ namespace Mobile.ViewModels
             {
                 if (App.IsOnline)
                 {
-                    string urlService = "https://api.sportsbook.example";
+                    string urlService = App.ConnectivityProbeUrl;
 
                     var res = await App.Broker.client.GetAsync
                         ($"{urlService}/api/OfferEx/GetAllSportovi?jazik={App.Language}");

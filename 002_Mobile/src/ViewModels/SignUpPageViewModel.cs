@@ -6,12 +6,9 @@ using Mobile.Services;
 using System.Windows.Input;
 using Mobile.Helpers;
 using System.ComponentModel;
-using Mobile.Services.SignUpNavigationStack;
 using System.Linq;
 using Mobile.Models;
 using Rg.Plugins.Popup.Extensions;
-using Mobile.Views.SignUpPages;
-using Mobile.Views.PopUpPages.SignUpPopUps;
 using static Xamarin.Essentials.Permissions;
 
 namespace Mobile.ViewModels

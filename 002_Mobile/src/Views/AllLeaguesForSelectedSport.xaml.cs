@@ -1,5 +1,4 @@
 using Mobile.Helpers;
-using Mobile.Models.Common;
 using Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using Mobile.Constants;
 using Mobile.Data;
 using Mobile.Helpers;
 using Mobile.Models;
@@ -119,10 +118,6 @@ namespace Mobile.Views
             base.OnDisappearing();
         }
 
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-        }
         private async void ShellContent_Appearing(object sender, EventArgs e)
         {
             // Offline and failed startup are handled the same way. Both stop the app stopwatch and

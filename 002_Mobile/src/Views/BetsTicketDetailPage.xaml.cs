@@ -1,6 +1,4 @@
-using Mobile.Constants;
 using Mobile.Models;
-using Mobile.Resources.Controlls;
 using Mobile.ViewModels;
 using System;
 using System.Net.Http;

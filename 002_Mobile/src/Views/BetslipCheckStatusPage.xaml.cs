@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Mobile.Models;
 using Mobile.Helpers;
 using Mobile.ViewModels;
-using Mobile.Resx;
 using Plugin.Connectivity.Abstractions;
 
 namespace Mobile.Views

@@ -1,4 +1,3 @@
-using Mobile.Dependency_Services.ApplicationInitializer;
 using Mobile.Helpers;
 using Mobile.Models;
 using Mobile.ViewModels;

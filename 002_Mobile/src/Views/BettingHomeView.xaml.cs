@@ -1,6 +1,5 @@
 using Mobile.Controls;
 using Mobile.Services;
-using Mobile.Views.BetCard;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

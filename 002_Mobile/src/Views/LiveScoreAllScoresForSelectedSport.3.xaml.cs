@@ -1,5 +1,4 @@
 using MobileCommon.Models;
-using MobileCommon.ViewModels.LiveScore;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Mobile.Extensions;
 using Mobile.Helpers;
 using Mobile.Services;
 using Mobile.ViewModels;

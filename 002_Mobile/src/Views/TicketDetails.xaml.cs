@@ -1,5 +1,4 @@
 using Mobile.Models;
-using Mobile.Utils;
 using Mobile.ViewModels;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;

@@ -13,7 +13,6 @@ using Microsoft.IdentityModel.Tokens;
 using Xamarin.Essentials;
 using MvvmHelpers;
 using MobileCommon.Helpers;
-using Mobile.Views.Popups;
 using Mobile.Helpers;
 
 

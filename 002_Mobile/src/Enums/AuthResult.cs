@@ -1,0 +1,9 @@
+namespace Mobile.Enums
+{
+    public enum AuthResult
+    {
+        Success,
+        Forbidden,
+        ServerError
+    }
+}

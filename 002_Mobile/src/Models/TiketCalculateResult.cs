@@ -1,0 +1,13 @@
+namespace Mobile.Models
+{
+    public class TiketCalculateResult
+    {
+        public bool success { get; set; }
+        public string msg { get; set; }
+        public int komb { get; set; }
+        public decimal minStake { get; set; }
+        public decimal vkupnaKvota { get; set; }
+        public decimal dobivkaMin { get; set; }
+        public decimal dobivkaMax { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mobile.Models
+{
+    public class TipoviGrupi
+    {
+        public int TipGrupaId { get; set; }
+        public string Naziv { get; set; }
+    }
+}
