@@ -21,6 +21,7 @@ namespace MobileCommon
         public string uuid { get; set; }
         public long ticketSequence { get; set; }
         public string lng { get; set; }
+        public bool IsFreeBet { get; set; }
     }
 
     /// <summary>

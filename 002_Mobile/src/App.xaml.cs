@@ -68,6 +68,10 @@ namespace Mobile
             DependencyService.Register<IDataStoreMatchdetails<Par>, MatchDetailsDataStore>();
             DependencyService.Register<IDataStoreLivescores, LivescoreDataStore>();
             DependencyService.Register<IDataStoreSetPostavki<Voucher>, VauceriDateStore>();
+            DependencyService.Register<IDataSportovi<Sport>, SportoviDataStore>();
+            DependencyService.Register<IDataStoreGetListByIDSport<Pair>, ParoviDataStore>();
+            DependencyService.Register<IDataStoreGetListByID<Pair>, ParoviDataStore>();
+            DependencyService.Register<IDataGetAllPromoted<Pair>, ParoviDataStore>();
 
             database = new MobileDataBase(Path.Combine(FileSystem.AppDataDirectory, "MobileLocaleDb.db3"));
             Broker = new DataBroker();

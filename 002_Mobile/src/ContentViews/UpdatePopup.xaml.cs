@@ -1,5 +1,6 @@
 using Mobile.Helpers;
 using Mobile.Models;
+using Mobile.Services;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

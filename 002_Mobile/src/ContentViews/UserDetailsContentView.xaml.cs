@@ -1,7 +1,6 @@
 using Mobile.Helpers;
 using Mobile.ViewModels;
 using Messaging = MobileCommon.ViewModels.Messaging;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,6 +4,8 @@ namespace Mobile.Controls
 {
     public partial class ButtonTriggerAction:TriggerAction<VisualElement>
     {
+        public Color BackgroundColor { get; set; }
+
         /// <summary>
         /// Only Buttons are recoloured. Any other VisualElement is left unchanged.
         /// </summary>

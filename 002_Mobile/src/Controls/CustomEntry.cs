@@ -23,4 +23,14 @@ namespace Mobile
             set => SetValue(IsExpandableProperty, value);
         }
     }
+
+    /// <summary>
+    /// The live list on platforms other than Android, whose renderer draws plain group headers.
+    /// </summary>
+    public class CustomListView : ListView
+    {
+        public CustomListView(ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
+        {
+        }
+    }
 }

@@ -1,3 +1,4 @@
+using MobileCommon.Helpers;
 using Mobile.LiveModels;
 using Mobile.Models;
 using Mobile.ViewModels;

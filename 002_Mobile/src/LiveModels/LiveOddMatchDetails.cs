@@ -16,6 +16,8 @@ namespace Mobile.LiveModels
             _selectedBackgroundColor = App.WhiteBG;
         }
 
+        private Color _selectedBackgroundColor;
+        private Color _taxtColorCoefficcient;
         private string _percentCell;
         public string PercentCell
         {

@@ -15,6 +15,9 @@ namespace Mobile.LiveModels
         public string LigaNaziv { get; set; }
         public string Host { get; set; }
         public string Visitor { get; set; }
+        public Xamarin.Forms.Color CoefficcientOneTextColor { get; set; }
+        public Xamarin.Forms.Color CoefficcientTwoTextColor { get; set; }
+        public Xamarin.Forms.Color CoefficcientThreeTextColor { get; set; }
         /// <summary>
         /// Each outcome keeps a display string plus decimal New and Old values; the setters only
         /// store.

@@ -7,6 +7,7 @@ namespace Mobile.Models
     /// </summary>
     public class TicketPairOnline
     {
+        public string NazivNaPar { get; set; }
         public string ParInfo { get; set; }
         public string sifraNaziv { get; set; }
         public DateTime datumNaIgranje { get; set; }

@@ -8,6 +8,7 @@ namespace Mobile.Models
     public class TicketParkartickaDetails
     {
         public int parID { get; set; }
+        public string nazivNaPar { get; set; }
         public string parInfo { get; set; }
         public int sportId { get; set; }
         public string SportIcon { get; set; }

@@ -1,3 +1,4 @@
+using MobileCommon.Helpers;
 namespace Mobile.Services
 {
     using System;

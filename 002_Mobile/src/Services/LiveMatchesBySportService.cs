@@ -1,3 +1,4 @@
+using MobileCommon.Helpers;
 using Mobile.Helpers;
 using Mobile.LiveModels;
 using Mobile.Models;

@@ -5,7 +5,6 @@ using Mobile.Helpers;
 using Mobile.Models;
 using Mobile.Services;
 using Newtonsoft.Json;
-using Plugin.Settings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -29,6 +29,8 @@ namespace Mobile.ViewModels
         /// </summary>
         public bool ShowLogInButton => string.IsNullOrEmpty(App.CurrentUser.id.ToString());
         public bool ShowLogOutButton => !string.IsNullOrEmpty(App.CurrentUser.id.ToString());
+        public string CurrentUserName => App.CurrentUser.name;
+        public string CurrentUserFullName => $"{App.CurrentUser.firstname} {App.CurrentUser.lastname}";
 
         public ICommand NavigateToLogInCommand { get; }
         public ICommand LogoutCommand { get; }

@@ -13,7 +13,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace Mobile.ViewModels

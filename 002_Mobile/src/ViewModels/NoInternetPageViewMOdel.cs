@@ -2,7 +2,6 @@ using MobileCommon;
 using Mobile.Services;
 using Mobile.Views;
 using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
 
 namespace Mobile.ViewModels

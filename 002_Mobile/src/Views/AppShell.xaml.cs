@@ -2,7 +2,6 @@ using Mobile.Data;
 using Mobile.Helpers;
 using Mobile.Models;
 using Mobile.ViewModels;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Mobile.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System.Collections.Concurrent;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace Mobile.Views

@@ -1,6 +1,5 @@
 using Mobile.Models;
 using Mobile.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,6 +2,7 @@ using Mobile.Helpers;
 using Mobile.ViewModels;
 using System;
 using Xamarin.Forms;
+using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms.Xaml;
 
 namespace Mobile.Views

@@ -16,7 +16,6 @@ using MobileCommon.Helpers;
 using Mobile.Helpers;
 
 
-using Rg.Plugins.Popup.Popups;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 

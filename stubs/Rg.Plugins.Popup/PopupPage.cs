@@ -1,0 +1,43 @@
+// Stand-in for the Rg.Plugins.Popup package: the popup page, shown as a modal page of the current page.
+using Rg.Plugins.Popup.Animations;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty =
+            BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
+        public static readonly BindableProperty HasKeyboardOffsetProperty =
+            BindableProperty.Create(nameof(HasKeyboardOffset), typeof(bool), typeof(PopupPage), true);
+        public static readonly BindableProperty AnimationProperty =
+            BindableProperty.Create(nameof(Animation), typeof(IPopupAnimation), typeof(PopupPage));
+
+        public bool CloseWhenBackgroundIsClicked
+        {
+            get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
+            set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
+        }
+
+        // Whether the content moves up by the keyboard's height when the keyboard opens.
+        public bool HasKeyboardOffset
+        {
+            get => (bool)GetValue(HasKeyboardOffsetProperty);
+            set => SetValue(HasKeyboardOffsetProperty, value);
+        }
+
+        public IPopupAnimation Animation
+        {
+            get => (IPopupAnimation)GetValue(AnimationProperty);
+            set => SetValue(AnimationProperty, value);
+        }
+
+        // A touch outside the content, as the platform reports it: closes the popup when allowed.
+        public async void SendBackgroundClick()
+        {
+            if (CloseWhenBackgroundIsClicked && System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, this))
+                await PopupNavigation.Instance.RemoveAsync(this, true);
+        }
+    }
+}
