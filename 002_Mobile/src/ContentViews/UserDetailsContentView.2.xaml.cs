@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Mobile.ContentViews
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserDetailsContentView : ContentView
     { }
 }

@@ -1,6 +1,5 @@
 using Mobile.Helpers;
 using Mobile.ViewModels;
-using Messaging = MobileCommon.ViewModels.Messaging;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

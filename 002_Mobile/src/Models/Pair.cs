@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using Mobile.Helpers;
 
 namespace Mobile.Models
 {
@@ -28,6 +29,11 @@ namespace Mobile.Models
         public string Border { get; set; }
         public bool IsTopBet { get; set; }
         public ObservableCollection<Tipovi> ListCoefficients { get; set; }
+
+        /// <summary>The home and away sides of the match name "Host - Visitor".</summary>
+        public string Host => PN?.Split(new[] { " - " }, 2, StringSplitOptions.None)[0];
+        public string Visitor => PN != null && PN.Contains(" - ") ? PN.Split(new[] { " - " }, 2, StringSplitOptions.None)[1] : null;
+        public string DisplayDI => CalculateDayOrDateMobile.CalculateDayOrDate(DI.ToString()) + ", " + DI.ToString("HH:mm");
 
         /// <summary>
         /// 0 three-way (1 X 2), 1 two-way (1 2), 2 one-way (1), 3 over/under (player props), by sport

@@ -4,7 +4,9 @@ using Mobile.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -30,146 +32,6 @@ namespace Mobile.Services
             client = new();
         }
 
-        public async Task<bool> PullOddsChanges(int parIds)
-        {
-            // Without a connection no request is made and the call reports false, the same as a
-            // failed request.
-            if (!inet.IsConnected)
-                return false;
-
-            var prevLanguageLID = App.LocaleUser.LanguageLID;
-            if (!App.IsUserLogged)
-                await App.GetLocaleID();
-
-            // The language ID is read before GetLocaleID may change it. When it differs, odds
-            // already loaded carry names in the old language, so they are cleared and rebuilt from
-            // this response.
-            if (prevLanguageLID != App.LocaleUser.LanguageLID) // language changed, the previously loaded odds have to be cleared
-            {
-                LivePar.Odds.Clear();
-            }
-
-            ParId = parIds;
-            try
-            {
-                List<SelectedTipLocale> listSelectedTipLocale;
-                // The selected tips are sent only when the selected match has at least one odd. A
-                // null or empty list sends no tips.
-                if (App.SelectedLocaleMatchOdds.Odds != null && App.SelectedLocaleMatchOdds.Odds.Any())
-                {
-                    listSelectedTipLocale = (from o in App.SelectedLocaleMatchOdds.Odds
-                                             select new SelectedTipLocale()
-                                             {
-                                                 IgraTipID = o.MatchOddID,
-                                                 IgraOrder = int.Parse(o.MatchOddWebOrder),
-                                                 IgraID = int.Parse(o.MatchOddWebId),
-                                                 IgraOdd = o.MatchOddValue,
-                                                 isSelected = o.IsSelected,
-                                                 Granica = o.GranicaID,
-                                                 GranicaTKOM = o.GranicaTKOM,
-                                                 GranicaTKOP = o.GranicaTKOP,
-                                                 IgraTipoviOrder = Convert.ToInt32(o.MatchOddOrder)
-                                             }).ToList();
-                }
-                else
-                {
-                    listSelectedTipLocale = new List<SelectedTipLocale>();
-                }
-
-                List<SelectedPairLocale> selectedPairLocale;
-                // A pair entry is sent whenever the odds list exists, even if it is empty. Only a
-                // null list sends no pair.
-                if (App.SelectedLocaleMatchOdds.Odds != null)
-                {
-                    selectedPairLocale = new List<SelectedPairLocale>() {
-                                    new SelectedPairLocale()
-                                    {
-                                        ParID = App.SelectedLocaleMatchOdds.MatchId,
-                                        SpID= App.SelectedLocaleMatchOdds.SportId,
-                                        KategorijaID =App.SelectedLocaleMatchOdds.MatchCategoryId ,
-                                        SelectedTipoviLocales=listSelectedTipLocale}
-                                };
-                }
-                else
-                {
-                    selectedPairLocale = new List<SelectedPairLocale>();
-                }
-
-                // Every selected sport gets the same pair list, so the one selected match is
-                // repeated under each sport ID.
-                var web = from c in App.SelectedSportIDs
-                          select new SelectedSportLocale
-                          {
-                              SportID = c,
-                              SelectedParLocales = selectedPairLocale
-                          };
-
-                var selectedLocale = new SelectedLocaleForSport
-                {
-                    LanguageLID = App.LocaleUser.LanguageLID,
-                    ContentLID = App.LocaleUser.ContentLID,
-                    SelectedSportLocales = web
-                };
-
-                var info = new PairInfo
-                {
-                    GameID = ParId.ToString(),
-                    CasinoID = App.CasinoID.ToString(),
-                    SelectedLocaleForSports = selectedLocale,
-                };
-
-                AppDebugLogger.LogToFile($"{App.BettingContext}-live LiveMatchDetailsService URL: {App.APIEndpoint}/mlivematchdetails");
-                var myContent = JsonConvert.SerializeObject(info, Formatting.None, jsonSerializerSettings);
-                var baseURL = App.APIEndpoint + "/mlivematchdetails";
-                var req = new HttpRequestMessage(HttpMethod.Post, baseURL);
-                req.Headers.Add("Games", "Games1.0");
-                if (App.IsMobileApp)
-                    req.Headers.Add("Origin", App.BaseAPIUrl); // APIOrigin
-
-                req.Content = new StringContent(myContent, System.Text.Encoding.UTF8, "application/json");
-                req.Headers.Referrer = new Uri(App.BaseAPIUrl);
-
-
-                var result2 = await client.SendAsync(req);
-
-                if (result2.IsSuccessStatusCode)
-                {
-                    var contentResult = await result2.Content.ReadAsStringAsync();
-                    // Deserialization runs on a worker thread. The result is boxed as object and
-                    // cast back inside CreateLivePair.
-                    var result = await Task.Run(() => (object)JsonConvert.DeserializeObject<LivePairMatchDetails>(contentResult, jsonSerializerSettings));
-
-                    // Result blocks until CreateLivePair has finished, so AddOrUpdate always sees
-                    // the completed snapshot. If CreateLivePair returns null, the error is caught
-                    // inside AddOrUpdate and this method still returns true.
-                    var job = CreateLivePair(result);
-                    AddOrUpdate(job.Result);
-                    return true;
-                }
-                return false;
-            }
-            catch (Exception e)
-            {
-                var info = new Models.ApplicationLoggerInfo
-                {
-                    Message = e.Message,
-                    StackTrace = e.StackTrace,
-                    Timestamp = DateTime.Now,
-                    APIEndpoint = App.APIEndpoint,
-                    BettingContext = App.BettingContext,
-                    FunctionName = "LiveMatchDetailsService.PullOddsChanges",
-                    CompanyPath = App.CompanyPath,
-                    CasinoID = App.CasinoID
-                };
-                // The error is sent to the remote logger first and then written to the local log.
-                // Either way the caller gets false.
-                await ApplicationLoggerService.SendError(info);
-
-                AppDebugLogger.LogError(e, "LiveMatchDetailsService.PullOddsChanges", "3", "Mobile", "Live", "LiveMatchDetailsService.cs");
-
-                return false;
-            }
-        }
         /// <summary>
         /// Builds a fresh snapshot from the server response: copies the match fields, merges the
         /// odds, zeroes odds that are gone and drops closed groups. Any exception is logged and
@@ -179,18 +41,18 @@ namespace Mobile.Services
         {
             try
             {
-                var tipoviIds = LiveMatches.LiveSportId == 1 ? string.Join(",", (await LiveMatches.GetSportMatchTipEvry(new LiveSport { ID = LiveMatches.LiveSportId })).Where(x => x.Count > 0).Select(x => x.TipId)) : string.Join(",", LiveMatches.GetTopTips());
+                // The feed sends the match as a Root (H, P, R, S, M), read with the LiveModels
+                // classes as the live list reads it, then turned into match details.
+                rootLivePair = CreateFromRoot(JsonConvert.DeserializeObject<Root>(rootLivePair.ToString()));
 
                 LivePairMatchDetails LiveParTemp = new()
                 {
                     ParNaziv = ((LivePairMatchDetails)rootLivePair).ParNaziv,
-                    LocalizedParNaziv = ((LivePairMatchDetails)rootLivePair).LocalizedParNaziv,
                     ActualMinuteOfPlay = ((LivePairMatchDetails)rootLivePair).ActualMinuteOfPlay,
                     Corners = ((LivePairMatchDetails)rootLivePair).Corners,
                     ResultsByPeriod = ((LivePairMatchDetails)rootLivePair).ResultsByPeriod,
                     AllPeriodsResult = ((LivePairMatchDetails)rootLivePair).AllPeriodsResult,
                     FirstHalfResult = ((LivePairMatchDetails)rootLivePair).FirstHalfResult,
-                    CentralReferee = ((LivePairMatchDetails)rootLivePair).CentralReferee,
                     RedCards = ((LivePairMatchDetails)rootLivePair).RedCards,
                     YellowCards = ((LivePairMatchDetails)rootLivePair).YellowCards,
                     SetResult = ((LivePairMatchDetails)rootLivePair).SetResult,
@@ -199,11 +61,14 @@ namespace Mobile.Services
                     SportShort = ((LivePairMatchDetails)rootLivePair).SportShort,
                     IsBettingStatusOpen = ((LivePairMatchDetails)rootLivePair).IsBettingStatusOpen,
                     StatusName = ((LivePairMatchDetails)rootLivePair).StatusName,
-                    LocalizedStatusName = ((LivePairMatchDetails)rootLivePair).LocalizedStatusName,
                     HostServe = ((LivePairMatchDetails)rootLivePair).HostServe,
                     VisitorServe = ((LivePairMatchDetails)rootLivePair).VisitorServe,
 
-                    ParID = ((LivePairMatchDetails)rootLivePair).ParID,
+                    ParId = ((LivePairMatchDetails)rootLivePair).ParId,
+                    LigaNaziv = ((LivePairMatchDetails)rootLivePair).LigaNaziv,
+                    Sifra = ((LivePairMatchDetails)rootLivePair).Sifra,
+                    ActualPeriod = ((LivePairMatchDetails)rootLivePair).ActualPeriod,
+                    Odds = new(),
                 };
                 StatusNameTemp = ((LivePairMatchDetails)rootLivePair).StatusName;
 
@@ -222,8 +87,6 @@ namespace Mobile.Services
 
                 foreach (var item in ((LivePairMatchDetails)rootLivePair).Odds)
                 {
-                    if (!string.IsNullOrEmpty(item.LocalizedTipNaziv))
-                        item.TipNaziv = item.LocalizedTipNaziv;
 
                     // An odd is identified by TipId together with Granica, so the same tip with
                     // different limits counts as separate odds.
@@ -283,12 +146,6 @@ namespace Mobile.Services
                             LiveParTemp.Odds[item.Index].LastChange = DateTime.Now;
 
                         LiveParTemp.Odds[item.Index].Kvota = 0.00M;
-                        // A closed odd can no longer stay chosen, so the clicked index is reset
-                        // and the odd is taken out of SelectedOdds.
-                        indexClickedOdd = -1;
-                        var i = SelectedOdds.IndexOf(LiveParTemp.Odds[item.Index]);
-                        if (i != -1)
-                            SelectedOdds.RemoveAt(i);
                     }
                     IsUpdated = true;
                 }
@@ -344,7 +201,7 @@ namespace Mobile.Services
             }
             catch (Exception e)
             {
-                AppDebugLogger.LogToFile(e.Message);
+                Debug.WriteLine(e.Message);
                 return null;
             }
         }
@@ -376,6 +233,7 @@ namespace Mobile.Services
                 LivePar.HostServe = livePair.HostServe;
                 LivePar.VisitorServe = livePair.VisitorServe;
                 LivePar.ActualMinuteOfPlay = livePair.ActualMinuteOfPlay;
+                LivePar.ActualPeriod = livePair.ActualPeriod;
                 StatusNameTemp = livePair.StatusName;
                 LivePar.DatumNaPocetok = livePair.DatumNaPocetok;
 
@@ -481,6 +339,113 @@ namespace Mobile.Services
             {
                 _ = e.Message;
             }
+        }
+
+        /// <summary>
+        /// Reads one match of the live feed (H header, P period and clock, R score, S score by
+        /// period, M markets) into match details. Only open markets give odds; names and orders of
+        /// games and tips come from the broker's offer data, as in the prematch details.
+        /// </summary>
+        private static LivePairMatchDetails CreateFromRoot(Root item)
+        {
+            LivePairMatchDetails details = new()
+            {
+                SportShort = item.H.S,
+                ParId = item.H.Pid,
+                Sifra = item.H.Sifra,
+                ParNaziv = item.H.ParNaziv,
+                LigaNaziv = item.H.LigaNaziv,
+                // ES "O" is open; "S" and "US" are suspended while the match runs; anything else is closed.
+                StatusName = item.H.Es == "O" ? "Open" : (item.H.Es == "S" || item.H.Es == "US") ? "Locked" : "Closed",
+                IsBettingStatusOpen = item.H.Es == "O",
+                Odds = new()
+            };
+            if (item.H.Pocetok != null)
+                details.DatumNaPocetok = Convert.ToDateTime(item.H.Pocetok);
+
+            if (item.P != null)
+            {
+                details.ActualPeriod = item.P.N == "F" ? TranslationsStatic.EndGameTrans : item.P.N;
+                details.HostServe = item.P.S == "A";
+                details.VisitorServe = item.P.S == "H";
+
+                // The running clock, formatted per sport as the live list does.
+                if (item.P.N != null && item.P.T != null && item.P.T.M != null && item.P.T.S != null)
+                {
+                    int minutes = Convert.ToInt32(item.P.T.M);
+                    int seconds = Convert.ToInt32(item.P.T.S);
+                    string clock = minutes < 60 ? TimeSpan.FromSeconds(minutes * 60 + seconds).ToString(@"mm\:ss") : minutes + ":" + seconds;
+                    switch (item.H.S)
+                    {
+                        case "F":
+                        case "FU":
+                        case "H":
+                        case "WP":
+                        case "EF":
+                            details.ActualMinuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseFootball(item.P.N, clock);
+                            break;
+                        case "IH":
+                            details.ActualMinuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseIceHockey(item.P.N, clock);
+                            break;
+                        case "B":
+                        case "AF":
+                            details.ActualMinuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseBasketball(item.P.N, clock);
+                            break;
+                    }
+                }
+            }
+
+            if (item.R != null)
+            {
+                details.ResultGameOrGoal = item.R.G;
+                details.Corners = item.R.C;
+                details.YellowCards = item.R.Yc;
+                details.RedCards = item.R.Rc;
+                details.SetResult = item.R.S;
+                details.PointResult = item.R.P;
+            }
+
+            if (item.S != null && item.S.Length > 0)
+            {
+                details.FirstHalfResult = item.S[0].G;
+                details.ResultsByPeriod = new ObservableCollection<ResultPeriodHostVisitor>(item.S.Select(r => new ResultPeriodHostVisitor
+                {
+                    ResultHost = r.G,
+                    ResultVisitor = r.G,
+                    Period = r.Pn
+                }));
+            }
+
+            int sportId = FromShortSportToIntSportID.ConvertSportShortToInt(item.H.S);
+            foreach (var market in (item.M ?? new M[0]).Where(m => m.MS == "OPEN"))
+            {
+                // B is the market's border (Granica), e.g. "2.5" for over/under 2.5; none means 0.
+                decimal granica = string.IsNullOrEmpty(market.B) ? 0 : Convert.ToDecimal(market.B, CultureInfo.InvariantCulture);
+                foreach (var s in market.S ?? new RootS[0])
+                {
+                    Tip tip = App.Broker.tipovi.FirstOrDefault(t => t.TipId == s.N);
+                    int igraWebId = tip?.IgraWebId ?? 0;
+                    details.Odds.Add(new LiveOddMatchDetails
+                    {
+                        ParId = item.H.Pid,
+                        TipId = s.N,
+                        TipNaziv = tip?.Naziv ?? s.N.ToString(),
+                        TipOrderNumber = tip?.OrderNumber ?? 0,
+                        Kvota = s.O,
+                        Granica = granica,
+                        IgraWebId = igraWebId,
+                        IgraWebNaziv = tip != null ? App.Broker.GetIgraNazivDetail(s.N, sportId, App.Language) : string.Empty,
+                        IgraWebOrderNumber = tip != null ? App.Broker.GetIgraWebOrderNumber(s.N) ?? 0 : 0,
+                        IgraWebGrupaId = App.Broker.GetIgriWebGrupaId(igraWebId) ?? 0,
+                        OddStatus = market.MS,
+                        // Keys read back by the grouping ("IgraWebId,Granica") and by the odd tap ("TipId,IgraWebId,Granica").
+                        IgraWebIdGranica = igraWebId + "," + granica,
+                        TipIgraGranica = s.N + "," + igraWebId + "," + granica
+                    });
+                }
+            }
+
+            return details;
         }
 
     }

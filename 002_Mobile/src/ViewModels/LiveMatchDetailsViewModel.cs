@@ -135,7 +135,7 @@ namespace Mobile.ViewModels
             LoadingMessage = TranslationsStatic.LoadingTrans;
             // The pull must finish before LivePar is read again, or Data would still hold the
             // previous odds.
-            await App.LivePairMatchDetailsService.PullOddsChanges(id);
+            await App.LivePairMatchDetailsService.ExecuteAsync(id);
             Data = App.LivePairMatchDetailsService.LivePar;
             // SportId has to be set before BuildGroupedCollection, because the tab names are
             // adjusted per sport from it.

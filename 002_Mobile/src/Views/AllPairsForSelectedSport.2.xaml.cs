@@ -4,7 +4,6 @@ namespace Mobile.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [global::Xamarin.Forms.QueryPropertyAttribute("SportId", "sportId")]
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\AllPairsForSelectedSport.xaml")]
     public partial class AllPairsForSelectedSport : ContentPage {
@@ -147,6 +146,74 @@ namespace Mobile.Views {
             ((global::Xamarin.Forms.BindableObject)(labelEmptyView_)).SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
             stackLayout.Children.Add(labelEmptyView_);
             this.SetValue(global::Xamarin.Forms.ContentPage.ContentProperty, stackLayout);
+        }
+        
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private global::Mobile.ViewModels.AllPairsSelectedSportViewModel vm;
+        
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private global::Xamarin.Forms.ListView listView;
+        
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private global::Xamarin.Forms.Label labelEmptyView;
+        
+        /// <summary>
+        /// The runtime XAML path: loads the provided source and picks up the named elements.
+        /// </summary>
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private void __InitComponentRuntime() {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(AllPairsForSelectedSport));
+            vm = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Mobile.ViewModels.AllPairsSelectedSportViewModel>(this, "vm");
+            listView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ListView>(this, "listView");
+            labelEmptyView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "labelEmptyView");
+        }
+        
+        /// <summary>
+        /// Three-way row (1, X, 2): built by CreatePairCell.
+        /// </summary>
+        private sealed class ThreewayTemplateLoader {
+            internal object[] parentValues;
+            internal AllPairsForSelectedSport root;
+            
+            internal object LoadDataTemplate() {
+                return root.CreatePairCell();
+            }
+        }
+        
+        /// <summary>
+        /// Two-way row (1, 2): built by au.
+        /// </summary>
+        private sealed class TwowayTemplateLoader {
+            internal object[] parentValues;
+            internal AllPairsForSelectedSport root;
+            
+            internal object LoadDataTemplate() {
+                return new au { parentValues = parentValues, root = root }.LoadDataTemplate();
+            }
+        }
+        
+        /// <summary>
+        /// One-way row (a single odd): built by CreatePairTemplate.
+        /// </summary>
+        private sealed class OnewayTemplateLoader {
+            internal object[] parentValues;
+            internal AllPairsForSelectedSport root;
+            
+            internal object LoadDataTemplate() {
+                return root.CreatePairTemplate().CreateContent();
+            }
+        }
+        
+        /// <summary>
+        /// League header of each group: built by GroupHeaderTemplate.
+        /// </summary>
+        private sealed class GroupHeaderTemplateLoader {
+            internal object[] parentValues;
+            internal AllPairsForSelectedSport root;
+            
+            internal object LoadDataTemplate() {
+                return new GroupHeaderTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
+            }
         }
     }
 }

@@ -7,27 +7,8 @@ using Xamarin.Forms.Xaml;
 namespace Mobile.Views
 {
     [QueryProperty("SportId", "sportId")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllPairsForSelectedSport : ContentPage
     {
-        public AllPairsForSelectedSport()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// CommandParameter is bound to the row's PID and cast to string. BindingContext must be an
-        /// AllPairsForSelectedSportViewModel or the cast throws.
-        /// </summary>
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            ((AllPairsForSelectedSportViewModel)BindingContext).OpenEventCommand.Execute((string)((TapGestureRecognizer)sender).CommandParameter);
-        }
-
-        private void Button_Clicked(object sender, EventArgs e)
-        {
-            ((AllPairsForSelectedSportViewModel)BindingContext).BetOnCoefficientCommand.Execute((Coefficient)((Button)sender).CommandParameter);
-        }
 
         /// <summary>
         /// Builds one list row in code. Every binding path resolves against the row item, not the

@@ -8,6 +8,10 @@ namespace Mobile.Views {
         
         private sealed partial class au {
             
+            internal object[] parentValues;
+            
+            internal AllPairsForSelectedSport root;
+            
             /// <summary>
             /// Builds one list row; every binding path resolves against the row's item, so that
             /// item needs Host, Visitor, DisplayDI, K0, K2, PID and a ListCoefficients list with at

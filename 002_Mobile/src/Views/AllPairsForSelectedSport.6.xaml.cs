@@ -4,7 +4,6 @@ using Mobile.ViewModels;
 
 namespace Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [QueryProperty(nameof(SportId), "sportId")]
     public partial class AllPairsForSelectedSport : ContentPage
     {

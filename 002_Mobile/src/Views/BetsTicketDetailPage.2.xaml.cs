@@ -11,7 +11,6 @@ using static Mobile.Helpers.TranslationsStatic;
 
 namespace Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BetsTicketDetailPage : ContentPage
     {
         /// <summary>
@@ -302,67 +301,13 @@ namespace Mobile.Views
             target.SetValue(property, Application.Current.Resources[key]);
         }
 
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        /// <summary>
+        /// One ticket pair row (cb).
+        /// </summary>
+        private object CreateTicketPairCell()
         {
-            // The cast relies on the tap recognizer being attached only to the cashout row; the
-            // row's inherited binding context must be a Model.Tiket, or the page does nothing on
-            // tap.
-            var clicked = (View)sender;
-            OpenCashoutView(clicked.BindingContext as Model.Tiket);
+            return new cb().LoadDataTemplate();
         }
 
-        private void InternetConnection()
-        {
-            try
-            {
-                var connection = CrossConnectivity.Current;
-                if (connection.IsConnected)
-                {
-                    noNetwork.IsVisible = false;
-                }
-                else
-                {
-                    noNetwork.IsVisible = true;
-                }
-                // Each call adds another handler; calling this more than once makes every
-                // connectivity change run the handler again.
-                Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
-            }
-            catch (Exception ex)
-            {
-                sqliteService.ErrorES(new Model.ErrorLog($"PowerBallStatisticsPage InternetConnection exception 9: {ex}"));
-            }
-        }
-        private void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
-        {
-            try
-            {
-                var access = e.NetworkAccess;
-                // Only full internet access hides the banner; local or constrained access still
-                // shows it.
-                if (access == NetworkAccess.Internet)
-                {
-                    noNetwork.IsVisible = false;
-                }
-                else
-                {
-                    noNetwork.IsVisible = true;
-                }
-            }
-            catch (Exception ex)
-            {
-                sqliteService.ErrorES(new Model.ErrorLog($"PowerBallStatisticsPage Connectivity_ConnectivityChanged exception 10: {ex}"));
-            }
-        }
-        private async void OpenCashoutView(Model.Tiket clicked)
-        {
-            // Assumes the page's binding context is a TiketDetailViewModel; any other type throws
-            // InvalidCastException here.
-            var viewModel = (TiketDetailViewModel)BindingContext;
-            if (clicked != null && viewModel.IsCashoutEnabled)
-            {
-                await Navigation.PushModalAsync(new CashoutView(new Player(), "Cashout", null, clicked.TiketId));
-            }
-        }
     }
 }

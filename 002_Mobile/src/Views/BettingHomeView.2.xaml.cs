@@ -1,5 +1,9 @@
+using Mobile.Models;
 using Mobile.ViewModels;
 
+using System;
+using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -8,9 +12,76 @@ namespace Mobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BettingHomeView : ContentView
     {
+        HomePromotedViewModel vm;
+
         public BettingHomeView()
         {
             InitializeComponent();
+            BindingContext = vm = new HomePromotedViewModel();
+        }
+
+        /// <summary>
+        /// Opens the tapped match's details; the row item (a Pair) is the tap's parameter.
+        /// </summary>
+        private async void ButtonMatchDetails_ClickedAsync(object sender, EventArgs e)
+        {
+            if (((TappedEventArgs)e).Parameter is Pair pair)
+            {
+                await Shell.Current.GoToAsync($"MatchDetailsPage?matchId={pair.PID}");
+            }
+        }
+
+        /// <summary>
+        /// Selects or deselects the tapped odd (a Tipovi, the tap's parameter) on the ticket, as the
+        /// offer pages do: the local database first, then the ticket list and the shell counter.
+        /// </summary>
+        private async void TipButton_Clicked(object sender, EventArgs e)
+        {
+            Tipovi tip = ((TappedEventArgs)e).Parameter as Tipovi;
+            if (tip == null)
+                return;
+
+            Pair selectedPar = vm.DataNajigrani.Concat(vm.DataLastMinute).FirstOrDefault(p => p.PID == tip.PID)
+                ?? (((BindableObject)sender).BindingContext as Pair);
+            Tipovi selectedTip = selectedPar?.ListCoefficients?.FirstOrDefault(t => t.TID == tip.TID);
+            if (selectedTip == null)
+                return;
+
+            SelectedTipLocale selTip = new SelectedTipLocale
+            {
+                ParId = selectedTip.PID,
+                TipId = selectedTip.TID,
+                Border = selectedTip.G
+            };
+
+            // The flag flips only when the database confirms the change.
+            if (await App.database.SelectAndDeselct(selTip))
+            {
+                selectedTip.IsSelected = !selectedTip.IsSelected;
+            }
+
+            if (TicketSelectedDataViewModel.IsOddSelectable(selectedTip.PID, selectedTip.TID, null, Convert.ToDecimal(selectedTip.K, CultureInfo.InvariantCulture)))
+            {
+                TicketSelectedDataViewModel.AddOrRemoveFromTicketList(new TipMin()
+                {
+                    Sifra = selectedPar.S,
+                    ParId = selectedTip.PID,
+                    ParNaziv = selectedPar.PN,
+                    Granica = selectedTip.G,
+                    IgraNaziv = selectedTip.IN,
+                    Kvota = Convert.ToDecimal(selectedTip.K, CultureInfo.InvariantCulture),
+                    TezOrder = selectedTip.TO,
+                    TipPecati = selectedTip.TPGDisplay,
+                    isTipSelected = selectedTip.IsSelected,
+                    TipId = selectedTip.TID,
+                    BegginingTime = selectedPar.DI,
+                    LeagueName = selectedPar.LN,
+                    isLive = "0"
+                });
+
+                // Sends the current match count so the shell can update its slip counter.
+                MessagingCenter.Send(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
+            }
         }
 
         /// <summary>

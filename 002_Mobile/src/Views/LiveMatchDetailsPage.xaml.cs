@@ -41,7 +41,7 @@ namespace Mobile.Views
 
             MessagingCenter.Subscribe<string>(this, App.STOPWATCH_CALL, async (obj) =>
             {
-                await App.LivePairMatchDetailsService.PullOddsChanges(id);
+                await App.LivePairMatchDetailsService.ExecuteAsync(id);
             });
 
             MessagingCenter.Subscribe<LiveMatchDetailsService>(this, "LiveMatchChanges", (s) =>

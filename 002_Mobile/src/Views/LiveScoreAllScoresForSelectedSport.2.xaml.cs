@@ -4,14 +4,11 @@ using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [QueryProperty(nameof(LeagueIdAndSport), "leagueIdAndSport")]
     public partial class LiveScoreAllScoresForSelectedSport : ContentPage
     {
-        public LiveScoreAllScoresForSelectedSport()
-        {
-            InitializeComponent();
-        }
+        private Label EmptyTextLabel;
+        private ListView listViewPairs;
 
         /// <summary>
         /// Builds the page in code; every binding here resolves against the BindingContext set
@@ -73,6 +70,22 @@ namespace Mobile.Views
             layout.Children.Add(listViewPairs);
 
             Content = layout;
+        }
+
+        /// <summary>
+        /// League header of each group (CreateLeagueHeaderTemplate).
+        /// </summary>
+        private object CreateGroupHeaderCell()
+        {
+            return CreateLeagueHeaderTemplate().CreateContent();
+        }
+
+        /// <summary>
+        /// Score row of each match (ScoreCellTemplate).
+        /// </summary>
+        private object CreateItemCell()
+        {
+            return new ScoreCellTemplate().LoadDataTemplate();
         }
     }
 }

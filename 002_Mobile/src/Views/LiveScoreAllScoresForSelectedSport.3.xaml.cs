@@ -4,14 +4,9 @@ using Xamarin.Forms.Xaml;
 
 namespace Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [QueryProperty(nameof(LeagueIdAndSport), "leagueIdAndSport")]
     public partial class LiveScoreAllScoresForSelectedSport : ContentPage
     {
-        public LiveScoreAllScoresForSelectedSport()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds one ViewCell per group, so every header gets its own label and layout.

@@ -10,6 +10,11 @@ namespace Mobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignUpPage : Rg.Plugins.Popup.Pages.PopupPage
     {
+        public SignUpPage()
+        {
+            InitializeComponent();
+        }
+
         async void SignUpBtn(object sender, System.EventArgs e)
         {
 

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Mobile.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TicketDetailskarticka : ContentPage
 	{
 		public TicketDetailskarticka()

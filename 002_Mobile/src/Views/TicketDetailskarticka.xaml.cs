@@ -10,9 +10,10 @@ using Mobile.Helpers;
 
 namespace Mobile.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TicketDetailskarticka : ContentPage
 	{
+		private StackLayout noNetwork;
+
 		/// <summary>
 		/// Throws InvalidCastException if the key holds another type, and KeyNotFoundException if
 		/// absent.
@@ -215,6 +216,20 @@ namespace Mobile.Views
 			mainStack.Children.Add(footerStack);
 			absoluteLayout.Children.Add(mainStack);
 			Content = absoluteLayout;
+		}
+
+		/// <summary>
+		/// Loads the ticket card template (CreateTicketCell) for each row.
+		/// </summary>
+		private sealed class ItemTemplateLoader
+		{
+			internal object[] parentValues;
+			internal TicketDetailskarticka root;
+
+			internal object LoadDataTemplate()
+			{
+				return root.CreateTicketCell();
+			}
 		}
 	}
 }

@@ -1,0 +1,77 @@
+// Stands in for the Android head's platform services that the shared code asks DependencyService for
+// (Mobile.Services.IAppVersionProvider, IUpdateService, INotificationInterface), registered before
+// `new Mobile.App()` as the Android head does.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Mobile.Models;
+using Mobile.Services;
+using Xamarin.Forms;
+
+namespace DroidHost
+{
+    public static class DroidServices
+    {
+        /// <summary>Registers the stand-ins with DependencyService (call before creating the app).</summary>
+        public static void Register()
+        {
+            DependencyService.Register<IAppVersionProvider, AppVersionStandIn>();
+            DependencyService.Register<IUpdateService, UpdateStandIn>();
+            DependencyService.Register<INotificationInterface, NotificationStandIn>();
+        }
+    }
+
+    /// <summary>The installed app's version (Android's VersionName/VersionCode): the Mobile assembly's version.</summary>
+    public sealed class AppVersionStandIn : IAppVersionProvider
+    {
+        static Version V => typeof(Mobile.App).Assembly.GetName().Version ?? new Version(1, 0);
+        public string GetAppVersion() => V.ToString(3);
+        public string GetAppBuildNumber() => Math.Max(V.Revision, 0).ToString();
+    }
+
+    /// <summary>Downloads the APK named by the server and prints where the package installer would take it from.</summary>
+    public sealed class UpdateStandIn : IUpdateService
+    {
+        public static string DownloadFolder = Path.Combine(Path.GetTempPath(), "droidhost-downloads");
+
+        public async Task DownloadAndInstallApkAsync(VersionApkInfo info)
+        {
+            try
+            {
+                var url = new Uri(info.ApkUrl, UriKind.RelativeOrAbsolute);
+                if (!url.IsAbsoluteUri) url = new Uri(new Uri(Mobile.App.APIBackendUrl), info.ApkUrl);
+                Host.Say($"DOWNLOAD {url}");
+                using var http = new HttpClient();
+                var bytes = await http.GetByteArrayAsync(url);
+                Directory.CreateDirectory(DownloadFolder);
+                var name = Path.GetFileName(url.LocalPath);
+                var file = Path.Combine(DownloadFolder, string.IsNullOrEmpty(name) ? $"update-{info.ApkVersion}.apk" : name);
+                File.WriteAllBytes(file, bytes);
+                Host.Say($"INSTALL {file} ({bytes.Length} bytes, version {info.ApkVersion}) would open in the package installer");
+            }
+            catch (Exception e)
+            {
+                Host.Say($"DOWNLOAD FAILED {info?.ApkUrl}: {e.Message}");
+            }
+        }
+    }
+
+    /// <summary>Firebase registration: a device id and token are there (saved in the app's database, as the head's token service does when Firebase hands one over).</summary>
+    public sealed class NotificationStandIn : INotificationInterface
+    {
+        public static string DeviceId = "droidhost-device", Token = "droidhost-firebase-token";
+        static bool saved;
+
+        public bool registeredForNotifications()
+        {
+            if (!saved && Mobile.App.Database != null)
+            {
+                // Off the main thread, so sqlite's continuations do not wait for the loop this call blocks.
+                saved = Task.Run(() => Mobile.App.Database.SetDeviceIdAndToken(DeviceId, Token)).GetAwaiter().GetResult();
+                if (saved) Host.Say($"NOTIFICATIONS device {DeviceId} token {Token}");
+            }
+            return true;
+        }
+    }
+}

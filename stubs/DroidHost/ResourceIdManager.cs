@@ -1,0 +1,9 @@
+// Stands in for Android.Runtime.ResourceIdManager (Mono.Android), the one member that the Android head's
+// generated Resource classes (003_MobileDroid/src) call. Off Android the ids are already final.
+namespace Android.Runtime
+{
+    public static class ResourceIdManager
+    {
+        public static void UpdateIdValues() { }
+    }
+}
