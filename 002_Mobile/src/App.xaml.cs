@@ -72,6 +72,15 @@ namespace Mobile
             DependencyService.Register<IDataStoreGetListByIDSport<Pair>, ParoviDataStore>();
             DependencyService.Register<IDataStoreGetListByID<Pair>, ParoviDataStore>();
             DependencyService.Register<IDataGetAllPromoted<Pair>, ParoviDataStore>();
+            DependencyService.Register<IDataStoreCalculateUpload, TiketDataStore>();
+            DependencyService.Register<IDataStoreGetTiketTiketParoviTmpl, TiketDataStore>();
+            DependencyService.Register<IDataStoreMyBets<MyBet>, MyBetsDataStore>();
+            DependencyService.Register<IDataStoreTicketDetails, MyBetsDataStore>();
+            DependencyService.Register<IDataStoreUserMesseges, UserDataStore>();
+            DependencyService.Register<IDataStoreSetPostavkiUser<UserDetails>, UserDataStore>();
+            DependencyService.Register<IDataStoreSignUp<RegisterModel>, UserDataStore>();
+            DependencyService.Register<IDataUserBans, UserDataStore>();
+            DependencyService.Register<IDataSocialNetwork, UserDataStore>();
 
             database = new MobileDataBase(Path.Combine(FileSystem.AppDataDirectory, "MobileLocaleDb.db3"));
             Broker = new DataBroker();
@@ -80,6 +89,7 @@ namespace Mobile
             LivePairMatchDetailsService = new LiveMatchDetailsService();
 
             Task.Run(StartUp).Wait();
+            ViewModels.TicketSelectedDataViewModel.InitializeTicketStaticObject();
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
                 if (stopWatch.IsRunning)

@@ -247,7 +247,7 @@ namespace Mobile.ViewModels
 
                     object response = await DataStore.SendMessageToAdmin(App.CurrentUser.id, text, picIndex, App.CurrentUser.id.ToString(), null);
 
-                    if (response == "OK")
+                    if (response as string == "OK")
                     {
                         return true;
                     }

@@ -16,6 +16,8 @@ namespace Mobile.Views
         public BetslipModulPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(systemRadioOptions, new DataTemplate(LoadRadioButtonTemplate));
+            BindableLayout.SetItemTemplate(systemCheckOptions, new DataTemplate(LoadCheckBoxTemplate));
         }
 
         protected async override void OnAppearing()
