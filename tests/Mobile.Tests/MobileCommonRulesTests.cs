@@ -70,5 +70,20 @@ namespace Mobile.Tests
             Assert.Null(limits.ContainsValue(201));
             Assert.Throws<NullReferenceException>(() => new MaxDobivkaPragovi().ContainsValue(1));
         }
+
+        [Theory]
+        [InlineData("1.80", "2.10", 1, false)]
+        [InlineData("2.10", "1.80", -1, false)]
+        [InlineData("1.80", "1.80", 0, true)]
+        [InlineData("1.80", "0", 2, true)]
+        public void A_slip_pair_marks_a_moved_odd_and_hides_upload_until_it_is_back(string initial, string now, int style, bool upload)
+        {
+            var pair = new TiketParoviJSMin { K1Initial = initial };
+            pair.K1 = initial;
+            pair.K1 = now;
+
+            Assert.Equal(style, pair.K1Style);
+            Assert.Equal(upload, pair.IsUploadVisible);
+        }
     }
 }
