@@ -7,20 +7,6 @@ namespace Mobile.Views
 {
     public partial class AppShell : Xamarin.Forms.Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-            BindingContext = new AppShellViewModel();
-            // Routes are keyed by the page type's name, so renaming a page class changes its route
-            // string.
-            Routing.RegisterRoute(nameof(HelpPage), typeof(HelpPage));
-            Routing.RegisterRoute(nameof(PlusPage), typeof(PlusPage));
-            Routing.RegisterRoute(nameof(FAQs), typeof(FAQs));
-            Routing.RegisterRoute(nameof(ImportReceiptPage), typeof(ImportReceiptPage));
-            Routing.RegisterRoute(nameof(AddCategory), typeof(AddCategory));
-            Routing.RegisterRoute(nameof(AddDescription), typeof(AddDescription));
-        }
-
         internal DataTemplate CreateSocialLinksTemplate()
         {
             // The factory runs each time the template is applied, building a fresh layout and

@@ -5,14 +5,8 @@ using Mobile.Views;
 
 namespace Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Xamarin.Forms.Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks up a style by key, page resources first so a local definition overrides the
         /// app-wide one. Returns null when the key is absent in both or the value is not a Style,
