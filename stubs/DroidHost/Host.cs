@@ -262,10 +262,10 @@ namespace DroidHost
 
         void Menu(string title)
         {
+            if (ShownPages().OfType<FlyoutPage>().LastOrDefault() is FlyoutPage f) { Tap(Find(title, null, f.Flyout)); return; }
             if (Application.Current?.MainPage is Shell s && ShellGo(s, title)) return;
             var tool = CurrentPage?.ToolbarItems.FirstOrDefault(t => Same(t.Text, title));
             if (tool != null) { ((IMenuItemController)tool).Activate(); return; }
-            if (Application.Current?.MainPage is FlyoutPage f) { Tap(Find(title, null, f.Flyout)); return; }
             throw new ArgumentException($"no menu item '{title}'");
         }
 
@@ -488,6 +488,11 @@ namespace DroidHost
                 if (item?.CurrentItem?.Items.Count > 1) Print("  TOPTABS " + string.Join(" | ", item.CurrentItem.Items.Select(x => (x == item.CurrentItem.CurrentItem ? "*" : "") + x.Title)));
                 var flyout = s.Items.Where(x => Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
+            }
+            if (chain.OfType<FlyoutPage>().LastOrDefault() is FlyoutPage f)
+            {
+                Print("  FLYOUT " + Q(f.Flyout.Title));
+                foreach (var line in Lines(f.Flyout, 2)) Print(line);
             }
             if (page.ToolbarItems.Count > 0) Print("  TOOLBAR " + string.Join(" | ", page.ToolbarItems.Select(t => t.Text)));
             foreach (var line in Lines(page, 1)) Print(line);

@@ -2,6 +2,7 @@ using MobileCommon;
 using Mobile.Helpers;
 using Mobile.Models;
 using Mobile.Views;
+using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -24,11 +25,11 @@ namespace Mobile.ViewModels
         public List<HomeMenuItem> MenuItems { get; set; }
 
         /// <summary>
-        /// The id is turned into a string, so the login button shows only when that string is
-        /// empty; the logout check is its exact inverse.
+        /// A guest has the empty id, so the login button shows only then; the logout check is its
+        /// exact inverse.
         /// </summary>
-        public bool ShowLogInButton => string.IsNullOrEmpty(App.CurrentUser.id.ToString());
-        public bool ShowLogOutButton => !string.IsNullOrEmpty(App.CurrentUser.id.ToString());
+        public bool ShowLogInButton => App.CurrentUser.id == Guid.Empty;
+        public bool ShowLogOutButton => App.CurrentUser.id != Guid.Empty;
         public string CurrentUserName => App.CurrentUser.name;
         public string CurrentUserFullName => $"{App.CurrentUser.firstname} {App.CurrentUser.lastname}";
 
