@@ -42,6 +42,14 @@ namespace Mobile.Views
             Routing.RegisterRoute("TabbedMessegaesPage", typeof(TabbedMessegaesPage));
             Routing.RegisterRoute("SearchPage", typeof(SearchPage));
             Routing.RegisterRoute("MatchDetailsPage", typeof(MatchDetailsPage));
+            Routing.RegisterRoute("MainPage2", typeof(MainPage2));
+            Routing.RegisterRoute("BetslipsPreviewPage", typeof(BetslipsPreviewPage));
+            Routing.RegisterRoute("LiveCasinoPage", typeof(LiveCasinoPage));
+            Routing.RegisterRoute("AnnouncementPage", typeof(AnnouncementPage));
+            Routing.RegisterRoute("MessagesPage", typeof(MessagesPage));
+            Routing.RegisterRoute("TransactionsPage", typeof(TransactionsPage));
+            Routing.RegisterRoute("BetslipCheckStatusPopup", typeof(BetslipCheckStatusPopup));
+            Routing.RegisterRoute("ProgressBarPopup", typeof(ContentViews.ProgressBarPopup));
             // The current ticket count is broadcast under "ShellCounter" so the shell badge starts
             // from the existing ticket state.
             MessagingCenter.Send(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
