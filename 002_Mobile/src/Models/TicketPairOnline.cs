@@ -19,6 +19,12 @@ namespace Mobile.Models
         public decimal? Kvota1 { get; set; }
         public decimal? Kvota2 { get; set; }
         public decimal? Kvota3 { get; set; }
+        public string TipPecati1 { get; set; }
+        public string TipPecati2 { get; set; }
+        public string TipPecati3 { get; set; }
+        public string IgriWebNaziv1 { get; set; }
+        public string IgriWebNaziv2 { get; set; }
+        public string IgriWebNaziv3 { get; set; }
         public decimal granica1 { get; set; }
         public decimal granica2 { get; set; }
         public decimal granica3 { get; set; }

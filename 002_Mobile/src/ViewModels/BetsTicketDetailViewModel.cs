@@ -450,6 +450,12 @@ namespace Mobile.ViewModels
                 par.Kvota1 = item.Kvota1;
                 par.Kvota2 = item.Kvota2;
                 par.Kvota3 = item.Kvota3;
+                par.TipPecati1 = item.TipPecati1;
+                par.TipPecati2 = item.TipPecati2;
+                par.TipPecati3 = item.TipPecati3;
+                par.IgriWebNaziv1 = item.IgriWebNaziv1;
+                par.IgriWebNaziv2 = item.IgriWebNaziv2;
+                par.IgriWebNaziv3 = item.IgriWebNaziv3;
                 par.sifraNaziv = item.NazivNaPar;
                 par.ParInfo = item.ParInfo;
                 par.isLive = item.isLive;

@@ -42,6 +42,7 @@ namespace Mobile.Views
             Routing.RegisterRoute("TabbedMessegaesPage", typeof(TabbedMessegaesPage));
             Routing.RegisterRoute("SearchPage", typeof(SearchPage));
             Routing.RegisterRoute("MatchDetailsPage", typeof(MatchDetailsPage));
+            Routing.RegisterRoute("TransactionsPage", typeof(TransactionsPage));
             // The current ticket count is broadcast under "ShellCounter" so the shell badge starts
             // from the existing ticket state.
             MessagingCenter.Send(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
