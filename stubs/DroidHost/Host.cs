@@ -486,7 +486,8 @@ namespace DroidHost
                 var item = s.CurrentItem;
                 if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title)));
                 if (item?.CurrentItem?.Items.Count > 1) Print("  TOPTABS " + string.Join(" | ", item.CurrentItem.Items.Select(x => (x == item.CurrentItem.CurrentItem ? "*" : "") + x.Title)));
-                var flyout = s.Items.Where(x => Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
+                if (((IShellController)s).FlyoutHeader is View header) foreach (var line in Lines(header, 1)) Print("  HEADER" + line.TrimEnd());
+                var flyout = s.Items.Where(x => x.IsVisible && Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
             }
             if (page.ToolbarItems.Count > 0) Print("  TOOLBAR " + string.Join(" | ", page.ToolbarItems.Select(t => t.Text)));

@@ -52,7 +52,7 @@ namespace Mobile.Views
 
                 grid.Children.Add(new Image
                 {
-                    Source = (ImageSource)FindStaticResource("Img_wallet"),
+                    Source = (string)FindStaticResource("Img_wallet"),
                     VerticalOptions = LayoutOptions.Center,
                     WidthRequest = 22,
                     HeightRequest = 22
@@ -72,7 +72,7 @@ namespace Mobile.Views
 
                 Image freeBetImage = new Image
                 {
-                    Source = (ImageSource)FindStaticResource("Img_freebet"),
+                    Source = (string)FindStaticResource("Img_freebet"),
                     VerticalOptions = LayoutOptions.Center,
                     WidthRequest = 24,
                     HeightRequest = 24
@@ -124,7 +124,7 @@ namespace Mobile.Views
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             // Returns null when neither dictionary has the key. The casts of this result to Color
-            // throw in that case, and the casts to ImageSource leave the image without a source.
+            // throw in that case, and the image keys (file names) leave the image without a source.
             return null;
         }
     }

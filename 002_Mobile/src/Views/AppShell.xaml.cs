@@ -23,7 +23,7 @@ namespace Mobile.Views
         public AppShell()
         {
             InitializeComponent();
-
+            FlyoutHeaderTemplate = LoadDataTemplate();
 
             //Register routes for Shell
             Routing.RegisterRoute("LogInPage", typeof(LogInPage));
