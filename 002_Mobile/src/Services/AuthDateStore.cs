@@ -285,5 +285,20 @@ namespace Mobile.Services
 
             await client.PostAsync($"api/User/RemoveTokenForLogoutUser", content);
         }
+
+        /// <summary>Asks the server to send the password-reset mail; false when it refuses or can't be reached.</summary>
+        public async Task<bool> ForgotPassword(string email)
+        {
+            try
+            {
+                var content = new StringContent(JsonConvert.SerializeObject(new { email }), Encoding.UTF8, "application/json");
+                var response = await client.PostAsync($"api/Auth/ForgotPassword", content);
+                return response.IsSuccessStatusCode;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
     }
 }

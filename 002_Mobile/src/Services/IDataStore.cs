@@ -39,6 +39,7 @@ namespace Mobile.Services
         Task<string> GetBallance();
         void LogoutUser();
         Task RemoveNotificationFirebaseToken();
+        Task<bool> ForgotPassword(string email);
     }
 
     public interface IDataCheckStatusTicket

@@ -1,4 +1,5 @@
 using Mobile.Helpers;
+using Mobile.Services;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
@@ -50,8 +51,8 @@ namespace Mobile.ViewModels
             email = "";
             Title = ForgotPasswordTrans.ToUpper();
 
-            // The execute action does nothing; only the CanExecute check has an effect.
-            ShowCheckEmailCommand = new Command(() => { return; },
+            // Sends the reset request; the page's Clicked handler goes on to CheckEmailPage.
+            ShowCheckEmailCommand = new Command(async () => await DependencyService.Get<IDataStoreLogin>().ForgotPassword(email),
             () => IsValidEmail(email));
 
             OpenWebCommand = new Command(() => Device.OpenUri(new Uri("https://xamarin.com/platform")));
