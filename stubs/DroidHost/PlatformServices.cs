@@ -1,6 +1,6 @@
 // Stands in for the Android head's platform services that the shared code asks DependencyService for
 // (Mobile.Services.IAppVersionProvider, IUpdateService, INotificationInterface), registered before
-// `new Mobile.App()` as the Android head does.
+// `new Mobile.App()` as the Android head does; and the head's push handler (Host.PushReceived -> NotificationPopUp).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -19,6 +19,9 @@ namespace DroidHost
             DependencyService.Register<IAppVersionProvider, AppVersionStandIn>();
             DependencyService.Register<IUpdateService, UpdateStandIn>();
             DependencyService.Register<INotificationInterface, NotificationStandIn>();
+            // The head's Firebase messaging service opens the app's message popup on the main thread.
+            Host.PushReceived = (title, text, url) => Device.BeginInvokeOnMainThread(async () =>
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Mobile.ContentViews.NotificationPopUp(title, text, Mobile.App.CompanyName, null, url)));
         }
     }
 
@@ -61,15 +64,15 @@ namespace DroidHost
     public sealed class NotificationStandIn : INotificationInterface
     {
         public static string DeviceId = "droidhost-device", Token = "droidhost-firebase-token";
-        static bool saved;
+        static object savedIn; // the database (one per data folder) that holds them
 
         public bool registeredForNotifications()
         {
-            if (!saved && Mobile.App.Database != null)
+            if (savedIn != Mobile.App.Database && Mobile.App.Database != null)
             {
                 // Off the main thread, so sqlite's continuations do not wait for the loop this call blocks.
-                saved = Task.Run(() => Mobile.App.Database.SetDeviceIdAndToken(DeviceId, Token)).GetAwaiter().GetResult();
-                if (saved) Host.Say($"NOTIFICATIONS device {DeviceId} token {Token}");
+                if (Task.Run(() => Mobile.App.Database.SetDeviceIdAndToken(DeviceId, Token)).GetAwaiter().GetResult()) savedIn = Mobile.App.Database;
+                if (savedIn == Mobile.App.Database) Host.Say($"NOTIFICATIONS device {DeviceId} token {Token}");
             }
             return true;
         }
