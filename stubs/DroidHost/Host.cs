@@ -244,12 +244,12 @@ namespace DroidHost
             else if (!ShellGo(s, title)) throw new ArgumentException($"no tab '{title}'");
         }
 
-        /// <summary>Selects the Shell item or section (tab) titled so, the current item's first; activates a MenuItem.</summary>
+        /// <summary>Selects the visible Shell item or section (tab) titled so, the current item's first; activates a MenuItem.</summary>
         static bool ShellGo(Shell s, string title)
         {
-            foreach (var item in s.Items.OrderBy(i => i == s.CurrentItem ? 0 : 1))
+            foreach (var item in s.Items.Where(i => i.IsVisible).OrderBy(i => i == s.CurrentItem ? 0 : 1))
             {
-                var section = item.Items.FirstOrDefault(x => Same(x.Title, title));
+                var section = item.Items.FirstOrDefault(x => x.IsVisible && Same(x.Title, title));
                 if (section == null && !Same(item.Title, title)) continue;
                 s.FlyoutIsPresented = false;
                 if (item is IMenuItemController mi) { mi.Activate(); return true; }
@@ -486,7 +486,9 @@ namespace DroidHost
                 var item = s.CurrentItem;
                 if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title)));
                 if (item?.CurrentItem?.Items.Count > 1) Print("  TOPTABS " + string.Join(" | ", item.CurrentItem.Items.Select(x => (x == item.CurrentItem.CurrentItem ? "*" : "") + x.Title)));
-                var flyout = s.Items.Where(x => Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
+                // The entries the Android flyout lists: the shell's own grouping (visible items; tabs of AsMultipleItems items one by one).
+                var flyout = s.FlyoutBehavior == FlyoutBehavior.Disabled ? new List<string>() : ((IShellController)s).GenerateFlyoutGrouping()
+                    .SelectMany(g => g).Select(x => x is MenuItem mi ? mi.Text : (x as BaseShellItem)?.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
             }
             if (page.ToolbarItems.Count > 0) Print("  TOOLBAR " + string.Join(" | ", page.ToolbarItems.Select(t => t.Text)));
