@@ -45,6 +45,7 @@ namespace Mobile.Views
             // The current ticket count is broadcast under "ShellCounter" so the shell badge starts
             // from the existing ticket state.
             MessagingCenter.Send(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
+            _ = GetCurrentLocation();
 
         }
         private async Task GetCurrentLocation()
