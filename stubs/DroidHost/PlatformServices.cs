@@ -33,7 +33,8 @@ namespace DroidHost
     /// <summary>Downloads the APK named by the server and prints where the package installer would take it from.</summary>
     public sealed class UpdateStandIn : IUpdateService
     {
-        public static string DownloadFolder = Path.Combine(Path.GetTempPath(), "droidhost-downloads");
+        /// <summary>The app's own download folder (in the app's data folder, as Android's DownloadManager keeps it per app).</summary>
+        public static string DownloadFolder => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "Download");
 
         public async Task DownloadAndInstallApkAsync(VersionApkInfo info)
         {
@@ -43,9 +44,10 @@ namespace DroidHost
                 if (!url.IsAbsoluteUri) url = new Uri(new Uri(Mobile.App.APIBackendUrl), info.ApkUrl);
                 Host.Say($"DOWNLOAD {url}");
                 using var http = new HttpClient();
-                var bytes = await http.GetByteArrayAsync(url);
+                using var response = (await http.GetAsync(url)).EnsureSuccessStatusCode();
+                var bytes = await response.Content.ReadAsByteArrayAsync();
                 Directory.CreateDirectory(DownloadFolder);
-                var name = Path.GetFileName(url.LocalPath);
+                var name = response.Content.Headers.ContentDisposition?.FileName?.Trim('"') ?? Path.GetFileName(url.LocalPath);
                 var file = Path.Combine(DownloadFolder, string.IsNullOrEmpty(name) ? $"update-{info.ApkVersion}.apk" : name);
                 File.WriteAllBytes(file, bytes);
                 Host.Say($"INSTALL {file} ({bytes.Length} bytes, version {info.ApkVersion}) would open in the package installer");
