@@ -27,9 +27,12 @@ namespace Mobile.Tests
 
         public static string Url => Server.BaseUrl().TrimEnd('/');
 
-        public static Host Start()
+        /// <summary>Starts the app against url (default: the test run's server), which offers apkVersion as the
+        /// newest release (default: the installed version, so no update popup covers the shell).</summary>
+        public static Host Start(string url = null, string apkVersion = null)
         {
-            var url = Url;
+            url ??= Url;
+            Server.Store().Seed["version"]["ApkVersion"] = apkVersion ?? typeof(App).Assembly.GetName().Version.ToString(3);
             Environment.SetEnvironmentVariable("APIBackendUrl", url + "/");
             foreach (var key in new[] { "APIV2URL", "RegistrationApi", "LivescoreApi", "LiveOddsByPairsApi", "ConnectivityProbeUrl" })
                 Environment.SetEnvironmentVariable(key, url);
