@@ -190,7 +190,7 @@ public static class Api
         var m = x.M; var kickoff = Store.LocalNow().AddMinutes(-x.Minute / s.ClockSpeed);
         var markets = x.Odds.GroupBy(o => (s.TipOf(o.tip)?.IgraWebId ?? 0, o.g)).Select(g => new
         { MS = "OPEN", B = g.Key.g == 0 ? null : (decimal?)g.Key.g, S = g.Select(o => new { N = o.tip, O = o.odd }).ToList() }).ToList();
-        bool football = x.Code == "FU";
+        bool football = x.Code == "F";
         int quarter = Math.Min(4, (int)(x.Minute / 10) + 1);
         double clock = football ? x.Minute : x.Minute - (quarter - 1) * 10;
         return new
@@ -198,10 +198,25 @@ public static class Api
             H = new { PID = m.PID, Sifra = m.Sifra, EID = m.PID, ES = x.Finished ? "E" : "O", LigaNaziv = m.Liga.Naziv, Pocetok = kickoff.ToString("yyyy-MM-ddTHH:mm:ss"),
                       ParNaziv = m.ParNaziv, SLID = x.Slid, S = x.Code },
             P = new { N = x.Period, S = (string)null, T = new { M = ((int)clock).ToString(), S = ((int)(clock * 60 % 60)).ToString() } },
-            R = new { G = $"{x.H}-{x.A}", RC = football ? m.Cards : null, YC = football ? "1-2" : null, C = football ? "3-2" : null, S = (string)null, P = (string)null },
+            R = new { G = $"{x.H}-{x.A}", RC = football ? m.Cards : null, YC = football ? "1-2" : null, C = football ? "3-2" : null, S = (string)null, P = football ? null : $"{x.H}-{x.A}" },
+            S = Periods(m, x.Minute).Select(p => new { G = $"{p.h}-{p.a}", PN = p.name }),
             M = markets,
             TimeStampReceived = Store.LocalNow()
         };
+    }
+
+    /// <summary>Scores by period: football's first half once it is over, basketball's quarters so far.</summary>
+    static List<(int h, int a, string name)> Periods(LiveMatch l, double minute)
+    {
+        if (l.Liga.SportId != 22)
+            return minute < 45 ? new() : new() { (l.Goals.Count(g => g[0] <= 45 && g[1] == 1), l.Goals.Count(g => g[0] <= 45 && g[1] == 2), "FH") };
+        return Enumerable.Range(1, Math.Min(4, (int)(minute / 10) + 1)).Select(q =>
+        {
+            double end = Math.Min(minute, q * 10.0), start = (q - 1) * 10.0;
+            int qh = (int)(end * (double)l.PointsPerMinute[0]) - (int)(start * (double)l.PointsPerMinute[0]);
+            int qa = (int)(end * (double)l.PointsPerMinute[1]) - (int)(start * (double)l.PointsPerMinute[1]);
+            return (qh, qa, "Q" + q);
+        }).ToList();
     }
 
     /// <summary>The results feed (LiveScore / LivescoreShortModel shape): finished and coming prematch matches, and the live ones.</summary>
@@ -234,13 +249,7 @@ public static class Api
             var x = s.LiveState(l, tick);
             bool football = l.Liga.SportId != 22;
             int sid = x.Finished ? 4 : football ? (x.Minute < 45 ? 1 : 3) : 1;
-            string set = football ? null : string.Join(", ", Enumerable.Range(1, Math.Min(4, (int)(x.Minute / 10) + 1)).Select(q =>
-            {
-                double end = Math.Min(x.Minute, q * 10.0), start = (q - 1) * 10.0;
-                int qh = (int)(end * (double)l.PointsPerMinute[0]) - (int)(start * (double)l.PointsPerMinute[0]);
-                int qa = (int)(end * (double)l.PointsPerMinute[1]) - (int)(start * (double)l.PointsPerMinute[1]);
-                return $"{qh}:{qa}";
-            }));
+            string set = football ? null : string.Join(", ", Periods(l, x.Minute).Select(p => $"{p.h}:{p.a}"));
             var ht = football && x.Minute >= 45 ? $"{l.Goals.Count(g => g[0] <= 45 && g[1] == 1)}:{l.Goals.Count(g => g[0] <= 45 && g[1] == 2)}" : null;
             var localKick = Store.LocalNow().AddMinutes(-x.Minute / s.ClockSpeed);
             list.Add(Row(l.PID, l.Sifra, l.ParNaziv, l.Liga, TimeZoneInfo.ConvertTimeFromUtc(s.StartedUtc.AddMinutes(-l.StartedMinutesAgo), s.Zone), sid, x.H, x.A, ht,

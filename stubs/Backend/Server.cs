@@ -282,7 +282,7 @@ public class Store
                 odds.Add((tip, g, Math.Round((decimal)odd, 2)));
             }
         }
-        return new LiveSnap(m, t, 1000 + t, minute, h, a, finished, period, football ? "FU" : "B", odds);
+        return new LiveSnap(m, t, 1000 + t, minute, h, a, finished, period, football ? "F" : "B", odds);
     }
 
     /// <summary>Current odd of a tip: live feed for live matches, the offer otherwise; null when not offered.</summary>
