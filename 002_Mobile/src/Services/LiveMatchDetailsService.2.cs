@@ -102,7 +102,7 @@ namespace Mobile.Services
             }
             catch (Exception ex)
             {
-                MessagingCenter.Send<string>("CallAlert", ex.Message);
+                MessagingCenter.Send(this, "CallAlert", ex.Message);
                 return false;
             }
         }
