@@ -319,6 +319,9 @@ namespace Mobile.Services
                 // A new dictionary is assigned rather than cleared, so anyone holding the old one
                 // keeps stale data.
                 DictionaryGrouped = new Dictionary<int, ObservableCollection<Grouping<string, LivescorePair>>>();
+                // Another date's results take no changes: with the cursor at 0 PullOddsChanges
+                // fetches nothing until AllOnStart loads today again.
+                App.SPLIDLIvescore = 0;
                 //Groupiraj po sportovi
                 foreach (var s in livescores)
                 {
