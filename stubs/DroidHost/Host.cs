@@ -31,6 +31,7 @@ namespace DroidHost
 
         readonly StringBuilder output = new StringBuilder();
         readonly List<object> alerts = new List<object>();
+        DatePicker dateDialog;
         List<Page> shown = new List<Page>();
         Shell shell;
 
@@ -152,7 +153,13 @@ namespace DroidHost
         /// <summary>Sets IsPlatformEnabled on an element and its descendants, as creating renderers would.</summary>
         static void Enable(Element e)
         {
-            if (e is VisualElement ve && !ve.IsPlatformEnabled) ve.IsPlatformEnabled = true;
+            if (e is VisualElement ve && !ve.IsPlatformEnabled)
+            {
+                ve.IsPlatformEnabled = true;
+                // a date picker's renderer opens the date dialog when the picker is focused (also a hidden one)
+                if (e is DatePicker dp) dp.FocusChangeRequested += (s, a) => { if (a.Focus && Current != null) { Current.dateDialog = dp; Current.Print($"DATE DIALOG {NameOf(dp)}: {dp.Date:yyyy-MM-dd} (pick {NameOf(dp)} DATE)"); } };
+            }
+            if (e is Page pg && Shell.GetTitleView(pg) is View tv) Enable(tv);
             if (e is Shell) return; // each Shell page is enabled when it is shown
             foreach (var c in ((IElementController)e).LogicalChildren.ToList()) Enable(c);
         }
@@ -283,7 +290,9 @@ namespace DroidHost
         void Pick(string rest)
         {
             var (target, value) = Split2(rest);
-            switch (Find(target, x => x is Picker || x is DatePicker || x is TimePicker))
+            var open = dateDialog != null && NameOf(dateDialog) == target ? dateDialog : null;
+            dateDialog = null;
+            switch (open ?? Find(target, x => x is Picker || x is DatePicker || x is TimePicker))
             {
                 case Picker p:
                     int i = p.Items.ToList().FindIndex(x => Same(x, value));
@@ -401,6 +410,7 @@ namespace DroidHost
             if (root is VisualElement ve && !ve.IsVisible) yield break;
             yield return (root, depth);
             if (root is ListView || root is ItemsView) yield break;
+            if (root is Page pg && Shell.GetTitleView(pg) is View tv) foreach (var x in Flatten(tv, depth + 1)) yield return x;
             var children = root is ViewCell vc ? new Element[] { vc.View } : ((IElementController)root).LogicalChildren.ToArray();
             foreach (var c in children) if (c != null) foreach (var x in Flatten(c, depth + 1)) yield return x;
         }
