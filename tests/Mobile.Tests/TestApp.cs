@@ -27,9 +27,10 @@ namespace Mobile.Tests
 
         public static string Url => Server.BaseUrl().TrimEnd('/');
 
-        public static Host Start()
+        /// <summary>url: another stand-in server (e.g. one started from a test's own seed).</summary>
+        public static Host Start(string url = null)
         {
-            var url = Url;
+            url ??= Url;
             Environment.SetEnvironmentVariable("APIBackendUrl", url + "/");
             foreach (var key in new[] { "APIV2URL", "RegistrationApi", "LivescoreApi", "LiveOddsByPairsApi", "ConnectivityProbeUrl" })
                 Environment.SetEnvironmentVariable(key, url);
@@ -37,6 +38,10 @@ namespace Mobile.Tests
             Environment.SetEnvironmentVariable("LiveDetailsMatchApi", url + "/api/LiveOdds/GetByParIDs?SLID=");
             Environment.SetEnvironmentVariable("MOBILE_DATA_DIR", Path.Combine(Path.GetTempPath(), "mobile-tests", Guid.NewGuid().ToString("N")));
             MemoryDeserializer.Store.Clear();
+            // the app's statics as a fresh process has them: the offer loads on the first tab, live feeds start from 0
+            App.firstRunMaster = true;
+            App.firstRunStartPage = false;
+            App.SLID = App.SPLIDLIvescore = App.SelectedSportLiveMatch = 0;
             DroidServices.Register();
             return Host.Start(() => new App());
         }
