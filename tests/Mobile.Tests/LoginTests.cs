@@ -166,17 +166,25 @@ namespace Mobile.Tests
         [Fact]
         public void J27_bonus_is_offered_chosen_and_kept_by_the_server()
         {
-            lock (S.Gate) U("test").ChosenBonus = null;
+            int inbox;
+            lock (S.Gate) { U("test").ChosenBonus = null; inbox = U("test").Inbox.Count; }
             using var host = TestApp.Start();
-            Assert.Contains("ALERT Aktivacija na bonus", Login(host, "test"));
-            host.Execute("answer Da");
-            host.Execute("answer Ne");
-            Assert.Contains("Bonus dobredojde 100%", host.Execute("show"));
-            host.Execute("row bonusList 0");
-            Assert.Contains("Dobivate 100%", host.Execute("show"));
-            host.Execute("tap Da");
-            Assert.Equal(1, U("test").ChosenBonus?.ConfigId);
-            Assert.DoesNotContain("ALERT Aktivacija", host.Execute("tab Oblozuvanje vo zivo"));
+            try
+            {
+                Assert.Contains("ALERT Aktivacija na bonus", Login(host, "test"));
+                host.Execute("answer Da");
+                host.Execute("answer Ne");
+                Assert.Contains("Bonus dobredojde 100%", host.Execute("show"));
+                host.Execute("row bonusList 0");
+                Assert.Contains("Dobivate 100%", host.Execute("show"));
+                host.Execute("tap Da");
+                Assert.Equal(1, U("test").ChosenBonus?.ConfigId);
+                Assert.DoesNotContain("ALERT Aktivacija", host.Execute("tab Oblozuvanje vo zivo"));
+            }
+            finally
+            {
+                lock (S.Gate) { U("test").ChosenBonus = null; U("test").Inbox.RemoveRange(inbox, U("test").Inbox.Count - inbox); }
+            }
         }
 
         [Fact]

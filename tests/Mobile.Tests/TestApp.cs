@@ -27,7 +27,7 @@ namespace Mobile.Tests
 
         public static string Url => Server.BaseUrl().TrimEnd('/');
 
-        /// <summary>Starts the app against url (default: the test run's server), which offers apkVersion as the
+        /// <summary>Starts the app against url (default: the test run's server; or another stand-in server, e.g. one started from a test's own seed), which offers apkVersion as the
         /// newest release (default: the installed version, so no update popup covers the shell).</summary>
         public static Host Start(string url = null, string apkVersion = null)
         {
@@ -40,6 +40,10 @@ namespace Mobile.Tests
             Environment.SetEnvironmentVariable("LiveDetailsMatchApi", url + "/api/LiveOdds/GetByParIDs?SLID=");
             Environment.SetEnvironmentVariable("MOBILE_DATA_DIR", Path.Combine(Path.GetTempPath(), "mobile-tests", Guid.NewGuid().ToString("N")));
             MemoryDeserializer.Store.Clear();
+            // the app's statics as a fresh process has them: the offer loads on the first tab, live feeds start from 0
+            App.firstRunMaster = true;
+            App.firstRunStartPage = false;
+            App.SLID = App.SPLIDLIvescore = App.SelectedSportLiveMatch = 0;
             DroidServices.Register();
             return Host.Start(() => new App());
         }
