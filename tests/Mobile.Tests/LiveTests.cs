@@ -25,6 +25,7 @@ namespace Mobile.Tests
             var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
             seed["liveTickSeconds"] = 1;
             seed["liveClockSpeed"] = 60;
+            seed["version"]["ApkVersion"] = typeof(App).Assembly.GetName().Version.ToString(3);
             seed["live"][0]["Goals"] = new JArray(Enumerable.Range(24, 60).Select(m => new JArray(m, m % 2 + 1)));
             var path = Path.GetTempFileName();
             File.WriteAllText(path, seed.ToString());
