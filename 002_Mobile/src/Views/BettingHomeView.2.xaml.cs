@@ -18,6 +18,7 @@ namespace Mobile.Views
         {
             InitializeComponent();
             BindingContext = vm = new HomePromotedViewModel();
+            vm.InitialOnStart(App.SelectedSportMaster);
         }
 
         /// <summary>

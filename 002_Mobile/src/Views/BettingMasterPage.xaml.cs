@@ -45,8 +45,8 @@ namespace Mobile.Views
             shownSportId = sportId;
             App.SelectedSportMaster = sportId;
             vm.SelectedSportID = sportId;
-            // Sport ids -2 (most played) and -1 (popular leagues) load the top leagues.
-            SelectedSportContent.Content = new AllLeaguesForSelectedSport(sportId);
+            // Sport id -2 (most played) shows the promoted bets; -1 (popular leagues) loads the top leagues.
+            SelectedSportContent.Content = sportId == -2 ? new BettingHomeView() : (View)new AllLeaguesForSelectedSport(sportId);
         }
     }
 }
