@@ -7,8 +7,11 @@ namespace Mobile.Models
     /// <summary>
     /// A prematch match row of the league, sport and promoted lists, built by DataBroker.
     /// </summary>
-    public class Pair
+    public class Pair : MvvmHelpers.ObservableObject
     {
+        string k0, k1, k2, kOver, kUnder, border;
+        ObservableCollection<Tipovi> listCoefficients;
+
         public int PID { get; set; }
         public string PN { get; set; }
         public DateTime DI { get; set; }
@@ -19,20 +22,20 @@ namespace Mobile.Models
         public int BT { get; set; }
         public int SID { get; set; }
         public string SN { get; set; }
-        public string K0 { get; set; }
-        public string K1 { get; set; }
-        public string K2 { get; set; }
+        public string K0 { get => k0; set => SetProperty(ref k0, value); }
+        public string K1 { get => k1; set => SetProperty(ref k1, value); }
+        public string K2 { get => k2; set => SetProperty(ref k2, value); }
         public string K0Tid { get; set; }
         public string K2Tid { get; set; }
-        public string KOver { get; set; }
-        public string KUnder { get; set; }
-        public string Border { get; set; }
+        public string KOver { get => kOver; set => SetProperty(ref kOver, value); }
+        public string KUnder { get => kUnder; set => SetProperty(ref kUnder, value); }
+        public string Border { get => border; set => SetProperty(ref border, value); }
         public bool IsTopBet { get; set; }
-        public ObservableCollection<Tipovi> ListCoefficients { get; set; }
+        public ObservableCollection<Tipovi> ListCoefficients { get => listCoefficients; set => SetProperty(ref listCoefficients, value); }
 
-        /// <summary>The home and away sides of the match name "Host - Visitor".</summary>
-        public string Host => PN?.Split(new[] { " - " }, 2, StringSplitOptions.None)[0];
-        public string Visitor => PN != null && PN.Contains(" - ") ? PN.Split(new[] { " - " }, 2, StringSplitOptions.None)[1] : null;
+        /// <summary>The home and away sides of the match name "Host : Visitor", split as the live models split it.</summary>
+        public string Host => PN?.Split(':')[0].TrimEnd();
+        public string Visitor => PN != null && PN.Contains(":") ? PN.Split(':')[1].TrimStart() : null;
         public string DisplayDI => CalculateDayOrDateMobile.CalculateDayOrDate(DI.ToString()) + ", " + DI.ToString("HH:mm");
 
         /// <summary>

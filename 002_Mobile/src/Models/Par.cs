@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mobile.Helpers;
 using Newtonsoft.Json;
 
 namespace Mobile.Models
@@ -18,5 +19,10 @@ namespace Mobile.Models
         public int SportId { get; set; }
         [JsonProperty("IGTG")]
         public List<TipoviGroups> TGroups { get; set; }
+
+        /// <summary>The header of the match-details page, as Pair shows it.</summary>
+        public string Host => PN?.Split(':')[0].TrimEnd();
+        public string Visitor => PN != null && PN.Contains(":") ? PN.Split(':')[1].TrimStart() : null;
+        public string DisplayDI => CalculateDayOrDateMobile.CalculateDayOrDate(DI.ToString()) + ", " + DI.ToString("HH:mm");
     }
 }
