@@ -855,7 +855,7 @@ namespace Mobile.Services
                                 {
                                     TID = GetIgraNaziv(t.TipID, model.jazik),
                                     TNC = t.TipID,
-                                    KV = GetKvota(p.ParTipovi, t.TipID) == null ? "-" : GetKvota(p.ParTipovi, t.TipID).ToString(),
+                                    KV = GetKvota(p.ParTipovi, t.TipID) == null ? "-" : GetKvota(p.ParTipovi, t.TipID).Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
                                     G = GetGranica(p.ParTipovi, t.TipID),
                                     TNP = GetTipNaziv(t.TipID, model.jazik),
                                     IGTG = GetIgraWebId(t.TipID),
@@ -947,7 +947,7 @@ namespace Mobile.Services
                                 {
                                     TID = GetIgraNaziv(t.TipID, model.jazik),
                                     TNC = t.TipID,
-                                    KV = GetKvota(p.ParTipovi, t.TipID) == null ? "-" : GetKvota(p.ParTipovi, t.TipID).ToString(),
+                                    KV = GetKvota(p.ParTipovi, t.TipID) == null ? "-" : GetKvota(p.ParTipovi, t.TipID).Value.ToString(System.Globalization.CultureInfo.InvariantCulture),
                                     G = GetGranica(p.ParTipovi, t.TipID),
                                     TNP = GetTipNaziv(t.TipID, model.jazik),
                                     IGTG = GetIgraWebId(t.TipID),
@@ -1123,7 +1123,7 @@ namespace Mobile.Services
                                 item.ListCoefficients.Add(new Mobile.Models.Tipovi
                                 {
                                     PID = item.PID,
-                                    K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(),
+                                    K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(System.Globalization.CultureInfo.InvariantCulture),
                                     G = ParovBase.ParTipovi.FirstOrDefault().Granica,
                                     TID = ParovBase.ParTipovi.FirstOrDefault().TipID,
                                     TP = this.GetTipNaziv(ParovBase.ParTipovi.FirstOrDefault().TipID, App.Language)
@@ -1131,7 +1131,7 @@ namespace Mobile.Services
                                 item.ListCoefficients.Add(new Mobile.Models.Tipovi
                                 {
                                     PID = item.PID,
-                                    K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(),
+                                    K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(System.Globalization.CultureInfo.InvariantCulture),
                                     G = ParovBase.ParTipovi.ElementAtOrDefault(1).Granica,
                                     TID = ParovBase.ParTipovi.ElementAtOrDefault(1).TipID,
                                     TP = this.GetTipNaziv(ParovBase.ParTipovi.ElementAtOrDefault(1).TipID, App.Language)

@@ -169,10 +169,8 @@ namespace Mobile.ViewModels
 
             List<string> pairOddsIds = pairTipoviTemp.Select(t => t.TID + "," + t.G).ToList();
 
-            // The key uses the current culture's decimal text while stored limits use invariant
-            // text. Where the culture's decimal separator is a comma, a match with a fractional
-            // limit may fail, and then the odd is removed rather than added.
-            if (selectedTip.isTipSelected && !pairOddsIds.Contains(selectedTip.TipId.ToString() + "," + selectedTip.Granica.ToString()))
+            // The key uses the invariant text of the limit, as the stored limits do.
+            if (selectedTip.isTipSelected && !pairOddsIds.Contains(selectedTip.TipId.ToString() + "," + selectedTip.Granica?.ToString(CultureInfo.InvariantCulture)))
             {
                 AddOddInPair(selectedTip.Granica.Value, selectedTip.Kvota, selectedTip.TipId, selectedTip.IgraNaziv, selectedTip.TezOrder, selectedTip.TipPecati, selectedTip.ParId);
             }

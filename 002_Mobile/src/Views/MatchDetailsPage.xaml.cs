@@ -1,6 +1,7 @@
 using Mobile.Models;
 using Mobile.ViewModels;
 using System;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -70,7 +71,7 @@ namespace Mobile.Views
               }
 
                 // The slip is checked and updated even when the storage toggle failed.
-                if (TicketSelectedDataViewModel.IsOddSelectable(selectedParId, selectedTipId, null, Convert.ToDecimal(selectedTip.K)))
+                if (TicketSelectedDataViewModel.IsOddSelectable(selectedParId, selectedTipId, null, Convert.ToDecimal(selectedTip.K, CultureInfo.InvariantCulture)))
                 {
                     TipMin xtm = new TipMin
                     {
@@ -79,7 +80,7 @@ namespace Mobile.Views
                         ParNaziv = selectedPar.PN,
                         Granica = selectedTip.G,
                         IgraNaziv = selectedTip.IN,
-                        Kvota = Convert.ToDecimal(selectedTip.K),
+                        Kvota = Convert.ToDecimal(selectedTip.K, CultureInfo.InvariantCulture),
                         TipPecati = selectedTip.TPGDisplay,
                         isTipSelected = selectedTip.IsSelected,
                         TipId = selectedTip.TID,
