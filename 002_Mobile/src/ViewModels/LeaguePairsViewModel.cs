@@ -402,8 +402,7 @@ namespace Mobile.ViewModels
 
         /// <summary>
         /// Entry load for a league. The sport, league name and title are taken from the first
-        /// match. An empty league throws at Items[0] and is swallowed, so IsEmptySource is not
-        /// updated.
+        /// match; an empty league only shows the empty view.
         /// </summary>
         public async Task ExecuteLoadParoviItemsCommand(int lid)
         {
@@ -417,6 +416,12 @@ namespace Mobile.ViewModels
 
                 var data = await DataStoreParovi.GetItemsAsync(lid, true);
                 Items = new ObservableCollection<Pair>(data);
+                if (Items.Count == 0)
+                {
+                    IsEmptySource = true;
+                    VisibleLoad = false;
+                    return;
+                }
 
                 SelectedSportID = Items[0].SID;
                 LeagueName = Items[0].LN;

@@ -64,7 +64,7 @@ namespace Mobile.Views {
                 innerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.9, GridUnitType.Star) });
 
                 var favoriteButton = new Button {
-                    Image = (FileImageSource)GetResource("Img_favstar_inactive"),
+                    Image = (string)GetResource("Img_favstar_inactive"),
                     BackgroundColor = Color.Transparent,
                     WidthRequest = 15,
                     Padding = new Thickness(0),
