@@ -358,7 +358,7 @@ namespace DroidHost
 
         // ---------------------------------------------------------------- looking at the screen
 
-        sealed class Rows { public object source; public List<(object item, Element view, int group, int inGroup)> list = new List<(object, Element, int, int)>(); }
+        sealed class Rows { public object source, template; public List<(object item, Element view, int group, int inGroup)> list = new List<(object, Element, int, int)>(); }
         static readonly ConditionalWeakTable<Element, Rows> rowCache = new ConditionalWeakTable<Element, Rows>();
 
         /// <summary>The rows of a list, each created from the item template with the item as BindingContext (kept while the items stay the same, so taps land on the views shown).</summary>
@@ -379,11 +379,11 @@ namespace DroidHost
                 else items.Add((x, 0, items.Count));
             }
             var rows = rowCache.GetValue(list, _ => new Rows());
-            var fresh = new Rows { source = source };
+            var fresh = new Rows { source = source, template = template };
             for (int i = 0; i < items.Count; i++)
             {
                 var (item, g, k) = items[i];
-                if (rows.source == source && i < rows.list.Count && Equals(rows.list[i].item, item)) { fresh.list.Add(rows.list[i]); continue; }
+                if (rows.source == source && rows.template == template && i < rows.list.Count && Equals(rows.list[i].item, item)) { fresh.list.Add(rows.list[i]); continue; }
                 var t = template is DataTemplateSelector sel ? sel.SelectTemplate(item, list) : template;
                 var view = t?.CreateContent() as Element ?? (list is ListView ? new TextCell { Text = item?.ToString() } : new Label { Text = item?.ToString() });
                 view.BindingContext = item;
@@ -484,7 +484,7 @@ namespace DroidHost
             if (s != null && !(modal.Length > 0))
             {
                 var item = s.CurrentItem;
-                if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title)));
+                if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title + (string.IsNullOrEmpty(Xam.Shell.Badge.Badge.GetText(x)) ? "" : $" ({Xam.Shell.Badge.Badge.GetText(x)})"))));
                 if (item?.CurrentItem?.Items.Count > 1) Print("  TOPTABS " + string.Join(" | ", item.CurrentItem.Items.Select(x => (x == item.CurrentItem.CurrentItem ? "*" : "") + x.Title)));
                 var flyout = s.Items.Where(x => Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
