@@ -27,9 +27,15 @@ namespace Mobile.Tests
 
         public static string Url => Server.BaseUrl().TrimEnd('/');
 
-        public static Host Start()
+        /// <summary>url: another stand-in server (e.g. one started on a second seed); the default is Server.</summary>
+        public static Host Start(string url = null)
         {
-            var url = Url;
+            url ??= Url;
+            // The static start values of a fresh process.
+            App.firstRunMaster = true;
+            App.firstRunStartPage = false;
+            App.SelectedSportMaster = -2;
+            App.LASTRVV = null;
             Environment.SetEnvironmentVariable("APIBackendUrl", url + "/");
             foreach (var key in new[] { "APIV2URL", "RegistrationApi", "LivescoreApi", "LiveOddsByPairsApi", "ConnectivityProbeUrl" })
                 Environment.SetEnvironmentVariable(key, url);

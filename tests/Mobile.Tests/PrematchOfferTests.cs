@@ -1,0 +1,205 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Backend;
+using DroidHost;
+using Mobile.Models;
+using Mobile.ViewModels;
+using MobileCommon;
+using Xunit;
+
+namespace Mobile.Tests
+{
+    /// <summary>The prematch offer of the betting tab (J1–J6, J34) and the rules it rests on.</summary>
+    public class PrematchOfferTests
+    {
+        static readonly Lazy<string> SecondSeed = new Lazy<string>(() =>
+            Server.Start(Path.Combine(AppContext.BaseDirectory, "seed-offer2.json")).BaseUrl().TrimEnd('/'));
+
+        static string Do(Host host, params string[] lines) => string.Concat(lines.Select(host.Execute));
+
+        static T Vm<T>(Host host) => host.Run(() => (T)host.CurrentPage.BindingContext);
+
+        [Fact]
+        public void J1_the_tab_opens_on_most_played_with_the_promoted_bets_and_a_sport_shows_its_leagues()
+        {
+            using var host = TestApp.Start();
+            var screen = host.Execute("show");
+            Assert.Matches("\"Najigrani\"[^$]*\"Popularni ligi\"[^$]*\"Fudbal\"[^$]*ListView lstview[^$]*\"Arsenal : Chelsea\"", screen);
+
+            screen = Do(host, "row sportCW 2", "show");
+            Assert.Contains("[2] \"Prva MFL\" \"3\"", screen);
+            Assert.DoesNotContain("lstview", screen);
+        }
+
+        [Fact]
+        public void J2_a_time_chip_opens_the_sports_matches_of_that_window()
+        {
+            using var host = TestApp.Start();
+            var screen = Do(host, "row sportCW 2", "tap 3 Casa", "show");
+            Assert.Contains("NAV //BettingMasterPage/AllPairsForSelectedSport", screen);
+            Assert.Contains("\"Arsenal\" \"Chelsea\"", screen);
+            Assert.DoesNotContain("Tottenham", screen);
+            Assert.Equal(3, Vm<AllPairsSelectedSportViewModel>(host).Hours);
+        }
+
+        [Fact]
+        public void J3_an_odd_of_a_sports_match_goes_on_the_slip_and_the_match_opens_its_details()
+        {
+            using var host = TestApp.Start();
+            var screen = Do(host, "row sportCW 4", "tap Site", "tap 2.05", "show");
+            Assert.Contains("\"Djokovic N.\" \"Alcaraz C.\" \"Denes", screen);
+            Assert.Contains("Tiket (1)", screen);
+            Assert.True(Vm<AllPairsSelectedSportViewModel>(host).DataPairs[0].ListCoefficients[0].IsSelected);
+            Assert.Contains("/AllPairsForSelectedSport/MatchDetailsPage", host.Execute("tap Djokovic N."));
+        }
+
+        [Fact]
+        public void J4_a_league_shows_the_picked_market_and_its_odds_go_on_the_slip()
+        {
+            using var host = TestApp.Start();
+            var screen = Do(host, "row sportCW 2", "tap Premier Liga", "pick betGamePicker Dvojna sansa", "tap 1.80", "show");
+            Assert.Contains("Label: \"1X\"", screen);
+            Assert.Contains("[0] \"Arsenal\" \"Chelsea\" \"Denes", screen);
+            Assert.Contains("\"1.14\" \"1.80\"", screen);
+            Assert.Contains("Tiket (1)", screen);
+            var tip = Vm<LeaguePairsViewModel>(host).Items[0].ListCoefficients[1];
+            Assert.Equal((85, App.OddButtonSelected), (tip.TID, tip.ButtonColor));
+
+            screen = Do(host, "go LeaguePairsPage?leagueId=999", "show");
+            Assert.Contains("labelEmptyView: \"Nema podatoci\"", screen);
+        }
+
+        [Fact]
+        public void J5_a_promoted_odd_goes_on_the_slip_and_the_match_opens_its_details()
+        {
+            using var host = TestApp.Start();
+            Assert.Contains("Tiket (1)", Do(host, "tap 1.85", "show"));
+            Assert.Contains("NAV //BettingMasterPage/MatchDetailsPage", host.Execute("tap Real Madrid : Sevilla"));
+            Assert.Contains("Label: \"Sevilla\"", host.Execute("show"));
+        }
+
+        [Fact]
+        public void J6_match_details_show_every_market_a_group_tab_filters_them_and_an_odd_goes_on_the_slip()
+        {
+            using var host = TestApp.Start();
+            var screen = Do(host, "go MatchDetailsPage?matchId=1001", "show");
+            Assert.Contains("Label: \"Arsenal\"", screen);
+            Assert.Contains("[0] \"1\" Odd=\"1.85\" \"X\" Odd=\"3.60\" \"2\" Odd=\"4.20\"", screen);
+            Assert.Contains("[3] \"GG\" Odd=\"1.70\"", screen);
+
+            screen = Do(host, "tap GOLOVI I POENI", "tap 1.95", "show");
+            Assert.Contains("[0] \"Pomalku\" Odd=\"1.95\"", screen);
+            Assert.DoesNotContain("\"1X\"", screen);
+            Assert.Contains("Tiket (1)", screen);
+        }
+
+        [Fact]
+        public void J34_search_filters_the_team_list_as_typed()
+        {
+            using var host = TestApp.Start();
+            var screen = Do(host, "go SearchPage", "type searchBar real", "show");
+            Assert.Contains("[0] \"Real Madrid\"", screen);
+            Assert.DoesNotContain("Barcelona", screen);
+        }
+
+        [Theory]
+        [InlineData("3")]
+        [InlineData("12")]
+        [InlineData("24")]
+        [InlineData("48")]
+        [InlineData("100")]
+        public void A_time_window_holds_the_matches_starting_in_it_by_Macedonian_time(string filter)
+        {
+            using var host = TestApp.Start();
+            var now = App.MkTIme();
+            var (from, to) = filter switch
+            {
+                "24" => (now, now.AddDays(1).Date),
+                "48" => (now.AddDays(1).Date, now.AddDays(2).Date),
+                "100" => (now, now.AddDays(365)),
+                _ => (now, now.AddHours(int.Parse(filter))),
+            };
+            var expected = TestApp.Server.Store().Matches.Where(m => m.Liga.SportId == 0 && m.Datum > from && m.Datum < to).Select(m => m.ParID).OrderBy(x => x);
+            var pairs = host.Run(() => App.Broker.GetAllPairsBySportId(new FilterJazikModel { filter = filter, id = 0, jazik = App.Language })).Result;
+            Assert.Equal(expected, pairs.Select(p => p.PID).OrderBy(x => x));
+        }
+
+        [Theory]
+        [InlineData(0, "Premier Liga", 0)]
+        [InlineData(22, "NBA", 0)]
+        [InlineData(22, "NBA Player Points", 3)]
+        [InlineData(7, "Player Hits", 3)]
+        [InlineData(37, "WTA Rim", 1)]
+        [InlineData(45, "", 1)]
+        [InlineData(25, "Gran Pri", 2)]
+        public void The_odds_columns_follow_the_sport(int sport, string league, int columns)
+        {
+            Assert.Equal(columns, new Pair { SID = sport, LN = league }.ThreeTwoOneWayOrOverUnder);
+        }
+
+        [Fact]
+        public void On_another_offer_sports_and_leagues_follow_their_weights_and_each_sport_its_columns()
+        {
+            using var host = TestApp.Start(SecondSeed.Value);
+            Assert.Matches("\"Kosarka\"[^$]*\"Formula 1\"[^$]*\"Tenis\"[^$]*\"Fudbal\"", host.Execute("show"));
+            var screen = Do(host, "row sportCW 2", "show");
+            Assert.Matches("\\[0\\] \"ABA Liga\" \"2\"\\s+\\[1\\] \"NBA Player Points\" \"1\"", screen);
+
+            screen = Do(host, "tap NBA Player Points", "show");
+            Assert.Matches("Label: \"-\"\\s+Label: \"\"\\s+Label: \"\\+\"", screen);
+            Assert.Contains("\"Jokic N.\" \"Poeni\" \"Denes", screen);
+            Assert.Contains("\"1.80\" \"27.5\" \"1.95\"", screen);
+
+            Do(host, "go AllPairsForSelectedSport?sportId=25,100");
+            var vm = Vm<AllPairsSelectedSportViewModel>(host);
+            Assert.Equal((2, null, null, "1"), (vm.ThreeTwoOneWayOrOverUnder, vm.PositionOneTip, vm.PositionTwoTip, vm.PositionThreeTip));
+            Assert.Contains("\"Poveke 161.5\" Odd=\"1.85\"", Do(host, "go MatchDetailsPage?matchId=6001", "show"));
+        }
+
+        [Fact]
+        public void A_slip_takes_at_most_50_matches_but_a_picked_odd_can_always_be_taken_off()
+        {
+            using var host = TestApp.Start();
+            host.Run(() =>
+            {
+                for (int i = 1; i <= 49; i++)
+                    TicketSelectedDataViewModel.AddOrRemoveFromTicketList(new TipMin { ParId = 90000 + i, TipId = 1, Granica = 0, Kvota = 1.5m, isTipSelected = true, isLive = "0" });
+            });
+            Assert.Contains("Tiket (50)", Do(host, "row sportCW 4", "tap Site", "tap 2.05", "show"));
+            Assert.Contains("Tiket (50)", Do(host, "tap 1.55", "show"));
+            Assert.False(Vm<AllPairsSelectedSportViewModel>(host).DataPairs[1].ListCoefficients[0].IsSelected);
+            Assert.Contains("Tiket (49)", Do(host, "tap 2.05", "show"));
+        }
+
+        [Fact]
+        public void A_match_takes_three_odds_and_a_picked_limit_odd_comes_off_in_a_comma_culture()
+        {
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            var before = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = comma;
+            try
+            {
+                using var host = TestApp.Start();
+                Do(host, "go MatchDetailsPage?matchId=1001", "tap 1.85", "tap 3.60", "tap 1.95", "tap 2.05");
+                var tips = TicketSelectedDataViewModel.TiketJsStatic.tiketParovi.Single().tipoviTemp;
+                Assert.Equal(new[] { "1:0.0:1.85", "2:0.0:3.6", "103:2.5:1.95" }, tips.Select(t => $"{t.TID}:{t.G}:{t.K}"));
+
+                Do(host, "tap 1.95");
+                Assert.Equal(new[] { "1", "2" }, tips.Select(t => t.TID));
+
+                // An odd already on the slip, picked again, comes off: its key holds the limit as "2.5".
+                var over = new TipMin { ParId = 1001, TipId = 105, Granica = 2.5m, Kvota = 1.8m, isTipSelected = true, isLive = "0" };
+                host.Run(() => { TicketSelectedDataViewModel.AddOrRemoveFromTicketList(over); TicketSelectedDataViewModel.AddOrRemoveFromTicketList(over); });
+                Assert.Equal(new[] { "1", "2" }, tips.Select(t => t.TID));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = before;
+            }
+        }
+    }
+}
