@@ -43,6 +43,8 @@ namespace Mobile.Tests
             // the app's statics as a fresh process has them: the offer loads on the first tab, live feeds start from 0
             App.firstRunMaster = true;
             App.firstRunStartPage = false;
+            App.SelectedSportMaster = -2;
+            App.LASTRVV = null;
             App.SLID = App.SPLIDLIvescore = App.SelectedSportLiveMatch = 0;
             DroidServices.Register();
             return Host.Start(() => new App());
