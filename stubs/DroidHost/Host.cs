@@ -274,7 +274,9 @@ namespace DroidHost
             var (target, text) = Split2(rest);
             switch (Find(target, x => x is InputView || x is SearchBar))
             {
-                case Entry en: en.Text = text; en.SendCompleted(); break;
+                case Entry en: // as Android's keyboard: focus, text, Done (completes and clears the focus)
+                    en.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); en.Text = text; en.SendCompleted();
+                    en.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); break;
                 case SearchBar sb: sb.Text = text; ((ISearchBarController)sb).OnSearchButtonPressed(); break;
                 case InputView iv: iv.Text = text; break;
             }
@@ -484,7 +486,8 @@ namespace DroidHost
             if (s != null && !(modal.Length > 0))
             {
                 var item = s.CurrentItem;
-                if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title)));
+                if (item?.Items.Count > 1) Print("  TABS " + string.Join(" | ", item.Items.Select(x => (x == item.CurrentItem ? "*" : "") + x.Title
+                    + (string.IsNullOrEmpty(Xam.Shell.Badge.Badge.GetText(x)) ? "" : " (" + Xam.Shell.Badge.Badge.GetText(x) + ")"))));
                 if (item?.CurrentItem?.Items.Count > 1) Print("  TOPTABS " + string.Join(" | ", item.CurrentItem.Items.Select(x => (x == item.CurrentItem.CurrentItem ? "*" : "") + x.Title)));
                 var flyout = s.Items.Where(x => Shell.GetFlyoutItemIsVisible(x) && s.FlyoutBehavior != FlyoutBehavior.Disabled).Select(x => x.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
