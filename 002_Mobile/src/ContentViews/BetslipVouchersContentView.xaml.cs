@@ -23,6 +23,12 @@ namespace Mobile.ContentViews
 			vm.vmBetslip = viewModelBetslip;
 		}
 
+		protected override async void OnAppearing()
+		{
+			base.OnAppearing();
+			await vm.ExecuteGetAllUserVauchers();
+		}
+
 		private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var tap = e.CurrentSelection.FirstOrDefault() as Voucher;

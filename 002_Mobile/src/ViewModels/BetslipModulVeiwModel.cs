@@ -280,6 +280,11 @@ namespace Mobile.ViewModels
 
                     TicketCode = res.kod;
                     IsTicketCodeVisible = true;
+
+                    // The stake left the balance: the shell shows the new one.
+                    var balance = await DependencyService.Get<IDataStoreLogin>().GetBallance();
+                    if (!string.IsNullOrEmpty(balance))
+                        MessagingCenter.Send(balance, "Ballance");
                 }
                 else
                 {
@@ -432,16 +437,9 @@ namespace Mobile.ViewModels
 
         public void SelectSystemExecute(SystemField sf)
         {
-            var field = DropDownOptionsFields.FirstOrDefault(f => f.Name == sf.Name);
-            if (field == null)
+            // The check rows write IsSelected themselves through their two-way binding.
+            if (IsMultiSystemChoice || !DropDownOptionsFields.Any(f => f.Name == sf.Name))
                 return;
-            if (IsMultiSystemChoice)
-            {
-                // The check rows bind IsChecked, which SystemField lacks, so the state they send is
-                // the one before the tap.
-                field.IsSelected = !sf.IsSelected;
-                return;
-            }
             // Radio rows are rebuilt so only the chosen one stays checked.
             DropDownOptionsFields = DropDownOptionsFields
                 .Select(f => new SystemField { Name = f.Name, IsSelected = f.Name == sf.Name && sf.IsSelected }).ToList();

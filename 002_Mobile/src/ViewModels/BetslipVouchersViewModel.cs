@@ -25,6 +25,11 @@ namespace Mobile.ViewModels
         /// </summary>
         public IDataStoreSetPostavki<Voucher> DataStoreVouchers => DependencyService.Get<IDataStoreSetPostavki<Voucher>>();
 
+        public BetslipVouchersViewModel()
+        {
+            ClosePopupCommand = new Command(ClosePopup);
+        }
+
         public List<Voucher> VouchersUserList
         {
             get { return _vouchersUserList; }

@@ -240,11 +240,13 @@ namespace Mobile.ViewModels
                 if (pairTipoviTempCount == 3)
                 {
                     currentTicketPair.T3ID = Convert.ToInt32(pairTipoviTemp[2].TID);
+                    // The initial odd goes first: the K3 setter compares with it and, as the last
+                    // odd set, decides IsUploadVisible.
+                    currentTicketPair.K3Initial = pairTipoviTemp[2].K;
                     currentTicketPair.K3 = pairTipoviTemp[2].K;
                     currentTicketPair.G3 = Convert.ToDecimal(pairTipoviTemp[2].G, CultureInfo.InvariantCulture);
                     currentTicketPair.IN3 = pairTipoviTemp[2].IN;
                     currentTicketPair.TP3 = pairTipoviTemp[2].TP;
-                    currentTicketPair.K3Initial = pairTipoviTemp[2].K;
                 }
 
 

@@ -55,9 +55,7 @@ namespace Mobile.Views
 
             CheckBox checbocSubmit = new CheckBox() { StyleId = "sysChecbocSubmit" };
 
-            // Binds to IsChecked, while the radio row binds to IsSelected, so the two lists expect
-            // items with different property names.
-            checbocSubmit.SetBinding(CheckBox.IsCheckedProperty, "IsChecked", mode: BindingMode.TwoWay);
+            checbocSubmit.SetBinding(CheckBox.IsCheckedProperty, "IsSelected", mode: BindingMode.TwoWay);
             checbocSubmit.CheckedChanged += CheckBox_CheckedChanged;
 
 
