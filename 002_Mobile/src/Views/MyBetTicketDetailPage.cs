@@ -4,12 +4,12 @@ namespace Mobile.Views
 	using global::Xamarin.Forms;
 	using global::Xamarin.Forms.Xaml;
 
-	[XamlFilePath("Views\\MyBetTicketDetailPage.xaml")]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MyBetTicketDetailPage : ContentPage
 	{
 		private sealed partial class TicketRowTemplate
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var cell = new ViewCell();

@@ -14,6 +14,7 @@ namespace Mobile.Views
         public MyBetTicketDetailPage(TiketTmplMin item)
         {
             InitializeComponent();
+            ticketPairsList.ItemTemplate = new DataTemplate(new TicketRowTemplate().LoadDataTemplate);
             BindingContext = viewModel = new MyBetTicketDetailViewModel(item);
         }
         protected override async void OnAppearing()
@@ -27,6 +28,7 @@ namespace Mobile.Views
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             await viewModel.AddPairsFromSelectedTemporaryTicketToTicket();
+            MessagingCenter.Send<string>(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
             // The absolute "//" route replaces the navigation stack, so the betting page becomes
             // the root instead of being pushed over this page.
             await Shell.Current.GoToAsync("//BettingMasterPage");
