@@ -37,6 +37,7 @@ namespace Mobile.Tests
             Environment.SetEnvironmentVariable("LiveDetailsMatchApi", url + "/api/LiveOdds/GetByParIDs?SLID=");
             Environment.SetEnvironmentVariable("MOBILE_DATA_DIR", Path.Combine(Path.GetTempPath(), "mobile-tests", Guid.NewGuid().ToString("N")));
             MemoryDeserializer.Store.Clear();
+            (App.firstRunMaster, App.firstRunStartPage) = (true, false); // as in a fresh process
             DroidServices.Register();
             return Host.Start(() => new App());
         }
