@@ -281,7 +281,9 @@ namespace DroidHost
             var (target, text) = Split2(rest);
             switch (Find(target, x => x is InputView || x is SearchBar))
             {
-                case Entry en: en.Text = text; en.SendCompleted(); break;
+                case Entry en: // as Android's keyboard: focus, text, Done (completes and clears the focus)
+                    en.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); en.Text = text; en.SendCompleted();
+                    en.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); break;
                 case SearchBar sb: sb.Text = text; ((ISearchBarController)sb).OnSearchButtonPressed(); break;
                 case InputView iv: iv.Text = text; break;
             }
