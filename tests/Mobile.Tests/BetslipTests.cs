@@ -11,9 +11,24 @@ using Xunit;
 namespace Mobile.Tests
 {
     /// <summary>The betslip (J7–J11), checking a ticket (J15) and temporary tickets (J16), run as a user runs them.</summary>
-    public class BetslipTests
+    public class BetslipTests : IDisposable
     {
         static User Test => TestApp.Server.Store().Users.First(u => u.UserName == "test");
+
+        // Each test puts the server's tickets and the user's money back, as other tests read them.
+        readonly (int tickets, decimal balance, decimal freeBet, int transactions) kept =
+            (TestApp.Server.Store().Tickets.Count, Test.Balance, Test.FreeBet, Test.Transactions.Count);
+
+        public void Dispose()
+        {
+            var store = TestApp.Server.Store();
+            lock (store.Gate)
+            {
+                store.Tickets.RemoveRange(kept.tickets, store.Tickets.Count - kept.tickets);
+                Test.Transactions.RemoveRange(kept.transactions, Test.Transactions.Count - kept.transactions);
+                (Test.Balance, Test.FreeBet) = (kept.balance, kept.freeBet);
+            }
+        }
 
         static void Run(Host host, params string[] commands)
         {

@@ -54,7 +54,9 @@ namespace Mobile.Tests
             Assert.NotEqual(0, pair.CoefficientOneOld);
             Assert.Equal<Xamarin.Forms.Color>(SetColorForCoefficcient.SetColorOlderAndNew(pair.CoefficientOneOld, pair.CoefficientOneNew), pair.CoefficcientOneTextColor);
 
-            host.Execute("tap " + pair.CoefficientTwo);
+            // The odd moves every tick, so a tap can miss the text it was read as; it is read again then.
+            for (int i = 0; i < 3 && TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0; i++)
+                host.Execute("tap " + host.Run(() => App.LiveService.DictionaryBySportPairsGrouped[0][0][0]).CoefficientTwo);
             Assert.Equal(1, TicketSelectedDataViewModel.TiketJsStatic.BrPar);
             host.Execute("tab Tiket");
             Assert.Contains("Vardar : Shkupi", host.Execute("show"));
