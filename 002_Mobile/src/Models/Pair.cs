@@ -34,9 +34,13 @@ namespace Mobile.Models
         public ObservableCollection<Tipovi> ListCoefficients { get => listCoefficients; set => SetProperty(ref listCoefficients, value); }
 
         /// <summary>The home and away sides of the match name "Host : Visitor", split as the live models split it.</summary>
-        public string Host => PN?.Split(':')[0].TrimEnd();
-        public string Visitor => PN != null && PN.Contains(":") ? PN.Split(':')[1].TrimStart() : null;
-        public string DisplayDI => CalculateDayOrDateMobile.CalculateDayOrDate(DI.ToString()) + ", " + DI.ToString("HH:mm");
+        public string Host => HostOf(PN);
+        public string Visitor => VisitorOf(PN);
+        public string DisplayDI => DisplayOf(DI);
+
+        internal static string HostOf(string pn) => pn?.Split(':')[0].TrimEnd();
+        internal static string VisitorOf(string pn) => pn != null && pn.Contains(":") ? pn.Split(':')[1].TrimStart() : null;
+        internal static string DisplayOf(DateTime di) => CalculateDayOrDateMobile.CalculateDayOrDate(di.ToString()) + ", " + di.ToString("HH:mm");
 
         /// <summary>
         /// 0 three-way (1 X 2), 1 two-way (1 2), 2 one-way (1), 3 over/under (player props), by sport

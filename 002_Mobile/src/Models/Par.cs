@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mobile.Helpers;
 using Newtonsoft.Json;
 
 namespace Mobile.Models
@@ -21,8 +20,8 @@ namespace Mobile.Models
         public List<TipoviGroups> TGroups { get; set; }
 
         /// <summary>The header of the match-details page, as Pair shows it.</summary>
-        public string Host => PN?.Split(':')[0].TrimEnd();
-        public string Visitor => PN != null && PN.Contains(":") ? PN.Split(':')[1].TrimStart() : null;
-        public string DisplayDI => CalculateDayOrDateMobile.CalculateDayOrDate(DI.ToString()) + ", " + DI.ToString("HH:mm");
+        public string Host => Pair.HostOf(PN);
+        public string Visitor => Pair.VisitorOf(PN);
+        public string DisplayDI => Pair.DisplayOf(DI);
     }
 }

@@ -99,10 +99,10 @@ namespace Mobile.ViewModels
 
         public bool IsFreeBet
         {
-            get => TicketSelectedDataViewModel.TiketJsStatic != null && TicketSelectedDataViewModel.TiketJsStatic.IsFreeBet;
+            get => TicketSelectedDataViewModel.TiketJsStatic.IsFreeBet;
             set
             {
-                if (TicketSelectedDataViewModel.TiketJsStatic == null || TicketSelectedDataViewModel.TiketJsStatic.IsFreeBet == value)
+                if (TicketSelectedDataViewModel.TiketJsStatic.IsFreeBet == value)
                     return;
                 TicketSelectedDataViewModel.TiketJsStatic.IsFreeBet = value;
                 OnPropertyChanged();
@@ -133,9 +133,6 @@ namespace Mobile.ViewModels
         /// </summary>
         public async Task SetInitalBetslipModule()
         {
-            if (TicketSelectedDataViewModel.TiketJsStatic == null)
-                TicketSelectedDataViewModel.InitializeTicketStaticObject();
-
             // Rows of pairs changed on other tabs are rebuilt.
             TiketParovi = null;
             TiketParovi = TicketSelectedDataViewModel.TiketJsStatic.tiketParovi;
@@ -152,8 +149,7 @@ namespace Mobile.ViewModels
 
             OnPropertyChanged(nameof(IsMultiSystemChoice));
             IsUploadVisible = HasPairs && TiketParovi.All(OddsUnchanged);
-            if (App.LiveOddsService != null)
-                App.LiveOddsService.AllowApiCall = true;
+            App.LiveOddsService.AllowApiCall = true;
 
             await Recalculate();
         }
@@ -167,7 +163,7 @@ namespace Mobile.ViewModels
         {
             bool online = method == (int)PaymentMethodEnum.Online;
             PlaceholderPaymentMethod = online ? TranslationsStatic.OnlineTrans : TranslationsStatic.OBKladionica;
-            IsFreeBetEnabledBetslip = online && App.IsFreeBetEnabled && App.CurrentUser?.balance != null && App.CurrentUser.balance.item2 > 0;
+            IsFreeBetEnabledBetslip = online && App.IsFreeBetEnabled && App.CurrentUser.balance != null && App.CurrentUser.balance.item2 > 0;
             IsVouchersShow = online && App.IsVouchersMoreThenOne;
             IsVouchersForUserEnabled = online;
             PaymentOptionSelected = method;
@@ -175,7 +171,7 @@ namespace Mobile.ViewModels
 
         public async Task StakeChangedExecute()
         {
-            if (StakeChangedCall || TicketSelectedDataViewModel.TiketJsStatic == null)
+            if (StakeChangedCall)
                 return;
             StakeChangedCall = true;
             try
@@ -220,8 +216,7 @@ namespace Mobile.ViewModels
         {
             var res = TicketSelectedDataViewModel.TicketClaculateRes ?? new TiketCalculateResult();
 
-            if (TicketSelectedDataViewModel.TiketJsStatic != null)
-                Uplata = TicketSelectedDataViewModel.TiketJsStatic.Uplata;
+            Uplata = TicketSelectedDataViewModel.TiketJsStatic.Uplata;
             VkupnaKvota = res.kvota;
             Kombinacii = res.komb;
             MinStake = res.minStake;
