@@ -54,10 +54,16 @@ namespace Mobile.Tests
             Assert.NotEqual(0, pair.CoefficientOneOld);
             Assert.Equal<Xamarin.Forms.Color>(SetColorForCoefficcient.SetColorOlderAndNew(pair.CoefficientOneOld, pair.CoefficientOneNew), pair.CoefficcientOneTextColor);
 
-            // The odd moves every tick, so a tap can miss the text it was read as; it is read again then.
+            // The odd moves every tick, so a tap can miss the text it was read as, or the odd can read as
+            // another label (a score, the "2" column header); it is read again at the next feed then.
+            var taps = "";
             for (int i = 0; i < 3 && TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0; i++)
-                host.Execute("tap " + host.Run(() => App.LiveService.DictionaryBySportPairsGrouped[0][0][0]).CoefficientTwo);
-            Assert.Equal(1, TicketSelectedDataViewModel.TiketJsStatic.BrPar);
+            {
+                var odd = host.Run(() => App.LiveService.DictionaryBySportPairsGrouped[0][0][0]).CoefficientTwo;
+                taps += "tap " + odd + ": " + host.Execute("tap " + odd);
+                if (TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0) taps += host.Execute("tab Oblozuvanje vo zivo") + host.Execute("wait 5");
+            }
+            Assert.True(TicketSelectedDataViewModel.TiketJsStatic.BrPar == 1, taps);
             host.Execute("tab Tiket");
             Assert.Contains("Vardar : Shkupi", host.Execute("show"));
         }
