@@ -1,4 +1,4 @@
-// Stand-in for the bookmaker's server: the paths the app's existing data stores call (notes/jobs-and-api.md §3.2).
+// Stand-in for the bookmaker's server: the paths the app's existing data stores call.
 // Base addresses: APIBackendUrl -> api/..., APIV2Url -> /Tickets/..., LiveAllMatchesApi -> api/LiveOdds/GetAll?SLID=,
 // LiveDetailsMatchApi and the slip's live odds -> api/LiveOdds/GetByParIDs?SLID=, results feed -> /Results/GetAllFlatSkr.
 // Query keys are case-insensitive and "&&" is accepted. Dates are local ISO without offset.

@@ -1,4 +1,4 @@
-// Stand-in for the bookmaker's server: paths for the data stores the app lacks (notes/jobs-and-api.md §3.3).
+// Stand-in for the bookmaker's server: paths for the data stores the app lacks.
 // All under APIBackendUrl. (B) = needs "Authorization: Bearer <jwt from api/Auth/Login>", else 401. JSON unless "text".
 //
 //  POST api/Tiket/Calculate         body TiketJS (+ IsFreeBet)                 -> TiketCalculateResult {success, msg, komb, minStake, kvota, kvotaMin,

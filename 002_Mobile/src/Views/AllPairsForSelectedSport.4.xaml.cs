@@ -121,8 +121,8 @@ namespace Mobile.Views
             oddButton.SetBinding(VisualElement.BackgroundColorProperty, coefficientPath + ".ButtonColor");
             oddButton.SetBinding(Button.BorderColorProperty, coefficientPath + ".BorderButtonColor");
             oddButton.SetBinding(Button.TextColorProperty, coefficientPath + ".ButtonTextColor");
-            // The whole Coefficient is passed, and Button_Clicked casts CommandParameter to
-            // Coefficient before executing the bet command.
+            // The whole list entry is passed, and Button_Clicked reads CommandParameter as
+            // Tipovi.
             oddButton.SetBinding(Button.CommandParameterProperty, coefficientPath);
             return oddButton;
         }

@@ -14,8 +14,7 @@ namespace Mobile.Views
     public partial class BetsTicketDetailPage : ContentPage
     {
         /// <summary>
-        /// Starts hidden; only InternetConnection and the connectivity handler change its
-        /// visibility, so nothing shows until one of them runs.
+        /// Starts hidden; nothing in the page changes its visibility.
         /// </summary>
         private StackLayout noNetwork;
 

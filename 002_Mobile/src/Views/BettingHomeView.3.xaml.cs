@@ -1,6 +1,10 @@
 using Mobile.ViewModels;
+using Mobile.Views.PopupsAndSheets;
+using MobileCommon.Common;
 using Rg.Plugins.Popup.Services;
+using SimpleToolkit.SimpleShellSample.Routing;
 using System.Collections.Concurrent;
+using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace Mobile.Views

@@ -1,5 +1,6 @@
 using Mobile.Controls;
 using Mobile.Services;
+using Mobile.Views.BetCard;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

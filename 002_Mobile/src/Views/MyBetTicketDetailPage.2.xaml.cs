@@ -1,3 +1,4 @@
+using Mobile.Extensions;
 using Mobile.Helpers;
 using Mobile.Services;
 using Mobile.ViewModels;

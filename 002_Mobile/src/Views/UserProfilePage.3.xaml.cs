@@ -13,9 +13,11 @@ using Microsoft.IdentityModel.Tokens;
 using Xamarin.Essentials;
 using MvvmHelpers;
 using MobileCommon.Helpers;
+using Mobile.Views.Popups;
 using Mobile.Helpers;
 
 
+using Rg.Plugins.Popup.Popups;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 
