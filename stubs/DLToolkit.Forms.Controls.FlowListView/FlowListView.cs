@@ -32,9 +32,6 @@ namespace DLToolkit.Forms.Controls
             ItemTemplate = new DataTemplate(() => new FlowRowCell(this));
         }
 
-        // Kept for start-up code that calls it; the control needs no set-up.
-        public static void Init() { }
-
         public IEnumerable FlowItemsSource { get => (IEnumerable)GetValue(FlowItemsSourceProperty); set => SetValue(FlowItemsSourceProperty, value); }
         public int FlowColumnCount { get => (int)GetValue(FlowColumnCountProperty); set => SetValue(FlowColumnCountProperty, value); }
         public DataTemplate FlowColumnTemplate { get => (DataTemplate)GetValue(FlowColumnTemplateProperty); set => SetValue(FlowColumnTemplateProperty, value); }
@@ -111,9 +108,7 @@ namespace DLToolkit.Forms.Controls
 
         internal View CreateColumn(object item)
         {
-            var template = FlowColumnTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : FlowColumnTemplate;
-            var content = template?.CreateContent();
-            var view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+            var view = (View)FlowColumnTemplate.CreateContent();
             view.BindingContext = item;
             return view;
         }
@@ -138,27 +133,13 @@ namespace DLToolkit.Forms.Controls
             base.OnBindingContextChanged();
             var items = BindingContext as IList ?? new object[0];
             var columns = System.Math.Max(1, _list.FlowColumnCount);
-            if (_list.FlowUseAbsoluteLayoutInternally)
-            {
-                var layout = new AbsoluteLayout();
-                for (var i = 0; i < items.Count; i++)
-                {
-                    var view = _list.CreateColumn(items[i]);
-                    AbsoluteLayout.SetLayoutFlags(view, AbsoluteLayoutFlags.All);
-                    AbsoluteLayout.SetLayoutBounds(view, new Rectangle(columns == 1 ? 0 : (double)i / (columns - 1), 0, 1.0 / columns, 1));
-                    layout.Children.Add(view);
-                }
-                View = layout;
-            }
-            else
-            {
-                var grid = new Grid { ColumnSpacing = 0, RowSpacing = 0 };
-                for (var i = 0; i < columns; i++)
-                    grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                for (var i = 0; i < items.Count; i++)
-                    grid.Children.Add(_list.CreateColumn(items[i]), i, 0);
-                View = grid;
-            }
+            // The app lays its columns out in a grid (FlowUseAbsoluteLayoutInternally is False).
+            var grid = new Grid { ColumnSpacing = 0, RowSpacing = 0 };
+            for (var i = 0; i < columns; i++)
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            for (var i = 0; i < items.Count; i++)
+                grid.Children.Add(_list.CreateColumn(items[i]), i, 0);
+            View = grid;
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Xamarin.FFImageLoading.Forms package: CachedImage, an Image whose downloaded pictures are cached for CacheDuration.
 using System;
-using System.Collections;
 using Xamarin.Forms;
 
 namespace FFImageLoading.Forms
@@ -30,15 +29,5 @@ namespace FFImageLoading.Forms
                     uri.CacheValidity = duration;
             }
         }
-    }
-
-    // The attached list of transformations (e.g. colour changes) applied to an image's picture when it is drawn.
-    public static class Transformations
-    {
-        public static readonly BindableProperty TransformationsProperty =
-            BindableProperty.CreateAttached("Transformations", typeof(IList), typeof(Transformations), null);
-
-        public static IList GetTransformations(BindableObject view) => (IList)view.GetValue(TransformationsProperty);
-        public static void SetTransformations(BindableObject view, IList value) => view.SetValue(TransformationsProperty, value);
     }
 }

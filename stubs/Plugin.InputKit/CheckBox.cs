@@ -32,9 +32,8 @@ namespace Plugin.InputKit.Shared.Controls
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
-        // Raised when the user taps the box; CheckChanged is raised on every change of IsChecked.
+        // Raised when the user taps the box.
         public event EventHandler Clicked;
-        public event EventHandler CheckChanged;
 
         void Toggle()
         {
@@ -49,7 +48,6 @@ namespace Plugin.InputKit.Shared.Controls
         void OnCheckedChanged()
         {
             _box.Text = IsChecked ? "[x]" : "[ ]";
-            CheckChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

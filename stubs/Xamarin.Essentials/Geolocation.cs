@@ -10,14 +10,10 @@ namespace Xamarin.Essentials
 
     public class GeolocationRequest
     {
+        // The machine has no location, so the request's accuracy and timeout are not kept.
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
-            DesiredAccuracy = accuracy;
-            Timeout = timeout;
         }
-
-        public GeolocationAccuracy DesiredAccuracy { get; set; }
-        public TimeSpan Timeout { get; set; }
     }
 
     public class Location
