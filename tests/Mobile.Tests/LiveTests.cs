@@ -66,6 +66,11 @@ namespace Mobile.Tests
             Assert.True(TicketSelectedDataViewModel.TiketJsStatic.BrPar == 1, taps);
             host.Execute("tab Tiket");
             Assert.Contains("Vardar : Shkupi", host.Execute("show"));
+
+            // a new shell (log in, log out, the no-internet retry) lists the live matches again, though the cursor stands past the newest change
+            host.Run(() => { App.SLID = int.MaxValue; Xamarin.Forms.Application.Current.MainPage = new Views.AppShell(); });
+            host.Execute("tab Oblozuvanje vo zivo");
+            Assert.Contains("Shkupi", host.Execute("show"));
         }
 
         [Fact]

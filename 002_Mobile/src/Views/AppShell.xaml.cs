@@ -53,6 +53,8 @@ namespace Mobile.Views
             // The current ticket count is broadcast under "ShellCounter" so the shell badge starts
             // from the existing ticket state.
             MessagingCenter.Send(TicketSelectedDataViewModel.TiketJsStatic.BrPar.ToString(), "ShellCounter");
+            // The new shell's live page pulls the live feed from its start, so it gets every live sport and match.
+            App.SLID = 0;
             _ = GetCurrentLocation();
 
         }
