@@ -101,8 +101,8 @@ namespace Mobile
             MainPage = new AppShell();
         }
 
-        /// <summary>Translations, betting settings and the currency format; polling starts once they are in.</summary>
-        static async Task StartUp()
+        /// <summary>Translations, betting settings and the currency format; polling starts once they are in. The no-internet page's retry runs it too.</summary>
+        public static async Task StartUp()
         {
             var settings = DependencyService.Get<IDataTranslationsStore>();
             isSuccessStartup = await settings.GetTranslations();
@@ -120,6 +120,12 @@ namespace Mobile
         }
 
         protected override async void OnStart()
+        {
+            await CheckVersion();
+        }
+
+        /// <summary>Opens the update popup when the server offers a newer version; at start and after the no-internet page's retry.</summary>
+        public static async Task CheckVersion()
         {
             var check = await new AppVersionProvider().IsNewReleaseAvailable();
             if (check.IsNewRelease)

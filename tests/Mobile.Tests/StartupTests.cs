@@ -76,6 +76,7 @@ namespace Mobile.Tests
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            App.postavki = null; // as a fresh process has it
             using var host = TestApp.Start($"http://127.0.0.1:{port}");
 
             Assert.False(App.isSuccessStartup);
@@ -90,10 +91,13 @@ namespace Mobile.Tests
             host.Execute("tap refreshButton");
             host.Execute("wait 3.5");
 
+            Assert.Contains("UpdatePopup (modal)", host.Execute("show")); // the seed offers a newer version
+            host.Execute("tap PODOCNA");
             var screen = host.Execute("show");
             Assert.Contains("BettingMasterPage", screen);
             Assert.Contains("Oblozuvanje", screen);
             Assert.True(App.isSuccessStartup);
+            Assert.NotNull(App.postavki.PostavkaMinUplataTiket);
             Assert.True(App.stopWatch.IsRunning);
         }
 

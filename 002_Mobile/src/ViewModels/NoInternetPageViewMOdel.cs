@@ -32,8 +32,8 @@ namespace Mobile.ViewModels
         }
 
         /// <summary>
-        /// Probes the sports endpoint; only on success does it reload translations, reset startup
-        /// state and rebuild the shell.
+        /// Probes the sports endpoint; only on success does it run App's start-up step, reset startup
+        /// state, rebuild the shell and check the version.
         /// </summary>
         public async System.Threading.Tasks.Task ExecuteTryConnect()
         {
@@ -49,16 +49,14 @@ namespace Mobile.ViewModels
                     // A failed probe throws into the empty catch, so the user stays on this page.
                     res.EnsureSuccessStatusCode();
 
-                    var transSrevice = new InitialSettingsDataStore();
-                    await transSrevice.GetTranslations();
-                    App.stopWatch.Start();
+                    await App.StartUp();
                     App.LASTRVV = null;
                     App.firstRunMaster = true;
-                    App.isSuccessStartup = true;
                     // Pauses three seconds before the main page is replaced.
                     await System.Threading.Tasks.Task.Delay(3000);
 
                     Application.Current.MainPage = new AppShell();
+                    await App.CheckVersion();
                 }
             }
             catch (System.Exception)
