@@ -200,6 +200,12 @@ namespace Mobile.Tests
             Run(host, "tap cancelSystemButton");
             Assert.Equal(("", 3), (TicketSelectedDataViewModel.TiketJsStatic.Sis, TicketSelectedDataViewModel.TiketJsStatic.Fiks));
             Assert.Equal(1, Slip(host).Kombinacii);
+
+            // 2,3/4 raises the stake 30 to the 10 combinations' minimum 50: the payouts are those of 50.
+            Pick(host, 1004, "1.50");
+            Run(host, "tab Tiket", "tap createSystemButton", "tap pairSelection", "tap pairSelection#2", "tap pairSelection#3", "tap pairSelection#4",
+                "check sysChecbocSubmit#2", "check sysChecbocSubmit#3", "tap saveSystemButton");
+            Assert.Contains("payoutMinLabel: \"13.88\"", host.Execute("show"));
         }
 
         [Theory]

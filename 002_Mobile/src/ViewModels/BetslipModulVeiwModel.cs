@@ -194,7 +194,13 @@ namespace Mobile.ViewModels
             try
             {
                 if (HasPairs)
+                {
+                    var stake = TicketSelectedDataViewModel.TiketJsStatic.Uplata;
                     await calculateMsg.SetCalculate();
+                    // A stake the calculation raised (e.g. to the combinations' minimum) is priced once more.
+                    if (TicketSelectedDataViewModel.TiketJsStatic.Uplata > stake)
+                        await calculateMsg.SetCalculate();
+                }
                 else
                     TicketSelectedDataViewModel.TicketClaculateRes = new TiketCalculateResult();
             }
