@@ -93,6 +93,7 @@ namespace Mobile.Tests
             Assert.Contains("[0] \"Pomalku\" Odd=\"1.95\"", screen);
             Assert.DoesNotContain("\"1X\"", screen);
             Assert.Contains("Tiket (1)", screen);
+            Assert.Contains("Label: \"Pomalku/Poveke\"", Do(host, "tab Tiket", "show"));
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Mobile.Models
         [JsonProperty("TNP")]
         public string TP { get; set; }
         public int PID { get; set; }
+        [JsonProperty("TID")]
         public string IN { get; set; }
         [JsonProperty("KV")]
         public string K { get; set; }
