@@ -58,6 +58,9 @@ namespace Mobile.Tests
         [Fact]
         public void J4_a_league_shows_the_picked_market_and_its_odds_go_on_the_slip()
         {
+            // Totals: Poveke made to differ from Pomalku for this run, so each button's odd tells its tip.
+            var poveke = TestApp.Server.Store().Matches.First(m => m.ParID == 2001).Odds.First(o => o[0] == 105);
+            poveke[1] = 2.10m;
             using var host = TestApp.Start();
             var screen = Do(host, "row sportCW 2", "tap Premier Liga", "pick betGamePicker Dvojna sansa", "tap 1.80", "show");
             Assert.Contains("Label: \"1X\"", screen);
@@ -69,6 +72,10 @@ namespace Mobile.Tests
 
             screen = Do(host, "go LeaguePairsPage?leagueId=999", "show");
             Assert.Contains("labelEmptyView: \"Nema podatoci\"", screen);
+
+            screen = Do(host, "go LeaguePairsPage?leagueId=20", "pick betGamePicker Vkupno poeni", "show");
+            poveke[1] = 1.87m;
+            Assert.Contains("\"1.87\" \"218.5\" \"2.10\"", screen);
         }
 
         [Fact]

@@ -338,14 +338,13 @@ namespace Mobile.ViewModels
                     if (SelectedSportID == 22)
                     {
                         // For these sport-22 tip IDs the pair is shown as over/under (layout 3).
-                        // Tip 1 is under and tip 2 is over.
                         if (tipID1 == 103 || tipID1 == 121 || tipID1 == 455)
                         {
                             ThreeTwoOneWayOrOverUnder = 3;
 
                             vpar.Border = tip1.Granica.ToString();
-                            vpar.KUnder = tip1.K;
-                            vpar.KOver = tip2.K;
+                            vpar.KOver = tip1.K;
+                            vpar.KUnder = tip2.K;
 
                             PositionOneShortName = "-";
                             PositionTwoShortName = null;
@@ -357,8 +356,7 @@ namespace Mobile.ViewModels
                                 PositionOneShortName = "1";
                                 PositionThreeShortName = "2";
                             }
-                            // For this ID the two tips are mapped in the opposite order, and the
-                            // labels change to combined outcomes.
+                            // For this ID the labels change to combined outcomes.
                             if (tipID1 == 455)
                             {
                                 vpar.KUnder = tip2.K;
