@@ -146,6 +146,8 @@ namespace Mobile.Tests
 
                 host.Execute("tap Next");
                 Assert.Contains("BtnNext: \"Next\" (disabled)", host.Execute("show"));
+                host.Execute("tap Prev");
+                Assert.DoesNotContain("BtnNext: \"Next\" (disabled)", host.Execute("show"));
             }
             finally
             {

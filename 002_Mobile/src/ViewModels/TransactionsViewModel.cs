@@ -39,6 +39,7 @@ namespace Mobile.ViewModels
                 {
                     page = page - 1;
                     this.PrevIsEnabled = true;
+                    this.NextIsEnabled = true;
                     this.CurrentPage = page;
                 }
 
@@ -47,7 +48,7 @@ namespace Mobile.ViewModels
             NextButtonCommand = new Xamarin.Forms.Command(async () =>
             {
                 // The last page is the ceiling of total / size, for example 41 items at 20 per
-                // page give 3 pages. NextIsEnabled is never set back to true once cleared here.
+                // page give 3 pages.
                 if (page == (total + size - 1) / size)
                     this.NextIsEnabled = false;
                 else
