@@ -72,7 +72,6 @@ namespace Mobile
             DependencyService.Register<IDataStoreGetListByIDSport<Pair>, ParoviDataStore>();
             DependencyService.Register<IDataStoreGetListByID<Pair>, ParoviDataStore>();
             DependencyService.Register<IDataGetAllPromoted<Pair>, ParoviDataStore>();
-            DependencyService.Register<IDataGetAll<PromotedBets>, PromotedBetsDataStore>();
             DependencyService.Register<IDataStoreCalculateUpload, TiketDataStore>();
             DependencyService.Register<IDataStoreGetTiketTiketParoviTmpl, TiketDataStore>();
             DependencyService.Register<IDataStoreMyBets<MyBet>, MyBetsDataStore>();

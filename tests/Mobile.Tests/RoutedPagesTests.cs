@@ -72,21 +72,6 @@ namespace Mobile.Tests
             Assert.DoesNotContain("[5]", screen);
         }
 
-        [Fact]
-        public void HomeViewModel_asks_the_server_for_the_promoted_bets_and_keeps_its_lists_empty()
-        {
-            using var host = TestApp.Start();
-            var vm = host.Run(() => new HomeViewModel());
-            var promoted = host.Run(() => vm.DataStorePromotedBets.GetItem()).GetAwaiter().GetResult();
-            Assert.NotEmpty(promoted.Najigrani);
-            Assert.NotEmpty(promoted.LastMinute);
-
-            host.Run(() => vm.RefreshCommand.Execute(null));
-            Assert.False(vm.IsBusy);
-            Assert.Empty(vm.DataNajigrani);
-            Assert.Empty(vm.DataLastMinute);
-        }
-
         static IEnumerable<Element> All(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
     }

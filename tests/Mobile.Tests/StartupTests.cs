@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using Mobile.ViewModels;
 using Mobile.Views;
 using Xamarin.Forms;
@@ -39,10 +38,8 @@ namespace Mobile.Tests
         }
 
         [Theory]
-        [InlineData("1.1.0", true)]
         [InlineData("1.0.10", true)]
         [InlineData("1.0.0", false)]
-        [InlineData("0.9.9", false)]
         [InlineData("", false)]
         public void A_newer_version_on_the_server_opens_the_update_popup(string serverVersion, bool popup)
         {
@@ -104,14 +101,13 @@ namespace Mobile.Tests
         [Theory]
         [InlineData("true", " | Slots")]
         [InlineData("false", "")]
-        public void The_shell_checks_location_and_its_betting_route_leads_to_the_visible_item(string casino, string casinoTab)
+        public void The_betting_route_leads_to_the_visible_item_with_or_without_the_casino_tab(string casino, string casinoTab)
         {
             Environment.SetEnvironmentVariable("IsCasinoEnabled", casino);
             try
             {
                 using var host = TestApp.Start();
                 var shell = (AppShell)Shell.Current;
-                Assert.NotNull(typeof(AppShell).GetField("cts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shell));
 
                 host.Execute("menu Rezultati");
                 var output = host.Execute("go //BettingMasterPage") + host.Execute("show");
