@@ -18,6 +18,8 @@ namespace DroidHost
     {
         /// <summary>A push message arriving (title, text, url), as Firebase hands it to the app's handler. Wire it to the app's own handler; unset, the host only prints the message.</summary>
         public static Action<string, string, string> PushReceived;
+        /// <summary>Runs on the main thread once the app is created: the head's services that start with the app (Firebase handing the device's token over).</summary>
+        public static Action AppCreated;
         /// <summary>The running host (the platform is process-wide, so there is one at a time).</summary>
         public static Host Current { get; private set; }
 
@@ -53,7 +55,7 @@ namespace DroidHost
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(host, Page.ActionSheetSignalName, (p, a) =>
                     host.Open(a, $"ACTIONSHEET {a.Title} [{Join(a.Buttons?.ToArray() ?? new string[0]) }{(a.Destruction != null ? " | " + a.Destruction : "")}{(a.Cancel != null ? " | " + a.Cancel : "")}]"));
                 MessagingCenter.Subscribe<Page, PromptArguments>(host, Page.PromptSignalName, (p, a) => host.Open(a, $"PROMPT {a.Title}: {a.Message} [{Join(a.Accept, a.Cancel)}] (answer TEXT, or the cancel button)"));
-                host.App = createApp(); host.App.SendStart(); host.Render();
+                host.App = createApp(); AppCreated?.Invoke(); host.App.SendStart(); host.Render();
             });
             host.Loop.WaitIdle(host.QuietMs, host.MaxWaitMs);
             return host;

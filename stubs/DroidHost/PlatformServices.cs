@@ -1,6 +1,6 @@
 // Stands in for the Android head's platform services that the shared code asks DependencyService for
 // (Mobile.Services.IAppVersionProvider, IUpdateService, INotificationInterface), registered before
-// `new Mobile.App()` as the Android head does; and the head's push handler (Host.PushReceived -> NotificationPopUp).
+// `new Mobile.App()` as the Android head does; and the head's push handler (Host.PushReceived -> NotificationPopUp) and token service (Host.AppCreated -> the app's database).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -19,6 +19,7 @@ namespace DroidHost
             DependencyService.Register<IAppVersionProvider, AppVersionStandIn>();
             DependencyService.Register<IUpdateService, UpdateStandIn>();
             DependencyService.Register<INotificationInterface, NotificationStandIn>();
+            Host.AppCreated = NotificationStandIn.TokenHandedOver;
             // The head's Firebase messaging service opens the app's message popup on the main thread.
             Host.PushReceived = (title, text, url) => Device.BeginInvokeOnMainThread(async () =>
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Mobile.ContentViews.NotificationPopUp(title, text, Mobile.App.CompanyName, null, url)));
@@ -62,21 +63,19 @@ namespace DroidHost
         }
     }
 
-    /// <summary>Firebase registration: a device id and token are there (saved in the app's database, as the head's token service does when Firebase hands one over).</summary>
+    /// <summary>Firebase registration: notifications are allowed, and the device id and token are in the app's database (saved at start, as the head's token service does when Firebase hands one over).</summary>
     public sealed class NotificationStandIn : INotificationInterface
     {
         public static string DeviceId = "droidhost-device", Token = "droidhost-firebase-token";
-        static object savedIn; // the database (one per data folder) that holds them
 
-        public bool registeredForNotifications()
+        /// <summary>The head's token service: Firebase hands the token over at the first start, whoever logs in, and it is saved in the app's database.</summary>
+        public static void TokenHandedOver()
         {
-            if (savedIn != Mobile.App.Database && Mobile.App.Database != null)
-            {
-                // Off the main thread, so sqlite's continuations do not wait for the loop this call blocks.
-                if (Task.Run(() => Mobile.App.Database.SetDeviceIdAndToken(DeviceId, Token)).GetAwaiter().GetResult()) savedIn = Mobile.App.Database;
-                if (savedIn == Mobile.App.Database) Host.Say($"NOTIFICATIONS device {DeviceId} token {Token}");
-            }
-            return true;
+            // Off the main thread, so sqlite's continuations do not wait for the loop this call blocks.
+            if (Task.Run(() => Mobile.App.Database.SetDeviceIdAndToken(DeviceId, Token)).GetAwaiter().GetResult())
+                Host.Say($"NOTIFICATIONS device {DeviceId} token {Token}");
         }
+
+        public bool registeredForNotifications() => true;
     }
 }

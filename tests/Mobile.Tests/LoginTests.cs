@@ -132,6 +132,8 @@ namespace Mobile.Tests
             Assert.Contains("Uspesno kreiran korisnik   " + user, screen);
             Assert.Contains($"HEADER  Label: \"{user}\"", screen);
             Assert.Equal("Skopje", (string)U(user).Details["Opstina"]);
+            host.Execute("menu Odjavi se"); // J20 after a session that began with sign-up
+            Assert.Contains("Najavete se", host.Execute("show"));
         }
 
         [Theory]
