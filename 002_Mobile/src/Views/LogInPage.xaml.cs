@@ -53,6 +53,7 @@ namespace Mobile.Views
              Button cb = sender as Button;
             // Blocks repeat taps while navigation is pending.
             cb.IsEnabled = false;
+            await Navigation.PopPopupAsync(); // the popup would lie over the page, as on the sign-up button
             await Shell.Current.GoToAsync("ForgotPasswordPage");
             cb.IsEnabled = true;
         }
