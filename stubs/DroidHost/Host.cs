@@ -112,6 +112,7 @@ namespace DroidHost
             if (main == null) return chain;
             var modals = main.Navigation.ModalStack;
             Descend(modals.Count > 0 ? modals[modals.Count - 1] : main, chain);
+            chain.AddRange(Popups); // popups lie over the window: the pages beneath stay shown
             return chain;
         }
 
@@ -131,6 +132,8 @@ namespace DroidHost
                 case IPageContainer<Page> c: Descend(c.CurrentPage, chain); return;
             }
         }
+
+        static IReadOnlyList<Page> Popups => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack;
 
         /// <summary>The page the user sees (innermost of the shown chain).</summary>
         public Page CurrentPage { get { var c = ShownPages(); return c.Count == 0 ? null : c[c.Count - 1]; } }
@@ -234,6 +237,11 @@ namespace DroidHost
         {
             var main = Application.Current?.MainPage ?? throw new InvalidOperationException("no page");
             var modals = main.Navigation.ModalStack;
+            if (Popups.Count > 0)
+            {
+                if (!Popups[Popups.Count - 1].SendBackButtonPressed()) Fire(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync());
+                return;
+            }
             if (modals.Count > 0)
             {
                 var top = modals[modals.Count - 1];
@@ -493,7 +501,7 @@ namespace DroidHost
             var page = chain[chain.Count - 1];
             var s = chain.OfType<Shell>().FirstOrDefault();
             var where = s != null ? " at " + s.CurrentState?.Location : "";
-            var modal = Application.Current.MainPage.Navigation.ModalStack.Count > 0 ? " (modal)" : "";
+            var modal = Application.Current.MainPage.Navigation.ModalStack.Count + Popups.Count > 0 ? " (modal)" : "";
             Print($"PAGE {Q(page.Title)} {page.GetType().Name}{modal}{where}");
             if (s != null && !(modal.Length > 0))
             {

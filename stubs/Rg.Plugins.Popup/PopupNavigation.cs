@@ -1,4 +1,4 @@
-// Stand-in for the Rg.Plugins.Popup package: the popup navigation, keeping popups on the app's modal stack.
+// Stand-in for the Rg.Plugins.Popup package: the popup navigation, keeping its own stack of popups that lie over the window (as on Android), not on the app's modal stack.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -12,24 +12,24 @@ namespace Rg.Plugins.Popup.Services
         public static PopupNavigation Instance { get; } = new PopupNavigation();
 
         readonly List<PopupPage> _stack = new List<PopupPage>();
+        Application _app; // the app the popups lie over (a new app starts with none, as a new activity does)
 
-        // The popups still open, oldest first (a popup closed by other means, e.g. the back button, drops out).
-        public IReadOnlyList<PopupPage> PopupStack
+        List<PopupPage> Stack
         {
             get
             {
-                _stack.RemoveAll(p => !Navigation.ModalStack.Contains(p));
-                return _stack.ToList();
+                if (_app != Application.Current) { _stack.Clear(); _app = Application.Current; }
+                return _stack;
             }
         }
 
-        static INavigation Navigation => Application.Current.MainPage.Navigation;
+        // The popups still open, oldest first.
+        public IReadOnlyList<PopupPage> PopupStack => Stack.ToList();
 
         public async Task PushAsync(PopupPage page, bool animate = true)
         {
-            var nav = Navigation.ModalStack.LastOrDefault()?.Navigation ?? Navigation;
-            _stack.Add(page);
-            await nav.PushModalAsync(page, false);
+            page.Parent = Application.Current.MainPage;
+            Stack.Add(page);
             if (animate && page.Animation != null && page.Content != null)
                 await page.Animation.Appearing(page.Content, page);
         }
@@ -51,8 +51,6 @@ namespace Rg.Plugins.Popup.Services
             if (animate && page.Animation != null && page.Content != null)
                 await page.Animation.Disappearing(page.Content, page);
             _stack.Remove(page);
-            if (Navigation.ModalStack.LastOrDefault() == page)
-                await Navigation.PopModalAsync(false);
         }
     }
 }

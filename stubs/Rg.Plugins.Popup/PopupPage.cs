@@ -1,4 +1,4 @@
-// Stand-in for the Rg.Plugins.Popup package: the popup page, shown as a modal page of the current page.
+// Stand-in for the Rg.Plugins.Popup package: the popup page, shown over the window by PopupNavigation (not on the app's modal stack).
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -227,10 +227,11 @@ namespace Mobile.Tests
         public void J30_push_message_opens_the_popup_whose_tap_opens_the_address()
         {
             using var host = TestApp.Start();
+            Login(host, "test"); host.Execute("answer Ne"); host.Execute("answer Ne"); // the bonus question is asked at login only
             host.Execute("push Naslov|Tekst na porakata|http://example.org/promo");
             Assert.Contains("NotificationPopUp", host.Execute("show"));
             Assert.Contains("OPEN http://example.org/promo", Opened(host, "tap Naslov"));
-            host.Execute("tap Zatvori");
+            Assert.DoesNotContain("ALERT", host.Execute("tap Zatvori"));
             Assert.DoesNotContain("NotificationPopUp", host.Execute("show"));
         }
 
