@@ -513,6 +513,7 @@ namespace DroidHost
                 var flyout = s.FlyoutBehavior == FlyoutBehavior.Disabled ? new List<string>() : ((IShellController)s).GenerateFlyoutGrouping()
                     .SelectMany(g => g).Select(x => x is MenuItem mi ? mi.Text : (x as BaseShellItem)?.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
+                if (((IShellController)s).FlyoutFooter is View footer) foreach (var line in Lines(footer, 1)) Print("  FOOTER" + line.TrimEnd());
             }
             if (chain.OfType<FlyoutPage>().LastOrDefault() is FlyoutPage f)
             {
@@ -556,10 +557,13 @@ namespace DroidHost
             int nth = 1;
             var hash = target.LastIndexOf('#');
             if (hash > 0 && int.TryParse(target.Substring(hash + 1), out var n)) { nth = n; target = target.Substring(0, hash); }
+            // the flyout's header and footer too, where `show` prints them (no modal page or popup over the shell)
+            var flyout = root == null && Application.Current?.MainPage is Shell sh && sh.Navigation.ModalStack.Count + Popups.Count == 0
+                ? new Element[] { ((IShellController)sh).FlyoutHeader, ((IShellController)sh).FlyoutFooter } : new Element[0];
             root ??= CurrentPage ?? throw new InvalidOperationException("no page");
             var all = new List<Element>();
             if (root is Page pg) all.AddRange(pg.ToolbarItems);
-            foreach (var (e, _) in Flatten(root))
+            foreach (var (e, _) in new[] { root }.Concat(flyout.Where(x => x != null)).SelectMany(x => Flatten(x)))
             {
                 all.Add(e);
                 if (e is ListView || e is ItemsView) foreach (var r in RowsOf(e)) all.AddRange(Flatten(r.view).Select(x => x.e));

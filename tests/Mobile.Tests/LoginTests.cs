@@ -239,6 +239,7 @@ namespace Mobile.Tests
         [InlineData(true, "tab Slots|tap Slotovi", "/Account/OpenUrlWithToken.aspx?Token=")]
         [InlineData(true, "menu Beta Sports CLUB", "Url=http%3a%2f%2f127.0.0.1")]
         [InlineData(false, "menu Najavete se|tap white_facebook.png", "OPEN https://www.facebook.com/example.sport")]
+        [InlineData(false, "tap white_twitter.png", "OPEN https://twitter.com/example_sport")]
         public void J31_J32_J33_casino_club_and_social_links_open_their_addresses(bool login, string commands, string expected)
         {
             using var host = TestApp.Start();

@@ -42,7 +42,7 @@ namespace Mobile.Views
             var button = new ImageButton();
             Grid.SetColumn(button, column);
             button.Margin = new Thickness(10);
-            button.Source = (ImageSource)FindResource(imageKey);
+            button.Source = (string)FindResource(imageKey); // the themes give the file name
             button.Style = (Style)FindResource("LoginSocials");
             // Binds by path to the button's binding context, so the commands must exist on
             // whatever context the template's view inherits, such as AppShellViewModel.

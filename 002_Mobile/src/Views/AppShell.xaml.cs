@@ -24,6 +24,7 @@ namespace Mobile.Views
         {
             InitializeComponent();
             FlyoutHeaderTemplate = LoadDataTemplate();
+            FlyoutFooterTemplate = CreateSocialLinksTemplate();
 
             //Register routes for Shell
             Routing.RegisterRoute("LogInPage", typeof(LogInPage));
