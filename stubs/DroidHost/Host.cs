@@ -416,6 +416,36 @@ namespace DroidHost
             return fresh.list;
         }
 
+        static readonly ConditionalWeakTable<Element, List<Element>> headerCache = new ConditionalWeakTable<Element, List<Element>>();
+
+        /// <summary>The header of each group of a grouped list, as a renderer shows it above the group's rows: created from the group header template (else a TextCell of the GroupDisplayBinding) with the group as BindingContext; null where there is none.</summary>
+        static List<Element> HeadersOf(Element list)
+        {
+            IEnumerable source; DataTemplate template; BindingBase display = null; // a Binding is bound once: the header gets a copy
+            switch (list)
+            {
+                case ListView lv when lv.IsGroupingEnabled: source = lv.ItemsSource; template = lv.GroupHeaderTemplate; display = lv.GroupDisplayBinding; break;
+                case GroupableItemsView gv when gv.IsGrouped: source = gv.ItemsSource; template = gv.GroupHeaderTemplate; break;
+                default: return new List<Element>();
+            }
+            var old = headerCache.GetValue(list, _ => new List<Element>());
+            var fresh = new List<Element>();
+            foreach (var grp in source ?? new object[0])
+            {
+                var view = old.FirstOrDefault(h => h != null && ReferenceEquals(h.BindingContext, grp));
+                if (view == null)
+                {
+                    var t = template is DataTemplateSelector sel ? sel.SelectTemplate(grp, list) : template;
+                    view = t?.CreateContent() as Element;
+                    if (view == null && display is Binding b) { view = new TextCell(); view.SetBinding(TextCell.TextProperty, new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat)); }
+                    if (view != null) { view.BindingContext = grp; view.Parent = list; Enable(view); }
+                }
+                fresh.Add(view);
+            }
+            headerCache.AddOrUpdate(list, fresh);
+            return fresh;
+        }
+
         /// <summary>Visible elements in tree order with their depth (rows of lists are their own part).</summary>
         static IEnumerable<(Element e, int depth)> Flatten(Element root, int depth = 0)
         {
@@ -539,12 +569,14 @@ namespace DroidHost
                 yield return pad + Describe(e);
                 if (!list) continue;
                 var rows = RowsOf(e);
+                var headers = HeadersOf(e);
+                string Texts(Element v) => string.Join(" ", Flatten(v).Select(x => x.e).Where(x => ValueOf(x) != null || (NameOf(x) != null && Tappable(x)))
+                        .Select(x => (NameOf(x) is string n ? n + "=" : "") + (ValueOf(x) ?? "(tap)")));
                 if (rows.Count == 0) yield return pad + "  (no rows)";
-                for (int i = 0; i < rows.Count && i < 50; i++)
+                for (int i = 0, h = 0; i < rows.Count && i < 50; i++)
                 {
-                    var texts = Flatten(rows[i].view).Select(x => x.e).Where(x => ValueOf(x) != null || (NameOf(x) != null && Tappable(x)))
-                        .Select(x => (NameOf(x) is string n ? n + "=" : "") + (ValueOf(x) ?? "(tap)"));
-                    yield return pad + $"  [{i}] " + string.Join(" ", texts);
+                    for (; h <= rows[i].group && h < headers.Count; h++) if (headers[h] != null) yield return pad + "  GROUP " + Texts(headers[h]);
+                    yield return pad + $"  [{i}] " + Texts(rows[i].view);
                 }
                 if (rows.Count > 50) yield return pad + $"  ... {rows.Count - 50} more rows";
             }

@@ -49,6 +49,7 @@ namespace Mobile.Tests
             var screen = host.Execute("show");
             Assert.NotEqual(first, Row(screen, "Shkupi"));
             Assert.Contains("Kosarka", screen);
+            Assert.Contains("GROUP \"Prva MFL\"", screen);
 
             var pair = host.Run(() => App.LiveService.DictionaryBySportPairsGrouped[0][0][0]);
             Assert.NotEqual(0, pair.CoefficientOneOld);
@@ -94,6 +95,7 @@ namespace Mobile.Tests
 
             host.Execute("tap MOMENTNI");
             var live = host.Execute("show");
+            Assert.Contains("GROUP \"PRVA MFL\"", live);
             Assert.DoesNotContain("Rabotnicki", live);
             host.Execute("wait 6");
             Assert.NotEqual(Row(live, "Shkupi"), Row(host.Execute("show"), "Shkupi"));

@@ -26,7 +26,7 @@ namespace Mobile.Tests
         {
             using var host = TestApp.Start();
             var screen = host.Execute("show");
-            Assert.Matches("\"Najigrani\"[^$]*\"Popularni ligi\"[^$]*\"Fudbal\"[^$]*ListView lstview[^$]*\"Arsenal : Chelsea\"", screen);
+            Assert.Matches("\"Najigrani\"[^$]*\"Popularni ligi\"[^$]*\"Fudbal\"[^$]*ListView lstview\\s+GROUP \"NAJIGRANI\"[^$]*\"Arsenal : Chelsea\"[^$]*GROUP \"Pet do dvanaeset\"", screen);
 
             screen = Do(host, "row sportCW 2", "show");
             Assert.Contains("[2] \"Prva MFL\" \"3\"", screen);
