@@ -18,6 +18,8 @@ namespace DroidHost
     {
         /// <summary>A push message arriving (title, text, url), as Firebase hands it to the app's handler. Wire it to the app's own handler; unset, the host only prints the message.</summary>
         public static Action<string, string, string> PushReceived;
+        /// <summary>Runs on the main thread once the app is created: the head's services that start with the app (Firebase handing the device's token over).</summary>
+        public static Action AppCreated;
         /// <summary>The running host (the platform is process-wide, so there is one at a time).</summary>
         public static Host Current { get; private set; }
 
@@ -53,7 +55,7 @@ namespace DroidHost
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(host, Page.ActionSheetSignalName, (p, a) =>
                     host.Open(a, $"ACTIONSHEET {a.Title} [{Join(a.Buttons?.ToArray() ?? new string[0]) }{(a.Destruction != null ? " | " + a.Destruction : "")}{(a.Cancel != null ? " | " + a.Cancel : "")}]"));
                 MessagingCenter.Subscribe<Page, PromptArguments>(host, Page.PromptSignalName, (p, a) => host.Open(a, $"PROMPT {a.Title}: {a.Message} [{Join(a.Accept, a.Cancel)}] (answer TEXT, or the cancel button)"));
-                host.App = createApp(); host.App.SendStart(); host.Render();
+                host.App = createApp(); AppCreated?.Invoke(); host.App.SendStart(); host.Render();
             });
             host.Loop.WaitIdle(host.QuietMs, host.MaxWaitMs);
             return host;
@@ -110,6 +112,7 @@ namespace DroidHost
             if (main == null) return chain;
             var modals = main.Navigation.ModalStack;
             Descend(modals.Count > 0 ? modals[modals.Count - 1] : main, chain);
+            chain.AddRange(Popups); // popups lie over the window: the pages beneath stay shown
             return chain;
         }
 
@@ -129,6 +132,8 @@ namespace DroidHost
                 case IPageContainer<Page> c: Descend(c.CurrentPage, chain); return;
             }
         }
+
+        static IReadOnlyList<Page> Popups => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack;
 
         /// <summary>The page the user sees (innermost of the shown chain).</summary>
         public Page CurrentPage { get { var c = ShownPages(); return c.Count == 0 ? null : c[c.Count - 1]; } }
@@ -232,6 +237,11 @@ namespace DroidHost
         {
             var main = Application.Current?.MainPage ?? throw new InvalidOperationException("no page");
             var modals = main.Navigation.ModalStack;
+            if (Popups.Count > 0)
+            {
+                if (!Popups[Popups.Count - 1].SendBackButtonPressed()) Fire(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync());
+                return;
+            }
             if (modals.Count > 0)
             {
                 var top = modals[modals.Count - 1];
@@ -406,6 +416,36 @@ namespace DroidHost
             return fresh.list;
         }
 
+        static readonly ConditionalWeakTable<Element, List<Element>> headerCache = new ConditionalWeakTable<Element, List<Element>>();
+
+        /// <summary>The header of each group of a grouped list, as a renderer shows it above the group's rows: created from the group header template (else a TextCell of the GroupDisplayBinding) with the group as BindingContext; null where there is none.</summary>
+        static List<Element> HeadersOf(Element list)
+        {
+            IEnumerable source; DataTemplate template; BindingBase display = null; // a Binding is bound once: the header gets a copy
+            switch (list)
+            {
+                case ListView lv when lv.IsGroupingEnabled: source = lv.ItemsSource; template = lv.GroupHeaderTemplate; display = lv.GroupDisplayBinding; break;
+                case GroupableItemsView gv when gv.IsGrouped: source = gv.ItemsSource; template = gv.GroupHeaderTemplate; break;
+                default: return new List<Element>();
+            }
+            var old = headerCache.GetValue(list, _ => new List<Element>());
+            var fresh = new List<Element>();
+            foreach (var grp in source ?? new object[0])
+            {
+                var view = old.FirstOrDefault(h => h != null && ReferenceEquals(h.BindingContext, grp));
+                if (view == null)
+                {
+                    var t = template is DataTemplateSelector sel ? sel.SelectTemplate(grp, list) : template;
+                    view = t?.CreateContent() as Element;
+                    if (view == null && display is Binding b) { view = new TextCell(); view.SetBinding(TextCell.TextProperty, new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat)); }
+                    if (view != null) { view.BindingContext = grp; view.Parent = list; Enable(view); }
+                }
+                fresh.Add(view);
+            }
+            headerCache.AddOrUpdate(list, fresh);
+            return fresh;
+        }
+
         /// <summary>Visible elements in tree order with their depth (rows of lists are their own part).</summary>
         static IEnumerable<(Element e, int depth)> Flatten(Element root, int depth = 0)
         {
@@ -491,7 +531,7 @@ namespace DroidHost
             var page = chain[chain.Count - 1];
             var s = chain.OfType<Shell>().FirstOrDefault();
             var where = s != null ? " at " + s.CurrentState?.Location : "";
-            var modal = Application.Current.MainPage.Navigation.ModalStack.Count > 0 ? " (modal)" : "";
+            var modal = Application.Current.MainPage.Navigation.ModalStack.Count + Popups.Count > 0 ? " (modal)" : "";
             Print($"PAGE {Q(page.Title)} {page.GetType().Name}{modal}{where}");
             if (s != null && !(modal.Length > 0))
             {
@@ -503,6 +543,7 @@ namespace DroidHost
                 var flyout = s.FlyoutBehavior == FlyoutBehavior.Disabled ? new List<string>() : ((IShellController)s).GenerateFlyoutGrouping()
                     .SelectMany(g => g).Select(x => x is MenuItem mi ? mi.Text : (x as BaseShellItem)?.Title).ToList();
                 if (flyout.Count > 0) Print("  MENU " + string.Join(" | ", flyout));
+                if (((IShellController)s).FlyoutFooter is View footer) foreach (var line in Lines(footer, 1)) Print("  FOOTER" + line.TrimEnd());
             }
             if (chain.OfType<FlyoutPage>().LastOrDefault() is FlyoutPage f)
             {
@@ -528,12 +569,14 @@ namespace DroidHost
                 yield return pad + Describe(e);
                 if (!list) continue;
                 var rows = RowsOf(e);
+                var headers = HeadersOf(e);
+                string Texts(Element v) => string.Join(" ", Flatten(v).Select(x => x.e).Where(x => ValueOf(x) != null || (NameOf(x) != null && Tappable(x)))
+                        .Select(x => (NameOf(x) is string n ? n + "=" : "") + (ValueOf(x) ?? "(tap)")));
                 if (rows.Count == 0) yield return pad + "  (no rows)";
-                for (int i = 0; i < rows.Count && i < 50; i++)
+                for (int i = 0, h = 0; i < rows.Count && i < 50; i++)
                 {
-                    var texts = Flatten(rows[i].view).Select(x => x.e).Where(x => ValueOf(x) != null || (NameOf(x) != null && Tappable(x)))
-                        .Select(x => (NameOf(x) is string n ? n + "=" : "") + (ValueOf(x) ?? "(tap)"));
-                    yield return pad + $"  [{i}] " + string.Join(" ", texts);
+                    for (; h <= rows[i].group && h < headers.Count; h++) if (headers[h] != null) yield return pad + "  GROUP " + Texts(headers[h]);
+                    yield return pad + $"  [{i}] " + Texts(rows[i].view);
                 }
                 if (rows.Count > 50) yield return pad + $"  ... {rows.Count - 50} more rows";
             }
@@ -546,10 +589,13 @@ namespace DroidHost
             int nth = 1;
             var hash = target.LastIndexOf('#');
             if (hash > 0 && int.TryParse(target.Substring(hash + 1), out var n)) { nth = n; target = target.Substring(0, hash); }
+            // the flyout's header and footer too, where `show` prints them (no modal page or popup over the shell)
+            var flyout = root == null && Application.Current?.MainPage is Shell sh && sh.Navigation.ModalStack.Count + Popups.Count == 0
+                ? new Element[] { ((IShellController)sh).FlyoutHeader, ((IShellController)sh).FlyoutFooter } : new Element[0];
             root ??= CurrentPage ?? throw new InvalidOperationException("no page");
             var all = new List<Element>();
             if (root is Page pg) all.AddRange(pg.ToolbarItems);
-            foreach (var (e, _) in Flatten(root))
+            foreach (var (e, _) in new[] { root }.Concat(flyout.Where(x => x != null)).SelectMany(x => Flatten(x)))
             {
                 all.Add(e);
                 if (e is ListView || e is ItemsView) foreach (var r in RowsOf(e)) all.AddRange(Flatten(r.view).Select(x => x.e));

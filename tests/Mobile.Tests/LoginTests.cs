@@ -132,6 +132,8 @@ namespace Mobile.Tests
             Assert.Contains("Uspesno kreiran korisnik   " + user, screen);
             Assert.Contains($"HEADER  Label: \"{user}\"", screen);
             Assert.Equal("Skopje", (string)U(user).Details["Opstina"]);
+            host.Execute("menu Odjavi se"); // J20 after a session that began with sign-up
+            Assert.Contains("Najavete se", host.Execute("show"));
         }
 
         [Theory]
@@ -225,10 +227,11 @@ namespace Mobile.Tests
         public void J30_push_message_opens_the_popup_whose_tap_opens_the_address()
         {
             using var host = TestApp.Start();
+            Login(host, "test"); host.Execute("answer Ne"); host.Execute("answer Ne"); // the bonus question is asked at login only
             host.Execute("push Naslov|Tekst na porakata|http://example.org/promo");
             Assert.Contains("NotificationPopUp", host.Execute("show"));
             Assert.Contains("OPEN http://example.org/promo", Opened(host, "tap Naslov"));
-            host.Execute("tap Zatvori");
+            Assert.DoesNotContain("ALERT", host.Execute("tap Zatvori"));
             Assert.DoesNotContain("NotificationPopUp", host.Execute("show"));
         }
 
@@ -236,6 +239,7 @@ namespace Mobile.Tests
         [InlineData(true, "tab Slots|tap Slotovi", "/Account/OpenUrlWithToken.aspx?Token=")]
         [InlineData(true, "menu Beta Sports CLUB", "Url=http%3a%2f%2f127.0.0.1")]
         [InlineData(false, "menu Najavete se|tap white_facebook.png", "OPEN https://www.facebook.com/example.sport")]
+        [InlineData(false, "tap white_twitter.png", "OPEN https://twitter.com/example_sport")]
         public void J31_J32_J33_casino_club_and_social_links_open_their_addresses(bool login, string commands, string expected)
         {
             using var host = TestApp.Start();
