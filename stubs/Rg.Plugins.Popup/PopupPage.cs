@@ -1,6 +1,5 @@
 // Stand-in for the Rg.Plugins.Popup package: the popup page, shown over the window by PopupNavigation (not on the app's modal stack).
 using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Pages
@@ -31,13 +30,6 @@ namespace Rg.Plugins.Popup.Pages
         {
             get => (IPopupAnimation)GetValue(AnimationProperty);
             set => SetValue(AnimationProperty, value);
-        }
-
-        // A touch outside the content, as the platform reports it: closes the popup when allowed.
-        public async void SendBackgroundClick()
-        {
-            if (CloseWhenBackgroundIsClicked && System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, this))
-                await PopupNavigation.Instance.RemoveAsync(this, true);
         }
     }
 }

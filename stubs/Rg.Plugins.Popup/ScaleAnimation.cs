@@ -14,6 +14,7 @@ namespace Rg.Plugins.Popup.Animations
 
     public class ScaleAnimation : IPopupAnimation
     {
+        // The app's popups grow in place (Center), so the content is not moved.
         public MoveAnimationOptions PositionIn { get; set; } = MoveAnimationOptions.Center;
         public MoveAnimationOptions PositionOut { get; set; } = MoveAnimationOptions.Center;
         public double ScaleIn { get; set; } = 0.8;
@@ -26,23 +27,19 @@ namespace Rg.Plugins.Popup.Animations
 
         public async Task Appearing(View content, PopupPage page)
         {
-            var (x, y) = Offset(PositionIn, page);
             var color = page.BackgroundColor;
             content.Scale = ScaleIn;
             content.Opacity = 0;
-            content.TranslationX = x;
-            content.TranslationY = y;
             await Bounded(DurationIn, content.ScaleTo(1, DurationIn, EasingIn), content.FadeTo(1, DurationIn, EasingIn),
-                content.TranslateTo(0, 0, DurationIn, EasingIn), Background(page, color, 0, 1, DurationIn));
+                Background(page, color, 0, 1, DurationIn));
             Rest(content, page, color);
         }
 
         public async Task Disappearing(View content, PopupPage page)
         {
-            var (x, y) = Offset(PositionOut, page);
             var color = page.BackgroundColor;
             await Bounded(DurationOut, content.ScaleTo(ScaleOut, DurationOut, EasingOut), content.FadeTo(0, DurationOut, EasingOut),
-                content.TranslateTo(x, y, DurationOut, EasingOut), Background(page, color, 1, 0, DurationOut));
+                Background(page, color, 1, 0, DurationOut));
             Rest(content, page, color);
         }
 
@@ -57,20 +54,7 @@ namespace Rg.Plugins.Popup.Animations
             page.AbortAnimation("PopupBackground");
             content.Scale = 1;
             content.Opacity = 1;
-            content.TranslationX = content.TranslationY = 0;
             page.BackgroundColor = color;
-        }
-
-        static (double, double) Offset(MoveAnimationOptions position, Page page)
-        {
-            switch (position)
-            {
-                case MoveAnimationOptions.Left: return (-page.Width, 0);
-                case MoveAnimationOptions.Right: return (page.Width, 0);
-                case MoveAnimationOptions.Top: return (0, -page.Height);
-                case MoveAnimationOptions.Bottom: return (0, page.Height);
-                default: return (0, 0);
-            }
         }
 
         // Fades the page's background colour (the dimmed area around the content).
@@ -88,5 +72,5 @@ namespace Rg.Plugins.Popup.Animations
 
 namespace Rg.Plugins.Popup.Enums
 {
-    public enum MoveAnimationOptions { Center, Left, Right, Top, Bottom }
+    public enum MoveAnimationOptions { Center }
 }
