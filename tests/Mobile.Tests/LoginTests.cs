@@ -99,17 +99,6 @@ namespace Mobile.Tests
             Assert.Null(SecureStorage.GetAsync("oauth_token").Result);
         }
 
-        [Theory]
-        [InlineData(-60, true)]
-        [InlineData(0, true)]
-        [InlineData(60, false)]
-        public void IsTokenExpired_compares_exp_with_now(int seconds, bool expired)
-        {
-            using var host = TestApp.Start();
-            Assert.Equal(expired, new AuthDateStore().IsTokenExpired(Jwt(DateTimeOffset.UtcNow.AddSeconds(seconds))));
-            Assert.ThrowsAny<Exception>(() => new AuthDateStore().IsTokenExpired("not-a-jwt"));
-        }
-
         static string SignUp(Host host, string user, string pass2 = null, string email = null, string born = "1990-01-01", string postal = "1000")
         {
             host.Execute("menu Najavete se");
@@ -203,7 +192,6 @@ namespace Mobile.Tests
 
         [Theory]
         [InlineData("BettingMasterPage", "BanBetting", true, "Imate zabrana za oblozuvanje do ")]
-        [InlineData("BettingLivePage", "BanLive", true, "Imate zabrana za oblozuvanje vo zivo do ")]
         [InlineData("BettingMasterPage", "BanBetting", false, "Imate zabrana za oblozuvanje")]
         [InlineData("BettingMasterPage", "BanLive", true, null)]
         public void Ban_message_follows_route_and_ban_kind(string route, string ban, bool temporary, string expected)

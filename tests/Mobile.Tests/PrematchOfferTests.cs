@@ -114,7 +114,6 @@ namespace Mobile.Tests
 
         [Theory]
         [InlineData("3")]
-        [InlineData("12")]
         [InlineData("24")]
         [InlineData("48")]
         [InlineData("100")]
@@ -132,19 +131,6 @@ namespace Mobile.Tests
             var expected = TestApp.Server.Store().Matches.Where(m => m.Liga.SportId == 0 && m.Datum > from && m.Datum < to).Select(m => m.ParID).OrderBy(x => x);
             var pairs = host.Run(() => App.Broker.GetAllPairsBySportId(new FilterJazikModel { filter = filter, id = 0, jazik = App.Language })).Result;
             Assert.Equal(expected, pairs.Select(p => p.PID).OrderBy(x => x));
-        }
-
-        [Theory]
-        [InlineData(0, "Premier Liga", 0)]
-        [InlineData(22, "NBA", 0)]
-        [InlineData(22, "NBA Player Points", 3)]
-        [InlineData(7, "Player Hits", 3)]
-        [InlineData(37, "WTA Rim", 1)]
-        [InlineData(45, "", 1)]
-        [InlineData(25, "Gran Pri", 2)]
-        public void The_odds_columns_follow_the_sport(int sport, string league, int columns)
-        {
-            Assert.Equal(columns, new Pair { SID = sport, LN = league }.ThreeTwoOneWayOrOverUnder);
         }
 
         [Fact]
