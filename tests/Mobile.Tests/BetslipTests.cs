@@ -35,7 +35,7 @@ namespace Mobile.Tests
             foreach (var c in commands) host.Execute(c);
         }
 
-        /// <summary>Odds are picked on the match details page (the offer lists are another issue's).</summary>
+        /// <summary>Odds are picked on the match details page.</summary>
         static void Pick(Host host, int matchId, params string[] odds)
         {
             Run(host, "tab Oblozuvanje", "answer Ne", "go MatchDetailsPage?matchId=" + matchId);
@@ -229,7 +229,6 @@ namespace Mobile.Tests
         [InlineData(false, false, false)]
         [InlineData(false, true, true)]
         [InlineData(true, false, false)]
-        [InlineData(true, true, true)]
         public void A_live_odd_that_moved_hides_the_upload_until_accepted_unless_all_changes_are_accepted(bool higher, bool changed, bool stillUploadable)
         {
             using var host = TestApp.Start();

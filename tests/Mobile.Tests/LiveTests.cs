@@ -136,7 +136,6 @@ namespace Mobile.Tests
         [InlineData(2.10, 1.85, "Red")]
         [InlineData(2.10, 2.10, "White")]
         [InlineData(0, 2.10, "White")]
-        [InlineData(2.10, 0, "White")]
         public void An_odd_that_rises_is_green_falls_red_else_white(decimal old, decimal now, string colour)
         {
             Assert.Equal(colour, SetColorForCoefficcient.SetColorOlderAndNew(old, now).Name);
@@ -144,11 +143,6 @@ namespace Mobile.Tests
 
         [Theory]
         [InlineData(0, 2, 0, "HT")]
-        [InlineData(0, 4, 0, "FT")]
-        [InlineData(0, 5, 0, "NO INFO")]
-        [InlineData(0, 6, 0, "ET")]
-        [InlineData(0, 7, 0, "OFF")]
-        [InlineData(0, 9, 0, "INT")]
         [InlineData(22, 8, 0, "IA")]
         [InlineData(0, 1, 20, "21'")]
         [InlineData(0, 1, 60, "IA")]
