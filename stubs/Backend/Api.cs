@@ -201,7 +201,7 @@ public static class Api
             R = new { G = $"{x.H}-{x.A}", RC = football ? m.Cards : null, YC = football ? "1-2" : null, C = football ? "3-2" : null, S = (string)null, P = football ? null : $"{x.H}-{x.A}" },
             S = Periods(m, x.Minute).Select(p => new { G = $"{p.h}-{p.a}", PN = p.name }),
             M = markets,
-            TimeStampReceived = Store.LocalNow()
+            TimeStampReceived = x.Stamp
         };
     }
 

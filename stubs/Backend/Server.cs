@@ -254,7 +254,7 @@ public class Store
     /// <summary>The live feed changes once per tick; everything live is computed for the tick's start so a cursor means one content.</summary>
     public int LiveTick() => (int)((DateTime.UtcNow - StartedUtc).TotalSeconds / TickSeconds);
 
-    public record LiveSnap(LiveMatch M, int Tick, int Slid, double Minute, int H, int A, bool Finished, string Period, string Code, List<(int tip, decimal g, decimal odd)> Odds);
+    public record LiveSnap(LiveMatch M, int Tick, int Slid, double Minute, int H, int A, bool Finished, string Period, string Code, List<(int tip, decimal g, decimal odd)> Odds, DateTime Stamp);
 
     public LiveSnap LiveState(LiveMatch m, int tick)
     {
@@ -282,7 +282,10 @@ public class Store
                 odds.Add((tip, g, Math.Round((decimal)odd, 2)));
             }
         }
-        return new LiveSnap(m, t, 1000 + t, minute, h, a, finished, period, football ? "F" : "B", odds);
+        // a finished match is stamped with its end and sent once more when five minutes after its end have passed, so the app drops it
+        int resend = finishTick + (int)(300 / TickSeconds) + 1;
+        var stamp = finished ? DateTime.SpecifyKind(StartedUtc.AddSeconds(finishTick * TickSeconds).ToLocalTime(), DateTimeKind.Unspecified) : LocalNow();
+        return new LiveSnap(m, t, 1000 + (tick >= resend ? resend : t), minute, h, a, finished, period, football ? "F" : "B", odds, stamp);
     }
 
     /// <summary>Current odd of a tip: live feed for live matches, the offer otherwise; null when not offered.</summary>

@@ -40,7 +40,10 @@ namespace Mobile.Tests
         [Fact]
         public void Live_tab_lists_the_live_matches_moves_with_the_feed_and_an_odd_goes_to_the_betslip()
         {
+            var store = server.Store(); // a match that ended 270 s (game minutes) before the server's start is listed until 5 minutes after its end
+            lock (store.Gate) store.Live.Add(new LiveMatch { PID = 5003, Sifra = 503, ParNaziv = "Pelister : Struga", Liga = store.Live[0].Liga, StartedMinutesAgo = 90 + 270 });
             host.Execute("tab Oblozuvanje vo zivo");
+            Assert.Contains("Pelister", host.Execute("show"));
             var first = Row(host.Execute("show"), "Shkupi");
             Assert.Contains("Prvo poluvreme", first);
             Assert.Contains("\"0\" \"1\"", first); // red cards of the seed's "0-1"
@@ -66,6 +69,10 @@ namespace Mobile.Tests
             Assert.True(TicketSelectedDataViewModel.TiketJsStatic.BrPar == 1, taps);
             host.Execute("tab Tiket");
             Assert.Contains("Vardar : Shkupi", host.Execute("show"));
+
+            lock (store.Gate) store.Live.RemoveAll(m => m.PID != 5003); // no other match runs, so polls bring nothing but the finished one sent again
+            host.Execute("tab Oblozuvanje vo zivo");
+            Assert.DoesNotContain("Pelister", host.Execute($"wait {Math.Max(1, 40 - (DateTime.UtcNow - store.StartedUtc).TotalSeconds):0}") + host.Execute("show"));
         }
 
         [Fact]
