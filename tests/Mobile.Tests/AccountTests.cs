@@ -52,6 +52,8 @@ namespace Mobile.Tests
                 Assert.Contains("\"Arsenal : Chelsea\"", detail);
                 Assert.Contains("\"GG\" \"Dvata tima davaat gol\"", detail);
                 Assert.Contains("Cashout", detail);
+                lock (Server.Gate) Server.Live[0].StartedMinutesAgo += 30; // into the second half: the polled results bring the half-time score
+                Assert.Contains("\"(1:1) ", host.Execute("wait 21") + host.Execute("show"));
 
                 host.Execute("tap Cashout");
                 Assert.Equal(4, ticket.Status);
@@ -60,7 +62,7 @@ namespace Mobile.Tests
             }
             finally
             {
-                lock (Server.Gate) { ticket.Status = 1; ticket.Isplata = null; ticket.Paid = false; Test.Balance = balance; Test.Transactions.RemoveAll(t => t.WalletTransactionTitle.EndsWith("40000013")); }
+                lock (Server.Gate) { Server.Live[0].StartedMinutesAgo -= 30; ticket.Status = 1; ticket.Isplata = null; ticket.Paid = false; Test.Balance = balance; Test.Transactions.RemoveAll(t => t.WalletTransactionTitle.EndsWith("40000013")); }
             }
         }
 

@@ -5,13 +5,15 @@ namespace Mobile.Models
     /// <summary>
     /// One pair of an online ticket with up to three tips.
     /// </summary>
-    public class TicketPairOnline
+    public class TicketPairOnline : MvvmHelpers.ObservableObject
     {
+        string rezultat;
+
         public string NazivNaPar { get; set; }
         public string ParInfo { get; set; }
         public string sifraNaziv { get; set; }
         public DateTime datumNaIgranje { get; set; }
-        public string Rezultat { get; set; }
+        public string Rezultat { get => rezultat; set => SetProperty(ref rezultat, value); }
         public bool isLive { get; set; }
         public int Tip1Id { get; set; }
         public int Tip2Id { get; set; }
