@@ -224,7 +224,7 @@ public static class Api
     {
         var list = new List<JObject>();
         int rid = 1, tick = s.LiveTick();
-        JObject Row(int pid, int sifra, string name, Liga l, DateTime kickoff, int sid, int h, int a, string ht, decimal?[] k, int cno, string set = null, string smk = null, DateTime? p2 = null)
+        JObject Row(int pid, int sifra, string name, Liga l, DateTime kickoff, int sid, int h, int a, string ht, decimal?[] k, int cno, string set = null, string smk = null, DateTime? p2 = null, (int, int) cards = default)
         {
             var teams = name.Split(':');
             return JObject.FromObject(new
@@ -233,7 +233,7 @@ public static class Api
                 P2 = p2 ?? kickoff, PP2 = (p2 ?? kickoff).AddMinutes(45), PP = kickoff, SID = sid, SPID = l.SportId,
                 KT1 = sid == 0 ? null : h.ToString(), KT2 = sid == 0 ? null : a.ToString(),
                 PT1 = ht?.Split(':')[0], PT2 = ht?.Split(':')[1], T1K = k[0], T0K = k[1], T02 = k[2], SET = set, SMK = smk,
-                CNO = cno, CT1 = 0, CT2 = 0, HHT = ht != null, F = 0, CSL = 0, TF = 0
+                CNO = cno, CT1 = cards.Item1, CT2 = cards.Item2, HHT = ht != null, F = 0, CSL = 0, TF = 0
             }, JsonSerializer.Create(new JsonSerializerSettings { DateFormatString = "yyyy-MM-ddTHH:mm:ss" }));
         }
         decimal?[] Main(IEnumerable<decimal[]> odds) => new[] { 1, 2, 10 }.Select(t => odds.FirstOrDefault(o => (int)o[0] == t)?[1]).ToArray();
@@ -253,7 +253,7 @@ public static class Api
             var ht = football && x.Minute >= 45 ? $"{l.Goals.Count(g => g[0] <= 45 && g[1] == 1)}:{l.Goals.Count(g => g[0] <= 45 && g[1] == 2)}" : null;
             var localKick = Store.LocalNow().AddMinutes(-x.Minute / s.ClockSpeed);
             list.Add(Row(l.PID, l.Sifra, l.ParNaziv, l.Liga, TimeZoneInfo.ConvertTimeFromUtc(s.StartedUtc.AddMinutes(-l.StartedMinutesAgo), s.Zone), sid, x.H, x.A, ht,
-                Main(l.Odds), 100000 + x.Tick * 10 + i++, set, football ? null : x.Period, localKick));
+                Main(l.Odds), 100000 + x.Tick * 10 + i++, set, football ? null : x.Period, localKick, Store.Score(l.Cards)));
         }
         return list;
     }

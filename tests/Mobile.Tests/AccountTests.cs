@@ -200,6 +200,7 @@ namespace Mobile.Tests
             Assert.Equal(header, pairs[0].SystemHeader);
             Assert.All(pairs.Skip(1), p => Assert.False(p.SystemHeaderShown));
             Assert.Contains(firstResult, pairs[0].Rezultat);
+            Assert.DoesNotContain(pairs, p => !p.isLive && string.IsNullOrEmpty(p.Rezultat));
             Assert.Equal((cashout, payout), (vm.IsCashoutEnabled, vm.IsPayOutTextEnabled));
         }
 

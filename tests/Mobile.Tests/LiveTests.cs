@@ -102,6 +102,7 @@ namespace Mobile.Tests
             host.Execute("tap MOMENTNI");
             var live = host.Execute("show");
             Assert.DoesNotContain("Rabotnicki", live);
+            Assert.Contains("\"Shkupi\" \"1\"", Row(live, "Shkupi")); // the visitor's red card of the seed's "0-1"
             host.Execute("wait 6");
             Assert.NotEqual(Row(live, "Shkupi"), Row(host.Execute("show"), "Shkupi"));
 
