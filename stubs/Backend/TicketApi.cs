@@ -248,7 +248,7 @@ public static class TicketApi
 
     static (int, decimal?, decimal?, string, string) PickRow(Store s, List<Pick> picks, int i)
     {
-        if (i >= picks.Count) return (0, null, null, null, null);
+        if (i >= picks.Count) return (0, null, null, null, "");
         var p = picks[i]; var tip = s.TipOf(p.TipID);
         return (p.TipID, p.Kvota, p.Granica, TipName(tip, p), IgraName(s, tip));
     }

@@ -158,7 +158,7 @@ namespace Mobile.Tests
         public void J16_a_shop_ticket_is_listed_opened_copied_back_and_deleted_under_temporary_tickets()
         {
             using var host = TestApp.Start();
-            Pick(host, 1005, "7.50");
+            Pick(host, 1005, "7.50", "4.80");
             Pick(host, 1006, "2.30");
             Run(host, "tab Tiket", "tap btnUpload");
             var code = Slip(host).TicketCode;
@@ -172,6 +172,7 @@ namespace Mobile.Tests
 
             Run(host, "tap Prepusti", "tab Tiket");
             Assert.Contains("Tiket (2)", host.Execute("show"));
+            Assert.DoesNotContain("ne e vo ponudata", host.Execute("show")); // a match with two tips comes back without a third tip 0
             Assert.Equal(new[] { 1005, 1006 }, TicketSelectedDataViewModel.TiketJsStatic.tiketParovi.Select(p => p.PID).OrderBy(x => x));
 
             Run(host, "menu Privremeni tiketi", "back", "tap delete_32.png");
