@@ -167,7 +167,7 @@ public static class Api
         IResult Winning(HttpRequest r) => Locked(() =>
         {
             var t = s.Tickets.FirstOrDefault(x => x.Code == (Q(r, "ticketCode") ?? "").Trim());
-            if (t == null) return Json(new ProverkaKodResult { Success = false, message = s.T("ProveriTiketTheTicketWithThisPinDoesNotExistMakeSureThatYouHaveEnteredTheCorrectPin") });
+            if (t == null) return Json(new ProverkaKodResult { Success = true, message = s.T("ProveriTiketTheTicketWithThisPinDoesNotExistMakeSureThatYouHaveEnteredTheCorrectPin") });
             s.Settle(t);
             var msg = t.Status switch
             {

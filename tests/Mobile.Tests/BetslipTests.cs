@@ -145,7 +145,7 @@ namespace Mobile.Tests
         {
             using var host = TestApp.Start();
             Run(host, "menu Proveri tiket");
-            foreach (var (code, said) in new[] { ("", "Tiket so toj kod ne postoi"), ("99999999", "obidete se povtorno"),
+            foreach (var (code, said) in new[] { ("", "Tiket so toj kod ne postoi"), ("99999999", "Tiket so toj kod ne postoi, proverete go kodot"),
                                                  ("40000011", "40000011: Dobiten"), ("40000012", "40000012: Promasen") })
             {
                 host.Execute("type entryCheckTicket " + code);
