@@ -40,7 +40,10 @@ namespace Mobile.Tests
         [Fact]
         public void Live_tab_lists_the_live_matches_moves_with_the_feed_and_an_odd_goes_to_the_betslip()
         {
+            var store = server.Store(); // a match that ended 270 s (game minutes) before the server's start is listed until 5 minutes after its end
+            lock (store.Gate) store.Live.Add(new LiveMatch { PID = 5003, Sifra = 503, ParNaziv = "Pelister : Struga", Liga = store.Live[0].Liga, StartedMinutesAgo = 90 + 270 });
             host.Execute("tab Oblozuvanje vo zivo");
+            Assert.Contains("Pelister", host.Execute("show"));
             var first = Row(host.Execute("show"), "Shkupi");
             Assert.Contains("Prvo poluvreme", first);
             Assert.Contains("\"0\" \"1\"", first); // red cards of the seed's "0-1"
@@ -72,6 +75,9 @@ namespace Mobile.Tests
             host.Run(() => { App.SLID = int.MaxValue; Xamarin.Forms.Application.Current.MainPage = new Views.AppShell(); });
             host.Execute("tab Oblozuvanje vo zivo");
             Assert.Contains("Shkupi", host.Execute("show"));
+
+            lock (store.Gate) store.Live.RemoveAll(m => m.PID != 5003); // no other match runs, so polls bring nothing but the finished one sent again
+            Assert.DoesNotContain("Pelister", host.Execute($"wait {Math.Max(1, 40 - (DateTime.UtcNow - store.StartedUtc).TotalSeconds):0}") + host.Execute("show"));
         }
 
         [Fact]
@@ -102,6 +108,7 @@ namespace Mobile.Tests
             var live = host.Execute("show");
             Assert.Contains("GROUP \"PRVA MFL\"", live);
             Assert.DoesNotContain("Rabotnicki", live);
+            Assert.Contains("\"Shkupi\" \"1\"", Row(live, "Shkupi")); // the visitor's red card of the seed's "0-1"
             host.Execute("wait 6");
             Assert.NotEqual(Row(live, "Shkupi"), Row(host.Execute("show"), "Shkupi"));
 
