@@ -161,7 +161,6 @@ public static class Api
             return Json(all.Where(x => ((DateTime)x["P"]).Date == day || day == s.MkNow().Date && (int)x["SID"] is 1 or 2 or 3).OrderBy(x => (int)x["CNO"]).Select(Cno2Str));
         }
         app.MapGet("/Results/GetAllFlatSkr", Flat);
-        app.MapGet("/api/Results/GetAllFlatSkr", Flat);
 
         // ---- ticket status by code ----
         IResult Winning(HttpRequest r) => Locked(() =>
@@ -179,7 +178,6 @@ public static class Api
             return Json(new ProverkaKodResult { Success = true, message = msg });
         });
         app.MapGet("/Tickets/IsTicketWinning", Winning);
-        app.MapGet("/api/Tickets/IsTicketWinning", Winning);
     }
 
     static JObject Cno2Str(JObject x) { var c = (JObject)x.DeepClone(); c["CNO"] = ((int)x["CNO"]).ToString(); return c; }
