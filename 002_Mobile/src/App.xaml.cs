@@ -63,7 +63,6 @@ namespace Mobile
             DependencyService.Register<IDataCheckStatusTicket, BetslipCheckStatusDataStore>();
             DependencyService.Register<IDataStoreDeposit<bool>, DepositDataStore>();
             DependencyService.Register<IDataTranslationsStore, InitialSettingsDataStore>();
-            DependencyService.Register<IDataStoreSetVouchers, InitialSettingsDataStore>();
             DependencyService.Register<IDataStoreGetListByIDLigi<Liga>, LeagueDataStore>();
             DependencyService.Register<IDataStoreMatchdetails<Par>, MatchDetailsDataStore>();
             DependencyService.Register<IDataStoreLivescores, LivescoreDataStore>();

@@ -435,8 +435,7 @@ namespace DroidHost
                 var view = old.FirstOrDefault(h => h != null && ReferenceEquals(h.BindingContext, grp));
                 if (view == null)
                 {
-                    var t = template is DataTemplateSelector sel ? sel.SelectTemplate(grp, list) : template;
-                    view = t?.CreateContent() as Element;
+                    view = template?.CreateContent() as Element;
                     if (view == null && display is Binding b) { view = new TextCell(); view.SetBinding(TextCell.TextProperty, new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat)); }
                     if (view != null) { view.BindingContext = grp; view.Parent = list; Enable(view); }
                 }

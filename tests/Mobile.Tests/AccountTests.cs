@@ -1,13 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Backend;
 using DroidHost;
-using Mobile.Models;
-using Mobile.Services;
 using Mobile.ViewModels;
-using Xamarin.Forms;
 using Xunit;
 
 namespace Mobile.Tests

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Text;
 using Backend;
 using DroidHost;
-using Mobile.Services;
 using Mobile.ViewModels;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using Xunit;
 
 namespace Mobile.Tests

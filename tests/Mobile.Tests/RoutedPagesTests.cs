@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mobile.ViewModels;
 using Mobile.Views;
 using Xamarin.Forms;
 using Xunit;

@@ -12,9 +12,6 @@ namespace Mobile.Services
 {
     public interface IDataStore<T>
     {
-        Task<bool> AddItemAsync(T item);
-        Task<bool> UpdateItemAsync(T item);
-        Task<bool> DeleteItemAsync(int id);
         Task<T> GetItemAsync(int id);
         Task<IEnumerable<T>> GetItemsAsync(bool forceRefresh = false);
     }
@@ -62,7 +59,6 @@ namespace Mobile.Services
 
     public interface IDataStoreDeposit<T>
     {
-        Task<T> CheckDepositCrediCard();
     }
 
     public interface IDataTranslationsStore
@@ -70,12 +66,10 @@ namespace Mobile.Services
         Task<bool> GetTranslations();
         Task GetBetO2Formater();
         Task SetInitialSettings();
-        Task CountUserMessagesAsync();
     }
 
     public interface IDataStoreSetVouchers
     {
-        Task<IEnumerable<Voucher>> GetVouchersAsync();
     }
 
     public interface IDataStoreGetListByIDLigi<T>
