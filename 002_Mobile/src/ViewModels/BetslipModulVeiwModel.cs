@@ -195,10 +195,10 @@ namespace Mobile.ViewModels
             {
                 if (HasPairs)
                 {
-                    var stake = TicketSelectedDataViewModel.TiketJsStatic.Uplata;
                     await calculateMsg.SetCalculate();
-                    // A stake the calculation raised (e.g. to the combinations' minimum) is priced once more.
-                    if (TicketSelectedDataViewModel.TiketJsStatic.Uplata > stake)
+                    // A stake raised after the server priced it (to the combinations' minimum) is priced once more.
+                    var res = TicketSelectedDataViewModel.TicketClaculateRes;
+                    if (res.success && TicketSelectedDataViewModel.TiketJsStatic.Uplata > res.uplata)
                         await calculateMsg.SetCalculate();
                 }
                 else
