@@ -98,9 +98,12 @@ namespace MobileCommon.Helpers
             if (string.IsNullOrEmpty(quote))
             { return "0.00"; }
 
-            // Unlike OddsFormatters, this parse uses the current culture, so "2.5" can be read
-            // differently depending on the device settings.
-            if (decimal.TryParse(quote.ToString(), out Amount))
+            // Like OddsFormatters, this parse uses the invariant culture, so "2.5" is read
+            // with a decimal point whatever the device settings.
+            if (decimal.TryParse(quote.ToString(),
+                                  System.Globalization.NumberStyles.Number,
+                                  CultureInfo.InvariantCulture,
+                                 out Amount))
             {
                 return FormatQuote(Amount, cultureName);
             }
