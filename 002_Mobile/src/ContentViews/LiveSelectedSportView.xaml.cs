@@ -18,14 +18,17 @@ namespace Mobile.ContentViews
     public partial class LiveSelectedSportView : ContentView
     {
         /// <summary>
-        /// Static, so all instances share one value. The view built last decides the layout for
-        /// every row created afterwards, in any instance.
+        /// Static, so all instances share one value. Each instance keeps its own copy for the
+        /// rows it creates.
         /// </summary>
         public static EnumSport SportId { get; set; }
 
+        private EnumSport sportIdForRows;
+
         /// <summary>
         /// Builds the list once for the sport given. The sport id is stored in the static SportId
-        /// before the list exists, because every row template reads it when a cell is created.
+        /// and in this instance before the list exists, because every row template reads it when
+        /// a cell is created.
         /// </summary>
         public LiveSelectedSportView(int sportID)
         {
@@ -34,6 +37,7 @@ namespace Mobile.ContentViews
                 InitializeComponent();
 
                 SportId = (EnumSport)sportID;
+                sportIdForRows = (EnumSport)sportID;
                 // The items load is awaited to completion before the list is built, so the list is
                 // bound to a collection that has already been filled.
                 vm.ExecuteLoadItemsCommand(sportID).GetAwaiter().GetResult();
@@ -421,10 +425,10 @@ namespace Mobile.ContentViews
             grid.Children.Add(gridSport.hostName, 0, 0);
             grid.Children.Add(gridSport.visitorName, 0, 1);
 
-            // The row whose icon binds VisitorServeIcon sits in row 0, level with the host name,
-            // and the host icon sits level with the visitor name.
-            grid.Children.Add(tableTennisServeIconVisitor, 1, 0);
-            grid.Children.Add(tableTennisServeIconHost, 1, 1);
+            // The icon that binds HostServeIcon sits in row 0, level with the host name,
+            // and the visitor icon sits level with the visitor name.
+            grid.Children.Add(tableTennisServeIconVisitor, 1, 1);
+            grid.Children.Add(tableTennisServeIconHost, 1, 0);
 
             grid.Children.Add(resultPointHost, 2, 0);
             grid.Children.Add(resultPointVisitor, 2, 1);
@@ -504,9 +508,9 @@ namespace Mobile.ContentViews
             TennisServeIconVisitor.SetBinding(Image.SourceProperty,
                                             new Binding("VisitorServeIcon"));
 
-            // As in table tennis, the visitor serve icon is in row 0 and the host icon in row 1.
-            grid.Children.Add(TennisServeIconVisitor, 1, 0);
-            grid.Children.Add(TennisServeIconHost, 1, 1);
+            // As in table tennis, the host serve icon is in row 0 and the visitor icon in row 1.
+            grid.Children.Add(TennisServeIconVisitor, 1, 1);
+            grid.Children.Add(TennisServeIconHost, 1, 0);
 
             grid.Children.Add(gridSport.hostName, 0, 0);
             grid.Children.Add(gridSport.visitorName, 0, 1);
@@ -1204,8 +1208,8 @@ namespace Mobile.ContentViews
                 case EnumSport.Handball:
                     return SelectedSportGridGetHandball(gridSport);
                 default:
-                    // The exception carries the static SportId, which is the same value passed in
-                    // as sport when called from SLayoutMain.
+                    // The exception carries the static SportId, which may differ from the value
+                    // passed in as sport when another instance was built later.
                     throw new ArgumentOutOfRangeException(nameof(EnumSport),
                         $"Unknown sportId: {SportId}");
             }
@@ -1231,10 +1235,9 @@ namespace Mobile.ContentViews
                 imageClosed = CreateClosedImageTrigger(),
                 finishLabel = CreateFinishLabelTrigger(),
             };
-            // The layout is picked from the static SportId when each cell is created, not when the
-            // list is built. Changing SportId later changes the layout of cells created from then
-            // on.
-            stackLayout.Children.Add(AddSportGridBasedOnSportId(SportId, gridSport));
+            // The layout is picked from this instance's sport id when each cell is created, so a
+            // later change to the static SportId does not change the layout of this list's cells.
+            stackLayout.Children.Add(AddSportGridBasedOnSportId(sportIdForRows, gridSport));
             return stackLayout;
         }
 
