@@ -19,6 +19,16 @@ namespace Mobile.Helpers
             // The list is filled once, and later calls return the same list.
             if(AllDays == null || AllDays.Count() == 0)
             {
+                // Loading blocks the calling thread until GetTranslations finishes.
+                if (TranslationsStatic.Denes == "----") //If translations are not loaded
+                {
+                    InitialSettingsDataStore tds = new InitialSettingsDataStore();
+                    Task.Run(async () =>
+                    {
+                        await tds.GetTranslations();
+                    }).Wait();
+                }
+
                 AllDays.Add(TranslationsStatic.Denes);
                 AllDays.Add(TranslationsStatic.Utre);
                 AllDays.Add(TranslationsStatic.Vcera);
@@ -29,16 +39,6 @@ namespace Mobile.Helpers
                 AllDays.Add(TranslationsStatic.Friday);
                 AllDays.Add(TranslationsStatic.Saturday);
                 AllDays.Add(TranslationsStatic.Sunday);
-
-                // Loading blocks the calling thread until GetTranslations finishes.
-                if (AllDays[0] == "----") //If translations are not loaded
-                {
-                    InitialSettingsDataStore tds = new InitialSettingsDataStore();
-                    Task.Run(async () =>
-                    {
-                        await tds.GetTranslations();
-                    }).Wait();
-                }
 
                 return AllDays;
             }
