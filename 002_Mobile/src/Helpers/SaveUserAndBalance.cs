@@ -51,11 +51,11 @@ namespace Mobile.Helpers
 
             if (Application.Current.Properties.ContainsKey("CurrentUser"))
             {
-                Application.Current.Properties["CurrentUser"] = Application.Current;
+                Application.Current.Properties["CurrentUser"] = App.CurrentUser;
             }
             else
             {
-                Application.Current.Properties.Add("CurrentUser", Application.Current);
+                Application.Current.Properties.Add("CurrentUser", App.CurrentUser);
             }
             await Application.Current.SavePropertiesAsync();
         }
