@@ -41,8 +41,9 @@ namespace Mobile.LiveModels
             {
                 if (_resultVisitor != null)
                 {
-                    // Throws IndexOutOfRangeException if the stored value has no '-'.
-                    return _resultVisitor.Split('-')[1];
+                    // Returns null if the stored value has no '-'.
+                    var parts = _resultVisitor.Split('-');
+                    return parts.Length > 1 ? parts[1] : null;
                 }
                 return null;
             }
