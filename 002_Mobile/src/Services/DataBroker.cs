@@ -445,8 +445,8 @@ namespace Mobile.Services
             if (App.IsLoggedUser)
             {
                 // GetVouchersAsync returns null when there is no jwt or the jwt is empty, and
-                // Count() on null throws here. It returns an empty list when the request fails.
-                if ((await GetVouchersAsync()).Count() > 0)
+                // null counts as no vouchers here. It returns an empty list when the request fails.
+                if ((await GetVouchersAsync())?.Count() > 0)
                 {
                     App.IsVouchersMoreThenOne = true;
                 }
@@ -897,7 +897,7 @@ namespace Mobile.Services
                         if (found != null)
                         {
                             var index = parovi.IndexOf(found);
-                            parovi[index] = par;
+                            parovi[index] = par.ParID != 0 ? par : found;
                         }
                         else if (par.ParID == 0)
                         {
@@ -1180,10 +1180,11 @@ namespace Mobile.Services
                     if (item.ThreeTwoOneWayOrOverUnder == 3)
                     {
 
-                        // This is entered and exited without try/finally. An exception between the
-                        // two lines leaves the read lock held, and then any later EnterWriteLock
-                        // on it blocks.
+                        // The read lock is released in the finally block, so an exception while
+                        // reading the cached tips does not leave it held.
                         paroviLock.EnterReadLock();
+                        try
+                        {
                         MobileCommon.ParSync ParovBase = parovi.FirstOrDefault(x => x.ParID == item.PID);
 
                         if (ParovBase != null)
@@ -1217,7 +1218,11 @@ namespace Mobile.Services
                             item.KOver = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Kvota.ToString() ?? "-";
                             item.KUnder = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Kvota.ToString() ?? "-";
                         }
-                        paroviLock.ExitReadLock();
+                        }
+                        finally
+                        {
+                            paroviLock.ExitReadLock();
+                        }
                     }
                 }
 
