@@ -124,11 +124,12 @@ namespace Mobile.Services
         public async Task LoadParoviFromDbSqlLite()
         {
             paroviLock.EnterWriteLock();
+            // Cleared first so that if reading the database fails, the pair list stays empty
+            // rather than holding older data.
+            parovi = new List<ParSync>();
+            paroviLock.ExitWriteLock();
             try
             {
-                // Cleared first so that if reading the database fails, the pair list stays empty
-                // rather than holding older data.
-                parovi = new List<ParSync>();
                 var list = await App.Database.GetParoviLocaleParSync();
                 // FirstOrDefault on an empty result is null, so the property access throws and the
                 // catch leaves every list but parovi untouched.
@@ -141,41 +142,42 @@ namespace Mobile.Services
 
                 // Everything is assigned together only after all six strings parse, so a failure
                 // partway through changes none of these lists.
+                paroviLock.EnterWriteLock();
                 parovi = parovi1; igriweb = IgrWeb; tipovi = Tipovi; AllSports = Sportovi; this.tipovigrupi = tipovigrupi; popularniLigi = popularni;
+                paroviLock.ExitWriteLock();
             }
             catch (System.Exception)
             {
-            }
-            finally
-            {
-                paroviLock.ExitWriteLock();
             }
         }
 
         public async Task SaveParoviToDbSqlLite()
         {
             // Only a read lock is needed because the lists are serialized, not modified; it still
-            // blocks a concurrent load from swapping them mid-save.
-            paroviLock.EnterReadLock();
+            // blocks a concurrent load from swapping them mid-serialization.
             try
             {
                 var par = new Models.ParoviLocaleSync();
-                par.ParoviString = JsonConvert.SerializeObject(parovi);
-                par.TipoviString = JsonConvert.SerializeObject(tipovi);
-                par.IgriWebString = JsonConvert.SerializeObject(igriweb);
-                par.TipoviGrupiString = JsonConvert.SerializeObject(tipovigrupi);
-                par.PopularniString = JsonConvert.SerializeObject(popularniLigi);
-                par.SportoviString = JsonConvert.SerializeObject(AllSports);
+                paroviLock.EnterReadLock();
+                try
+                {
+                    par.ParoviString = JsonConvert.SerializeObject(parovi);
+                    par.TipoviString = JsonConvert.SerializeObject(tipovi);
+                    par.IgriWebString = JsonConvert.SerializeObject(igriweb);
+                    par.TipoviGrupiString = JsonConvert.SerializeObject(tipovigrupi);
+                    par.PopularniString = JsonConvert.SerializeObject(popularniLigi);
+                    par.SportoviString = JsonConvert.SerializeObject(AllSports);
+                }
+                finally
+                {
+                    paroviLock.ExitReadLock();
+                }
 
                 // Sent through App.database, while the load reads through App.Database.
                 await App.database.SaveLocaleParSync(par);
             }
             catch (System.Exception)
             {
-            }
-            finally
-            {
-                paroviLock.ExitReadLock();
             }
         }
 
