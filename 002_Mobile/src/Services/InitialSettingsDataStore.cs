@@ -62,7 +62,7 @@ namespace Mobile.Services
                     // The marker is stored only after the translations are inserted, so a failed
                     // insert causes them to be requested again next time.
                     await App.database.SetLastRV(App.TransResult.LastRV);
-                    await App.database.GetAllTranslations();
+                    App.Trans = await App.database.GetAllTranslations();
                 }
                 else
                 {
@@ -121,6 +121,7 @@ namespace Mobile.Services
                 if (!Application.Current.Properties.ContainsKey("Postavki"))
                 {
                     var result = await client.GetAsync("api/Postavki/PreapreBettingObjects");
+                    result.EnsureSuccessStatusCode();
                     string content = await result.Content.ReadAsStringAsync();
                     App.postavki = JsonConvert.DeserializeObject<Postavki>(content);
                     Application.Current.Properties["Postavki"] = content;
