@@ -100,7 +100,7 @@ namespace Mobile.Services
                                 }
                             }
 
-                            if (lp.IsActive)
+                            if (lp.IsActive || DictionaryBySportPairsGrouped.Values.Any(g => g.Any(z => z.Any(v => v.ParId == lp.ParId))))
                             {
                                 AddOrUpdateLivePair(lp);
                             }
@@ -556,8 +556,8 @@ namespace Mobile.Services
         private bool IsValidRoot(Root item)
         {
             // Roots without a match id or match name, or whose period is "NSY", are skipped;
-            // item.P is not null-checked here and the surrounding catch handles that case.
-            if (item == null || item.H == null || item.H.Pid == 0 || item.H.ParNaziv == null || item.P.N == "NSY")
+            // a root without a period object is not treated as "NSY".
+            if (item == null || item.H == null || item.H.Pid == 0 || item.H.ParNaziv == null || item.P?.N == "NSY")
             {
                 return false;
             }
