@@ -173,27 +173,9 @@ namespace Mobile.Services
                                         }
                                     }
                                 }
-                                else
-                                {
-                                    // A market that is not OPEN zeroes every slot not yet filled.
-                                    // This happens even if a later OPEN market would have matched
-                                    // that slot, so the order of markets in the response matters.
-                                    if (!isKoefAssigned)
-                                    {
-                                        livePair.K1 = "0";
-                                    }
-                                    if (!isKoefXAssigned && !string.IsNullOrEmpty(livePair.K2))
-                                    {
-                                        livePair.K2 = "0";
-                                    }
-                                    if (!isKoefKAssigned && !string.IsNullOrEmpty(livePair.K3))
-                                    {
-                                        livePair.K3 = "0";
-                                    }
-                                }
                                 // Stops scanning markets once all present slots have been filled.
-                                // Without this, a later closed market would zero odds that were
-                                // just updated.
+                                // A market that is not OPEN fills nothing; the slots it leaves
+                                // unfilled are zeroed after the loop.
                                 if ((isKoefAssigned && isKoefXAssigned && isKoefKAssigned)) break;
                             }
 
