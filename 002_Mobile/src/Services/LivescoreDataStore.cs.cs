@@ -78,7 +78,7 @@ namespace Mobile.Services
             else
             {
                 //NA ZIVO
-                if ((livescore.SPID == 0 && livescore.SID == 1) || livescore.SID == 3)
+                if (livescore.SPID == 0 && (livescore.SID == 1 || livescore.SID == 3))
                 {
                     if (livescore.SID == 1)
                     { 
@@ -124,7 +124,7 @@ namespace Mobile.Services
                     else
                         migratedPair.ActualCoefficcientOfWinOrSifra = livescore.T02.ToString();
                 }
-                else if (livescore.SPID == 7 && livescore.SID == 1 || livescore.SID == 3)
+                else if (livescore.SPID == 7 && (livescore.SID == 1 || livescore.SID == 3))
                 {
                     if (livescore.SID == 1)
                     {
@@ -501,6 +501,7 @@ namespace Mobile.Services
                         if (s.CNO != null && s.CNO != "")
                         {
                             SPLID = Convert.ToInt32(s.CNO);
+                            if (SPLID > App.SPLIDLIvescore) App.SPLIDLIvescore = SPLID;
                         }
 
                     }
@@ -521,10 +522,10 @@ namespace Mobile.Services
                             DictionaryGroupedOnlyLive.Add(migratedPair.SID, pairsBySport);
                         }
 
-                        // The change number is overwritten by each live record in turn, so it ends
-                        // as the last record's CNO, not the largest. A null CNO converts to 0,
-                        // which stops further polling.
-                        App.SPLIDLIvescore = Convert.ToInt32(livescoreEvent.CNO);
+                        // The change number only moves forward to a larger CNO; empty values are
+                        // skipped.
+                        if (!string.IsNullOrEmpty(livescoreEvent.CNO) && Convert.ToInt32(livescoreEvent.CNO) > App.SPLIDLIvescore)
+                            App.SPLIDLIvescore = Convert.ToInt32(livescoreEvent.CNO);
                     }
 
                     //Remove Invisible parovi
@@ -542,10 +543,10 @@ namespace Mobile.Services
 
                     }
                     // Both sequences are lazy and re-evaluated in the loops below. They select SID
-                    // 0 matches in SI 1, or any match in SI 3, so their minutes can be refreshed
+                    // 0 matches in SI 1 or SI 3, so their minutes can be refreshed
                     // without a new fetch.
-                    var liveEvents = DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => (v.SID == 0 && v.SI == 1) || v.SI == 3)));
-                    var groupedEvents = DictionaryGrouped.SelectMany(x => x.Value.SelectMany(z => z.Where(v => (v.SID == 0 && v.SI == 1) || v.SI == 3)));
+                    var liveEvents = DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
+                    var groupedEvents = DictionaryGrouped.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
 
                     //novo minuti
 
