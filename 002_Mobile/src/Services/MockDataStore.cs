@@ -18,7 +18,7 @@ namespace Mobile.Services
         IDataStoreSetPostavki<UserProfile>, IDataStoreSetPostavki<TipGame>, IDataStoreSetPostavki<PrematchMatchDetail>,
         IDataStoreSetPostavki<LiveMatchDetail>, IDataStoreSetPostavki<Promotions>, IDataStoreUserRead<UserProfile>, IDataStoreSetPostavki<Withdrawal>, IDataStoreSetPostavki<MyBet>, IDataStoreSetPostavki<Tiket>, IDataStoreSetPostavki<AccountSetting>
     {
-        private List<Sport> items;
+        private List<Sport> items = new List<Sport>();
         List<Voucher> vouchers;
         List<TipGame> matchDetails;
         List<PrematchMatchDetail> prematchMatches;
