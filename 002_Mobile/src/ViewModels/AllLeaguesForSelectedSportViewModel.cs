@@ -153,9 +153,11 @@ namespace Mobile.ViewModels
                 VisibleLoad = false;
                 IsBusy = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Debug.WriteLine(ex);
+                VisibleLoad = false;
+                IsBusy = false;
             }
             return Task.CompletedTask;
         }
