@@ -21,7 +21,7 @@ namespace Mobile.ViewModels
             Data = new ObservableCollection<MyBet>();
             // The load is started without awaiting it, so the constructor returns before Data is
             // filled, and any exception raised outside the method's try block is never observed.
-            System.Threading.Tasks.Task.Run(async () => { await ExecuteLoadItemsCommandBets(); });
+            Device.BeginInvokeOnMainThread(async () => { await ExecuteLoadItemsCommandBets(); });
         }
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace Mobile.ViewModels
         public ObservableCollection<MyBet> Data { get; set; }
 
         /// <summary>
-        /// If a store call or the labelling loop throws, the empty catch leaves IsBusy and
-        /// VisibleLoad still true and Data holding whatever was added before the failure.
+        /// If a store call or the labelling loop throws, the catch clears IsBusy and
+        /// VisibleLoad and Data keeps whatever was added before the failure.
         /// </summary>
         public async System.Threading.Tasks.Task ExecuteLoadItemsCommandBets()
         {
@@ -128,15 +128,18 @@ namespace Mobile.ViewModels
                         item.TranslateStake = TranslationsStatic.StakeTrans + ": " + item.Stake.ToString();
                         item.PosWinnings = TranslationsStatic.Withdrawal + ": " + item.Winnings.ToString();
                     }
-                    // Data is an ObservableCollection, and this loop can run off the UI thread
-                    // because the load is started with Task.Run.
+                    // Data is an ObservableCollection, and this loop runs on the UI thread
+                    // because the load is started there.
                     Data.Add(item);
                 }
                 IsBusy = false;
                 VisibleLoad = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                IsBusy = false;
+                VisibleLoad = false;
             }
         }
 
