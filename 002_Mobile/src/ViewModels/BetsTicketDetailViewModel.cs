@@ -148,13 +148,13 @@ namespace Mobile.ViewModels
             data = bet as MyBet;
             id = data.TiketId;
             Isplata = data.Isplata;
-            // Loading runs in the background without being awaited, so IsBusy is cleared here
+            // Loading is queued on the UI thread without being awaited, so IsBusy is cleared here
             // before the data arrives. The online load sets IsBusy again on its own.
             IsBusy = true;
             ///Dali e offline ili online sistemot
             if (!App.IsOnlineBettingEnabled)
             {
-                Task.Run(async () =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     await ExecuteKartickaDetailsTicketCommandAsync();
                 });
@@ -162,7 +162,7 @@ namespace Mobile.ViewModels
             }
             else
             {
-                Task.Run(async () =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     await ExecuteOnlineDetailsTicketCommandAsync();
                 });
@@ -220,7 +220,6 @@ namespace Mobile.ViewModels
             try
             {
                 IsBusy = true;
-                Data.TiketParovi.Clear();
                 TicketOnlineDetail tempData = await DataStore.GetTiketOnlineItemAsync(id);
 
                 Title = $"{ TiketTrans.ToUpper()}" + "  #  " + $"{ id}";
@@ -247,9 +246,9 @@ namespace Mobile.ViewModels
                 IEnumerable<LivescoreShortModel> items = await DataStore.GetMomentalniLivescoreDetailTicket();
                 LivescoreShort = new ObservableCollection<LivescoreShortModel>(items);
 
-                // Max throws on an empty livescore list. The catch below then drops the rest of
-                // the load, so the pairs are not bound and no cash-out check is made.
-                CMT = Convert.ToInt32(LivescoreShort.ToList().Max(x => x.CNO));
+                // An empty livescore list leaves CMT at 0, so incremental refresh does not start.
+                CMT = LivescoreShort.Any() ? Convert.ToInt32(LivescoreShort.ToList().Max(x => x.CNO)) : 0;
+                Data.TiketParovi.Clear();
                 DataBind(tempData.TiketParovi);
 
                 OnPropertyChanged(nameof(Data));
@@ -262,8 +261,10 @@ namespace Mobile.ViewModels
                     await CashoutRepeater();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                IsBusy = false;
             }
         }
 
@@ -271,7 +272,6 @@ namespace Mobile.ViewModels
         {
             try
             {
-                DataKarticka.tiketParovi.Clear();
                 BetTicketDetailsKarticka tempDataKarticka = await DataStore.GetTiketItemDetailsKartickaAsync(id);
 
                 Title = $"{ TiketTrans.ToUpper()}" + "  #  " + $"{ id}";
@@ -286,10 +286,9 @@ namespace Mobile.ViewModels
                 IEnumerable<LivescoreShortModel> items = await DataStore.GetMomentalniLivescoreDetailTicket();
                 LivescoreShort = new ObservableCollection<LivescoreShortModel>(items);
 
-                // Max throws when no livescore entries come back, and the pairs are then left
-                // unbound. The highest CNO is the starting point for RezultatRepeater's
-                // incremental requests.
-                CMT = Convert.ToInt32(LivescoreShort.ToList().Max(x => x.CNO));
+                // No livescore entries leave CMT at 0. The highest CNO is the starting point for
+                // RezultatRepeater's incremental requests.
+                CMT = LivescoreShort.Any() ? Convert.ToInt32(LivescoreShort.ToList().Max(x => x.CNO)) : 0;
 
                 // Only an exactly empty system string counts as having no systems here. Null
                 // passes this check.
@@ -306,6 +305,7 @@ namespace Mobile.ViewModels
                 {
                     IsPayOutTextEnabled = true;
                 }
+                DataKarticka.tiketParovi.Clear();
                 DataBindKarticka(tempDataKarticka.tiketParovi);
                 OnPropertyChanged(nameof(DataKarticka));
             }
