@@ -28,7 +28,7 @@ namespace Mobile.ViewModels
             Data = new ObservableCollection<MyBet>();
             // The first load is started without awaiting, so the constructor returns before Data
             // is filled.
-            Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 await ExecuteOnlineTicketsLoadCommand();
             });
@@ -42,7 +42,7 @@ namespace Mobile.ViewModels
 
         /// <summary>
         /// Data is cleared first, so a failed load leaves the list empty. Any exception is
-        /// swallowed; IsBusy then stays true.
+        /// swallowed; IsBusy is then reset.
         /// </summary>
         public async Task ExecuteOnlineTicketsLoadCommand()
         {
@@ -136,6 +136,7 @@ namespace Mobile.ViewModels
             }
             catch (Exception)
             {
+                IsBusy = false;
             }
         }
     }
