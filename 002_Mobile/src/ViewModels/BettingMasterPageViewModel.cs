@@ -134,6 +134,8 @@ namespace Mobile.ViewModels
             }
             catch (Exception)
             {
+                IsBusy = false;
+                VisibleLoad = false;
             }
         }
 
