@@ -108,9 +108,11 @@ namespace Mobile.ViewModels
             if (SportList != null && SportList.Count > 0)
             {
 
-                // The view is built for App.SelectedSportLiveMatch, even when SelectedSport fell
-                // back to the first entry.
-                LiveSelectedSport.Content = new LiveSelectedSportView(App.SelectedSportLiveMatch);
+                // The view is built for App.SelectedSportLiveMatch when that sport is in the list;
+                // otherwise the first entry is used below.
+                LiveSelectedSport.Content = SportList.Any(x => x.SID == App.SelectedSportLiveMatch)
+                    ? new LiveSelectedSportView(App.SelectedSportLiveMatch)
+                    : null;
 
 
 
