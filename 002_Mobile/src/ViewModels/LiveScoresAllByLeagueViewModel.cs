@@ -168,19 +168,27 @@ namespace Mobile.ViewModels
             }
             return true;
         }
+        private int _leaguesNameRequest;
         /// <summary>
-        /// Runs on a worker thread, so the bound properties are set off the UI thread.
+        /// Loads leagues on a worker thread and sets the bound properties on the UI thread,
+        /// keeping only the result of the latest request.
         /// </summary>
         public void ExecuteLeaguesName(int selectedSport)
         {
+            int request = System.Threading.Interlocked.Increment(ref _leaguesNameRequest);
+            IsBusy = true;
             Task.Run(() =>
             {
-                IsBusy = true;
                 IEnumerable<LivescoreLeague> leagues = DataStore.GetAllLeaguesNameForSelectedSport(selectedSport);
-                SelectedSportId = selectedSport;
-                SelectedLeaguesName = new ObservableCollection<LivescoreLeague>(leagues);
-                SelectedSport = SportIds.FirstOrDefault(x => x.SID == selectedSport);
-                IsBusy = false;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (request != System.Threading.Volatile.Read(ref _leaguesNameRequest))
+                        return;
+                    SelectedSportId = selectedSport;
+                    SelectedLeaguesName = new ObservableCollection<LivescoreLeague>(leagues);
+                    SelectedSport = SportIds.FirstOrDefault(x => x.SID == selectedSport);
+                    IsBusy = false;
+                });
             });
 
         }
