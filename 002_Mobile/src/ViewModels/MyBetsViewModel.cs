@@ -134,8 +134,10 @@ namespace Mobile.ViewModels
                 }
                 IsBusy = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                IsBusy = false;
             }
         }
     }
