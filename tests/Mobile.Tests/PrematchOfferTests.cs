@@ -107,7 +107,8 @@ namespace Mobile.Tests
         public void J34_search_filters_the_team_list_as_typed()
         {
             using var host = TestApp.Start();
-            var screen = Do(host, "go SearchPage", "type searchBar real", "show");
+            Assert.Contains("Barcelona", Do(host, "go SearchPage", "show"));
+            var screen = Do(host, "type searchBar real", "show");
             Assert.Contains("[0] \"Real Madrid\"", screen);
             Assert.DoesNotContain("Barcelona", screen);
         }

@@ -71,6 +71,7 @@ namespace Mobile.ViewModels
                 new TestModel { Text = "Real Madrid"},
                 new TestModel { Text = "Liverpool F.C"},
             };
+            FilterDummyData = DummyData;
 
             Title = "SEARCH FOR MATCH";
 
