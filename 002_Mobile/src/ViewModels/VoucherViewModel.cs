@@ -26,15 +26,17 @@ namespace Mobile.ViewModels
             Title = TranslationsStatic.VouchersTrans;
             Data = new ObservableCollection<Voucher>();
 
-            // The first load starts in the background and is not awaited.
-            Task.Run(() => ExecuteLoadItemsCommand());
+            // The first load starts on the main thread and is not awaited.
+            Device.BeginInvokeOnMainThread(async () => await ExecuteLoadItemsCommand());
         }
 
         public ICommand RefreshCommand
         {
             get => new Command(async () =>
             {
-                IsBusy = true;
+                // A pull has already set IsBusy through the page's two-way IsRefreshing binding,
+                // so it is cleared for the load to run.
+                IsBusy = false;
                 await ExecuteLoadItemsCommand();
                 IsBusy = false;
             });
@@ -70,6 +72,7 @@ namespace Mobile.ViewModels
             }
             catch (Exception E)
             {
+                VisibleLoad = false;
             }
         }
 
