@@ -293,8 +293,8 @@ namespace Mobile.Views
         {
             var cb =(Xamarin.Forms.RadioButton)sender;
             
-            // RadioButton.Value must hold a bool here; any other value makes the cast throw.
-            bool tempIsSelected = (bool)cb.Value;
+            // The selection flag is the button's new checked state.
+            bool tempIsSelected = e.Value;
 
             SystemField sf = (SystemField)cb.BindingContext;
 
