@@ -31,7 +31,7 @@ namespace Mobile.Views
                 {
                     vm.SelectedSport = vm.SportList.FirstOrDefault(x => x.SID == App.SelectedSportLiveMatch);
                 }
-                if (obj == "1")
+                if (obj == "1" && vm.SportList.Any())
                 {
                     App.SelectedSportLiveMatch = vm.SportList.FirstOrDefault().SID;
                     vm.SelectedSport = vm.SportList.FirstOrDefault();
