@@ -440,7 +440,7 @@ namespace Mobile.Services
                         OddStatus = market.MS,
                         // Keys read back by the grouping ("IgraWebId,Granica") and by the odd tap ("TipId,IgraWebId,Granica").
                         IgraWebIdGranica = igraWebId + "," + granica,
-                        TipIgraGranica = s.N + "," + igraWebId + "," + granica
+                        TipIgraGranica = s.N + "," + igraWebId + "," + granica.ToString(CultureInfo.InvariantCulture)
                     });
                 }
             }

@@ -91,11 +91,11 @@ namespace Mobile.Views
             var tapGestureRecognizer = (e as TappedEventArgs);
             // The parameter is the odd's TipIgraGranica, split on commas into tip id, game and
             // border, so it needs at least three parts. For example, "5,1,0" gives tip 5, game 1
-            // and border 0. The border is parsed with the current culture.
+            // and border 0. The border is parsed with the invariant culture.
             string[] tipIgraGranica = Convert.ToString(tapGestureRecognizer.Parameter).Split(',');
             int selectedTipId = Convert.ToInt32(tipIgraGranica[0]);
             int selectedIgra = Convert.ToInt32(tipIgraGranica[1]);
-            decimal selectedGranica = Convert.ToDecimal(Convert.ToDouble(tipIgraGranica[2]));
+            decimal selectedGranica = Convert.ToDecimal(Convert.ToDouble(tipIgraGranica[2], System.Globalization.CultureInfo.InvariantCulture));
 
             LiveModels.LivePairMatchDetails livePair = viewModel.Data;
             int parId = viewModel.Data.ParId;
@@ -104,6 +104,7 @@ namespace Mobile.Views
 
 
 
+            bool toggled = false;
             if (ViewModels.TicketSelectedDataViewModel.IsOddSelectable(parId, selectedTipId, selectedGranica, liveOdd.Kvota))
             {
                 Models.TipMin tipMin = new Models.TipMin()
@@ -138,16 +139,18 @@ namespace Mobile.Views
                 {
                     liveOdd.IsSelected = !liveOdd.IsSelected;
                     tipMin.isTipSelected = liveOdd.IsSelected;
+                    toggled = true;
                 }
                 ViewModels.TicketSelectedDataViewModel.AddOrRemoveFromTicketList(tipMin);
 
             }
 
             // Flips the tip's IsSelected on this pair in every group of the match's sport in the
-            // live list.
-            if (App.LiveService.DictionaryBySportPairsGrouped.Count() > 0)
+            // live list, when the database toggle succeeded.
+            if (toggled && App.LiveService.DictionaryBySportPairsGrouped.Count() > 0)
             {
                 var szOdds = App.LiveService.DictionaryBySportPairsGrouped.FirstOrDefault(x => x.Key == sportId);
+                if (szOdds.Value != null)
                 foreach (var item in szOdds.Value)
                 {
                     var pair = item.FirstOrDefault(x => x.ParId == livePair.ParId);
