@@ -51,7 +51,7 @@ namespace Mobile.Views
             var tappedEventArg = e as TappedEventArgs;
 
 
-              _ = (sender as Frame).FindByName<Label>("Odd").Text == "-";
+              if ((sender as Frame).FindByName<Label>("Odd").Text == "-") return;
 
               int selectedTipId = Convert.ToInt32(tappedEventArg.Parameter);
               int selectedParId = Convert.ToInt32(MatchId);
