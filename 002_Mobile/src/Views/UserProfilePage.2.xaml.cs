@@ -62,6 +62,7 @@ namespace Mobile.Views
                 RowSpacing = 0
             };
             root.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+            root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             var tabs = new CollectionView { HeightRequest = 40 };
             Grid.SetRow(tabs, 0);
@@ -139,6 +140,7 @@ namespace Mobile.Views
             GridMyBets.Children.Add(betsPanel);
             sl.Children.Add(GridMyBets);
 
+            Grid.SetRow(sl, 1);
             root.Children.Add(sl);
             Content = root;
         }
