@@ -63,6 +63,8 @@ namespace Mobile.Views
         }
         private async void BuildPictureFromWS()
         {
+            try
+            {
             // IdUsuario -3 takes the placeholder-image branch and does no file lookup.
             // UploadPhoto_Tapped checks the same value.
             if ((App.CurrentUser.IdUsuario != (-3)))
@@ -86,6 +88,11 @@ namespace Mobile.Views
             else
             {
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() => imgPhoto.Source = "ph5.png");
+            }
+            }
+            catch (Exception ex)
+            {
+                Debug.ServerLog("132," + ex.Message);
             }
         }
 
@@ -231,7 +238,7 @@ namespace Mobile.Views
             var winningsLabel = new Label();
             Grid.SetRow(winningsLabel, 0);
             Grid.SetColumn(winningsLabel, 1);
-            winningsLabel.SetBinding(Label.TextProperty, "TranslateStake");
+            winningsLabel.SetBinding(Label.TextProperty, "Winnings");
             winningsLabel.Style = (Style)FindResource("labelMediumFont");
             winningsLabel.FontFamily = (string)FindResource("BoldFont");
             winningsLabel.TextColor = (Color)FindResource("Primary");
