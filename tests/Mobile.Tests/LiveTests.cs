@@ -61,11 +61,11 @@ namespace Mobile.Tests
             // The odd moves every tick, so a tap can miss the text it was read as, or the odd can read as
             // another label (a score, the "2" column header); it is read again at the next feed then.
             var taps = "";
-            for (int i = 0; i < 3 && TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0; i++)
+            for (int i = 0; i < 10 && TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0; i++)
             {
                 var odd = host.Run(() => App.LiveService.DictionaryBySportPairsGrouped[0][0][0]).CoefficientTwo;
                 taps += "tap " + odd + ": " + host.Execute("tap " + odd);
-                if (TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0) taps += host.Execute("tab Oblozuvanje vo zivo") + host.Execute("wait 5");
+                if (TicketSelectedDataViewModel.TiketJsStatic.BrPar == 0) taps += host.Execute("tab Oblozuvanje vo zivo") + host.Execute("wait 1");
             }
             Assert.True(TicketSelectedDataViewModel.TiketJsStatic.BrPar == 1, taps);
             host.Execute("tab Tiket");
