@@ -144,7 +144,7 @@ namespace Mobile.Tests
 
             screen = Do(host, "tap NBA Player Points", "show");
             Assert.Matches("Label: \"-\"\\s+Label: \"\"\\s+Label: \"\\+\"", screen);
-            Assert.Contains("\"Jokic N.\" \"Poeni\" \"Denes", screen);
+            Assert.Matches("\"Jokic N\\.\" \"Poeni\" \"(Denes|Utre), ", screen); // five hours on can be past midnight
             Assert.Contains("\"1.80\" \"27.5\" \"1.95\"", screen);
 
             Do(host, "go AllPairsForSelectedSport?sportId=25,100");
