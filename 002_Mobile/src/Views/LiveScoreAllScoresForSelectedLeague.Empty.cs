@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace Mobile.Views
-{
-    public partial class LiveScoreAllScoresForSelectedLeague : ContentPage
-    {
-    }
-}
