@@ -301,11 +301,11 @@ namespace Mobile.Views
         }
 
         /// <summary>
-        /// One ticket pair row (cb).
+        /// One ticket pair row.
         /// </summary>
         private object CreateTicketPairCell()
         {
-            return new cb().LoadDataTemplate();
+            return new TicketPairRowTemplate().LoadDataTemplate();
         }
 
     }

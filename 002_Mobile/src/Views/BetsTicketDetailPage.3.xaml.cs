@@ -6,7 +6,7 @@ namespace Mobile.Views
 {
     public partial class BetsTicketDetailPage : ContentPage
     {
-        private sealed partial class cb
+        private sealed partial class TicketPairRowTemplate
         {
             /// <summary>
             /// Builds one list row; every binding path resolves against the row's BindingContext.
