@@ -181,14 +181,14 @@ namespace Mobile.Views {
         }
         
         /// <summary>
-        /// Two-way row (1, 2): built by au.
+        /// Two-way row (1, 2): built by TwowayRowTemplate.
         /// </summary>
         private sealed class TwowayTemplateLoader {
             internal object[] parentValues;
             internal AllPairsForSelectedSport root;
             
             internal object LoadDataTemplate() {
-                return new au { parentValues = parentValues, root = root }.LoadDataTemplate();
+                return new TwowayRowTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
             }
         }
         

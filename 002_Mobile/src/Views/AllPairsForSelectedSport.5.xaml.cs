@@ -6,7 +6,7 @@ namespace Mobile.Views {
     
     public partial class AllPairsForSelectedSport : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class au {
+        private sealed partial class TwowayRowTemplate {
             
             internal object[] parentValues;
             
