@@ -436,14 +436,14 @@ namespace Mobile.ViewModels
         static List<int> SystemKs(string systemStr) =>
             string.IsNullOrEmpty(systemStr) ? new List<int>() : systemStr.Split('/')[0].Split(',').Select(k => Convert.ToInt32(k)).ToList();
 
-        public void SelectSystemExecute(SystemField sf)
+        public void SelectSystemExecute(SystemField selected)
         {
             // The check rows write IsSelected themselves through their two-way binding.
-            if (IsMultiSystemChoice || !DropDownOptionsFields.Any(f => f.Name == sf.Name))
+            if (IsMultiSystemChoice || !DropDownOptionsFields.Any(f => f.Name == selected.Name))
                 return;
             // Radio rows are rebuilt so only the chosen one stays checked.
             DropDownOptionsFields = DropDownOptionsFields
-                .Select(f => new SystemField { Name = f.Name, IsSelected = f.Name == sf.Name && sf.IsSelected }).ToList();
+                .Select(f => new SystemField { Name = f.Name, IsSelected = f.Name == selected.Name && selected.IsSelected }).ToList();
         }
 
         /// <summary>

@@ -238,18 +238,18 @@ namespace Mobile.Views
         private void CheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
 
-            var cb = (Xamarin.Forms.CheckBox)sender;
+            var checkBox = (Xamarin.Forms.CheckBox)sender;
 
-            SystemField sf = (SystemField)cb.BindingContext;
+            SystemField systemField = (SystemField)checkBox.BindingContext;
 
-            if (sf != null)
+            if (systemField != null)
             {
                 // The view model receives a new SystemField carrying only IsSelected and Name, not
                 // the bound instance itself.
                 SystemField TempSF = new SystemField()
                 {
-                    IsSelected = sf.IsSelected,
-                    Name = sf.Name,
+                    IsSelected = systemField.IsSelected,
+                    Name = systemField.Name,
 
 
                 };
@@ -270,16 +270,16 @@ namespace Mobile.Views
         private void RadioButton_Checked_1(object sender, EventArgs e)
         {
             
-                var cb = (Xamarin.Forms.RadioButton)sender;
+                var radioButton = (Xamarin.Forms.RadioButton)sender;
 
-                SystemField sf = (SystemField)cb.BindingContext;
+                SystemField systemField = (SystemField)radioButton.BindingContext;
 
-                if (sf != null)
+                if (systemField != null)
                 {
                     SystemField TempSF = new SystemField()
                     {
-                        IsSelected = sf.IsSelected,
-                        Name = sf.Name,
+                        IsSelected = systemField.IsSelected,
+                        Name = systemField.Name,
 
 
                     };
@@ -291,19 +291,19 @@ namespace Mobile.Views
 
         private void RadioButton_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            var cb =(Xamarin.Forms.RadioButton)sender;
+            var radioButton =(Xamarin.Forms.RadioButton)sender;
             
             // The selection flag is the button's new checked state.
             bool tempIsSelected = e.Value;
 
-            SystemField sf = (SystemField)cb.BindingContext;
+            SystemField systemField = (SystemField)radioButton.BindingContext;
 
-            if (sf != null)
+            if (systemField != null)
             {
                 SystemField TempSF = new SystemField()
                 {
                     IsSelected = tempIsSelected,
-                    Name = sf.Name,
+                    Name = systemField.Name,
 
 
                 };
@@ -320,26 +320,26 @@ namespace Mobile.Views
 
             bool tempIsSelected = (bool)rb.IsChecked;
 
-            SystemField sf = (SystemField)rb.BindingContext;
+            SystemField systemField = (SystemField)rb.BindingContext;
 
 
             // Every other entry with a different Name is deselected, so at most this one stays
             // selected in DropDownOptionsFields.
             foreach (var item in viewModel.DropDownOptionsFields)
             {
-                if (sf.Name != item.Name)
+                if (systemField.Name != item.Name)
                 {
                     item.IsSelected = false;
                 }
             }
 
 
-            if (sf != null)
+            if (systemField != null)
             {
                 SystemField TempSF = new SystemField()
                 {
                     IsSelected = tempIsSelected,
-                    Name = sf.Name,
+                    Name = systemField.Name,
 
 
                 };
