@@ -50,12 +50,12 @@ namespace Mobile.Views
 
         async void ForgotPasswordButton_Clicked(object sender, EventArgs e)
         {
-             Button cb = sender as Button;
+             Button button = sender as Button;
             // Blocks repeat taps while navigation is pending.
-            cb.IsEnabled = false;
+            button.IsEnabled = false;
             await Navigation.PopPopupAsync(); // the popup would lie over the page, as on the sign-up button
             await Shell.Current.GoToAsync("ForgotPasswordPage");
-            cb.IsEnabled = true;
+            button.IsEnabled = true;
         }
 
         public void UserName_TextChanged(object sender, TextChangedEventArgs e)

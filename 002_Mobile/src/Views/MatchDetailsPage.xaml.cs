@@ -73,7 +73,7 @@ namespace Mobile.Views
                 // The slip is checked and updated even when the storage toggle failed.
                 if (TicketSelectedDataViewModel.IsOddSelectable(selectedParId, selectedTipId, null, Convert.ToDecimal(selectedTip.K, CultureInfo.InvariantCulture)))
                 {
-                    TipMin xtm = new TipMin
+                    TipMin tipMin = new TipMin
                     {
                         Sifra = selectedPar.S,
                         ParId = selectedPar.PID,
@@ -88,7 +88,7 @@ namespace Mobile.Views
                         LeagueName = selectedPar.LN,
                         isLive = "0"
                     };
-                    TicketSelectedDataViewModel.AddOrRemoveFromTicketList(xtm);
+                    TicketSelectedDataViewModel.AddOrRemoveFromTicketList(tipMin);
 
 
                 }
