@@ -288,9 +288,9 @@ namespace Mobile.ViewModels
             if (IsBusyFilter)
             {
                 IsBusyFilter = false;
-                var ii = Convert.ToInt32(((TappedEventArgs)e).Parameter);
-                SelectedIdFilter = ii;
-                Filter = ii;
+                var filterId = Convert.ToInt32(((TappedEventArgs)e).Parameter);
+                SelectedIdFilter = filterId;
+                Filter = filterId;
                 BuildGroupedCollection();
                 IsBusyFilter = true;
             }
@@ -361,9 +361,9 @@ namespace Mobile.ViewModels
                 if (Filter != 0)
                 {
 
-                    string s = App.Broker.igriWebGrupi.FirstOrDefault(x => x.Id == Filter).IgriIds;
+                    string igriIds = App.Broker.igriWebGrupi.FirstOrDefault(x => x.Id == Filter).IgriIds;
 
-                    List<string> listIgraWebIds = s.Split(',').ToList();
+                    List<string> listIgraWebIds = igriIds.Split(',').ToList();
                     selectedIetemsNew = selectedIetemsNew.Where(x => listIgraWebIds.Contains(Convert.ToString(x.IgraWebId)));
                 }
 

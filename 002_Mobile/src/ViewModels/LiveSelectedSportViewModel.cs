@@ -109,13 +109,13 @@ namespace Mobile.ViewModels
                 int tipId = lt.TID;
                 // A full scan with no break, so if a ParId repeats the last match wins. If nothing
                 // matches, lp stays an empty LivePair.
-                foreach (var a in LivePairsSelectedSportGrouped)
+                foreach (var grouping in LivePairsSelectedSportGrouped)
                 {
-                    foreach (var ad in a)
+                    foreach (var livePair in grouping)
                     {
-                        if (ad.ParId == parId)
+                        if (livePair.ParId == parId)
                         {
-                            lp = ad;
+                            lp = livePair;
                         }
                     }
                 }
