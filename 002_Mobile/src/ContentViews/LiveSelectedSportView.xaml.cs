@@ -54,22 +54,22 @@ namespace Mobile.ContentViews
         /// </summary>
         private async void OnDetailsStackLayoutClicked(object sender, EventArgs e)
         {
-            var par = e as TappedEventArgs;
-            var sen = sender as StackLayout;
-            var parPar = Convert.ToInt32(par.Parameter);
-            var pp = parPar.ToString();
+            var tapArgs = e as TappedEventArgs;
+            var row = sender as StackLayout;
+            var parId = Convert.ToInt32(tapArgs.Parameter);
+            var parIdText = parId.ToString();
 
             // The row is disabled while navigation is in progress. A second tap during the await
             // does nothing, so the page is not pushed twice. It is enabled again once GoToAsync
             // completes.
-            if (sen.IsEnabled)
+            if (row.IsEnabled)
             {
-                sen.IsEnabled = false;
-                string uri = "LiveMatchDetailsPage?matchId=" + pp;
+                row.IsEnabled = false;
+                string uri = "LiveMatchDetailsPage?matchId=" + parIdText;
 
                 await Shell.Current.GoToAsync(uri);
 
-                sen.IsEnabled = true;
+                row.IsEnabled = true;
             }
         }
 
@@ -1060,15 +1060,15 @@ namespace Mobile.ContentViews
         /// </summary>
         public static Grid SetTriggersForCoefficints(Grid coeff)
         {
-            var crr = new DataTrigger(typeof(Grid))
+            var openOddsTrigger = new DataTrigger(typeof(Grid))
             {
                 Binding = new Binding("StatusOdd"),
                 Value = 0
             };
 
-            var crr1 = new Setter { Property = Grid.IsVisibleProperty, Value = true };
-            crr.Setters.Add(crr1);
-            coeff.Triggers.Add(crr);
+            var showGrid = new Setter { Property = Grid.IsVisibleProperty, Value = true };
+            openOddsTrigger.Setters.Add(showGrid);
+            coeff.Triggers.Add(openOddsTrigger);
 
             return coeff;
         }
