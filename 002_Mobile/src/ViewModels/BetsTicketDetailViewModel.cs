@@ -659,76 +659,76 @@ namespace Mobile.ViewModels
             }
         }
 
-        private void UpdateTicketDetailsPar(LivescoreShortModel par, TicketParkartickaDetails item, TicketParkartickaDetails tiketParoviOnline)
+        private void UpdateTicketDetailsPar(LivescoreShortModel score, TicketParkartickaDetails item, TicketParkartickaDetails target)
         {
-            if (par != null)
+            if (score != null)
             {
-                System.Text.StringBuilder sb5 = new System.Text.StringBuilder("");
+                System.Text.StringBuilder rezultatBuilder = new System.Text.StringBuilder("");
                 // SID 4 marks the pair finished and prefixes the score with "FT". Sport 0 also
                 // gets the "(PT1:PT2)" part; every other sport shows only KT1:KT2.
-                if (par.SID == 4)
+                if (score.SID == 4)
                 {
-                    tiketParoviOnline.IsFinished = true;
-                    tiketParoviOnline.StatusID = par.SID;
-                    sb5.Append("FT ");
+                    target.IsFinished = true;
+                    target.StatusID = score.SID;
+                    rezultatBuilder.Append("FT ");
 
-                    if (par.SPID == 0)
+                    if (score.SPID == 0)
                     {
-                        sb5.Append("(");
-                        sb5.Append(par.PT1);
-                        sb5.Append(":");
-                        sb5.Append(par.PT2);
-                        sb5.Append(") ");
-                        sb5.Append(par.KT1);
-                        sb5.Append(":");
-                        sb5.Append(par.KT2);
+                        rezultatBuilder.Append("(");
+                        rezultatBuilder.Append(score.PT1);
+                        rezultatBuilder.Append(":");
+                        rezultatBuilder.Append(score.PT2);
+                        rezultatBuilder.Append(") ");
+                        rezultatBuilder.Append(score.KT1);
+                        rezultatBuilder.Append(":");
+                        rezultatBuilder.Append(score.KT2);
                     }
-                    else if (par.SPID == 37)
+                    else if (score.SPID == 37)
                     {
-                        sb5.Append(par.KT1);
-                        sb5.Append(":");
-                        sb5.Append(par.KT2);
+                        rezultatBuilder.Append(score.KT1);
+                        rezultatBuilder.Append(":");
+                        rezultatBuilder.Append(score.KT2);
                     }
                     else
                     {
-                        sb5.Append(par.KT1);
-                        sb5.Append(":");
-                        sb5.Append(par.KT2);
+                        rezultatBuilder.Append(score.KT1);
+                        rezultatBuilder.Append(":");
+                        rezultatBuilder.Append(score.KT2);
                     }
-                    tiketParoviOnline.rezultat = sb5.ToString();
+                    target.rezultat = rezultatBuilder.ToString();
                 }
-                else if (par.SID == 7)
+                else if (score.SID == 7)
                 {
-                    tiketParoviOnline.rezultat = par.SMK;
+                    target.rezultat = score.SMK;
                 }
                 else
                 {
-                    if (par.SPID == 0)
+                    if (score.SPID == 0)
                     {
-                        if (par.SID == 2)
+                        if (score.SID == 2)
                         {
-                            sb5.Append("HT ");
-                            sb5.Append(par.KT1);
-                            sb5.Append(":");
-                            sb5.Append(par.KT2);
+                            rezultatBuilder.Append("HT ");
+                            rezultatBuilder.Append(score.KT1);
+                            rezultatBuilder.Append(":");
+                            rezultatBuilder.Append(score.KT2);
                         }
-                        else if (par.SID == 1 || par.SID == 3)
+                        else if (score.SID == 1 || score.SID == 3)
                         {
-                            if (par.SID == 1)
+                            if (score.SID == 1)
                             {
                                 // The minute counts from P2, plus one. For example, with P2 ten
                                 // minutes ago this gives 11'. Above 51 the minute is left out and
                                 // only the score is shown. Convert.ToInt32 rounds the fractional
                                 // minutes to the nearest whole number.
-                                int minute = Convert.ToInt32(DateTime.Now.Subtract(Convert.ToDateTime(par.P2)).TotalMinutes) + 1;
+                                int minute = Convert.ToInt32(DateTime.Now.Subtract(Convert.ToDateTime(score.P2)).TotalMinutes) + 1;
                                 if (minute > 51)
                                 {
-                                    sb5.Append("");
+                                    rezultatBuilder.Append("");
                                 }
                                 else
                                 {
-                                    sb5.Append(minute);
-                                    sb5.Append("'  ");
+                                    rezultatBuilder.Append(minute);
+                                    rezultatBuilder.Append("'  ");
                                 }
                             }
                             else
@@ -736,69 +736,69 @@ namespace Mobile.ViewModels
                                 // The minute counts from PP, starting at 45. For example, PP
                                 // twenty minutes ago gives 65'. Above 99 both the minute and the
                                 // "(PT1:PT2)" part are left out.
-                                int minute = Convert.ToInt32(DateTime.Now.Subtract(Convert.ToDateTime(par.PP)).TotalMinutes) + 45;
+                                int minute = Convert.ToInt32(DateTime.Now.Subtract(Convert.ToDateTime(score.PP)).TotalMinutes) + 45;
                                 if (minute > 99)
                                 {
-                                    sb5.Append("");
+                                    rezultatBuilder.Append("");
                                 }
                                 else
                                 {
-                                    sb5.Append(minute);
-                                    sb5.Append("'  ");
-                                    sb5.Append("(");
-                                    sb5.Append(par.PT1);
-                                    sb5.Append(":");
-                                    sb5.Append(par.PT2);
-                                    sb5.Append(") ");
+                                    rezultatBuilder.Append(minute);
+                                    rezultatBuilder.Append("'  ");
+                                    rezultatBuilder.Append("(");
+                                    rezultatBuilder.Append(score.PT1);
+                                    rezultatBuilder.Append(":");
+                                    rezultatBuilder.Append(score.PT2);
+                                    rezultatBuilder.Append(") ");
                                 }
                             }
-                            sb5.Append(par.KT1);
-                            sb5.Append(":");
-                            sb5.Append(par.KT2);
+                            rezultatBuilder.Append(score.KT1);
+                            rezultatBuilder.Append(":");
+                            rezultatBuilder.Append(score.KT2);
                         }
                     }
-                    else if (par.SPID == 37 && par.SET != null && par.SET != string.Empty)
+                    else if (score.SPID == 37 && score.SET != null && score.SET != string.Empty)
                     {
-                        sb5.Append("(");
-                        sb5.Append(par.SET);
-                        sb5.Append(")");
+                        rezultatBuilder.Append("(");
+                        rezultatBuilder.Append(score.SET);
+                        rezultatBuilder.Append(")");
                     }
-                    else if (par.SPID == 8 && par.SET != null && par.SET != string.Empty)
+                    else if (score.SPID == 8 && score.SET != null && score.SET != string.Empty)
                     {
-                        sb5.Append("(");
-                        sb5.Append(par.SET);
-                        sb5.Append(") ");
-                        sb5.Append(par.KT1);
-                        sb5.Append(":");
-                        sb5.Append(par.KT2);
+                        rezultatBuilder.Append("(");
+                        rezultatBuilder.Append(score.SET);
+                        rezultatBuilder.Append(") ");
+                        rezultatBuilder.Append(score.KT1);
+                        rezultatBuilder.Append(":");
+                        rezultatBuilder.Append(score.KT2);
                     }
-                    else if (par.SPID == 45 || par.SPID == 38 || par.SPID == 39)
+                    else if (score.SPID == 45 || score.SPID == 38 || score.SPID == 39)
                     {
-                        if (par.KT1 != null && par.KT1 != string.Empty)
+                        if (score.KT1 != null && score.KT1 != string.Empty)
                         {
-                            sb5.Append("(");
-                            sb5.Append(par.KT1);
-                            sb5.Append(":");
-                            sb5.Append(par.KT2);
-                            sb5.Append(")");
+                            rezultatBuilder.Append("(");
+                            rezultatBuilder.Append(score.KT1);
+                            rezultatBuilder.Append(":");
+                            rezultatBuilder.Append(score.KT2);
+                            rezultatBuilder.Append(")");
                         }
                     }
                     else
                     {
-                        if (par.KT1 != null && par.KT1 != string.Empty)
+                        if (score.KT1 != null && score.KT1 != string.Empty)
                         {
-                            sb5.Append(par.KT1);
-                            sb5.Append(":");
-                            sb5.Append(par.KT2);
+                            rezultatBuilder.Append(score.KT1);
+                            rezultatBuilder.Append(":");
+                            rezultatBuilder.Append(score.KT2);
                         }
                         else
                         {
                             // Pairs with no KT1 value get a 0:0 placeholder, but only in this
                             // fallback branch. The sports listed above show nothing instead.
-                            sb5.Append("(0:0)");
+                            rezultatBuilder.Append("(0:0)");
                         }
                     }
-                    tiketParoviOnline.rezultat = sb5.ToString();
+                    target.rezultat = rezultatBuilder.ToString();
                 }
             }
             else
@@ -806,7 +806,7 @@ namespace Mobile.ViewModels
                 //ako parot e void
                 if (item.tiketParStatus1 == "VOID")
                 {
-                    tiketParoviOnline.rezultat = "OFF";
+                    target.rezultat = "OFF";
                 }
                 //inaku dobien rezultat iz tiket arhiva
                 else
@@ -815,17 +815,17 @@ namespace Mobile.ViewModels
                     {
                         if (item.obraboteno1 == true)
                         {
-                            tiketParoviOnline.IsFinished = true;
-                            tiketParoviOnline.rezultat = "FT " + item.rezultat;
+                            target.IsFinished = true;
+                            target.rezultat = "FT " + item.rezultat;
                         }
                         else
                         {
-                            tiketParoviOnline.rezultat = "";
+                            target.rezultat = "";
                         }
                     }
                     else
                     {
-                        tiketParoviOnline.rezultat = "";
+                        target.rezultat = "";
                     }
                 }
             }
