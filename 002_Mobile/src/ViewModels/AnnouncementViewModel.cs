@@ -32,7 +32,7 @@ namespace Mobile.ViewModels
             Title = "WITHDRAVAL ANNOUNCEMENT";
 
             // Sorted by name, not Key. Novi Sad (Key 5) therefore comes before Prokuplje (Key 4).
-            CitiesLists = GetCities().OrderBy(testc => testc.Value).ToList();
+            CitiesLists = GetCities().OrderBy(city => city.Value).ToList();
         }
         
         public List<City> GetCities()

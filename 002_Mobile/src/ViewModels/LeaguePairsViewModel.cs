@@ -280,7 +280,7 @@ namespace Mobile.ViewModels
                 var tipID3 = ids[2];
 
                 var ltipovi = new List<Tipovi>();
-                foreach (var vpar in Items)
+                foreach (var pair in Items)
                 {
                     // One list instance is reused across matches. Each match gets its own copy at
                     // the end, so clearing it here does not affect earlier matches.
@@ -288,25 +288,25 @@ namespace Mobile.ViewModels
 
                     // Placeholders stay in place if a fetch throws partway. The button command
                     // ignores "-" taps.
-                    vpar.K0 = "-";
-                    vpar.K1 = "-";
-                    vpar.K2 = "-";
+                    pair.K0 = "-";
+                    pair.K1 = "-";
+                    pair.K2 = "-";
 
                     // Each match resets the shared layout properties, so the last match processed
                     // decides the header labels for the whole list.
                     ThreeTwoOneWayOrOverUnder = 1;
                     PositionOneShortName = null;
 
-                    var tip1 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID1);
-                    var tip2 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID2);
+                    var tip1 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID1);
+                    var tip2 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID2);
                     tip1.IN = App.Broker.GetIgraNaziv(tipID1, App.Language);
 
                     // K1 (middle column) is left at "-" for two-way markets. Only a third tip
                     // fills it.
-                    vpar.K0 = tip1.K;
-                    vpar.K2 = tip2.K;
+                    pair.K0 = tip1.K;
+                    pair.K2 = tip2.K;
                     
-                    vpar.Border = tip1.G.ToString();
+                    pair.Border = tip1.G.ToString();
 
                     ltipovi.Add(tip1);
                     ltipovi.Add(tip2);
@@ -320,7 +320,7 @@ namespace Mobile.ViewModels
 
                         if (tipID3 != 0)
                         {
-                            tip3 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID3);
+                            tip3 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID3);
                             ltipovi.Add(tip3);
 
                             ThreeTwoOneWayOrOverUnder = 0;
@@ -330,9 +330,9 @@ namespace Mobile.ViewModels
 
                             // With three tips the odds shift one column: the second tip goes in
                             // the middle and the third on the right.
-                            vpar.K1 = tip2.K;
-                            vpar.K2 = tip3.K;
-                            vpar.Border = tip2.Granica;
+                            pair.K1 = tip2.K;
+                            pair.K2 = tip3.K;
+                            pair.Border = tip2.Granica;
                         }
                     }
                     if (SelectedSportID == 22)
@@ -342,9 +342,9 @@ namespace Mobile.ViewModels
                         {
                             ThreeTwoOneWayOrOverUnder = 3;
 
-                            vpar.Border = tip1.Granica.ToString();
-                            vpar.KOver = tip1.K;
-                            vpar.KUnder = tip2.K;
+                            pair.Border = tip1.Granica.ToString();
+                            pair.KOver = tip1.K;
+                            pair.KUnder = tip2.K;
 
                             PositionOneShortName = "-";
                             PositionTwoShortName = null;
@@ -359,8 +359,8 @@ namespace Mobile.ViewModels
                             // For this ID the labels change to combined outcomes.
                             if (tipID1 == 455)
                             {
-                                vpar.KUnder = tip2.K;
-                                vpar.KOver = tip1.K;
+                                pair.KUnder = tip2.K;
+                                pair.KOver = tip1.K;
                                 PositionOneShortName = null;
                                 PositionTwoShortName = "1 & +";
                                 PositionThreeShortName = "2 & +";
@@ -373,10 +373,10 @@ namespace Mobile.ViewModels
                             if (tipID3 != 0)
                             {
                                 ThreeTwoOneWayOrOverUnder = 0;
-                                tip3 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID3);
-                                vpar.K1 = tip2.K;
-                                vpar.K2 = tip3.K;
-                                vpar.Border = tip2.Granica;
+                                tip3 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID3);
+                                pair.K1 = tip2.K;
+                                pair.K2 = tip3.K;
+                                pair.Border = tip2.Granica;
                                 ltipovi.Add(tip3);
 
                                 PositionOneShortName = tip1.TPGDisplay;
@@ -385,7 +385,7 @@ namespace Mobile.ViewModels
                             }
                         }
                     }
-                    vpar.ListCoefficients = new ObservableCollection<Tipovi>(ltipovi);
+                    pair.ListCoefficients = new ObservableCollection<Tipovi>(ltipovi);
                 }
             }
             catch (Exception)
@@ -579,12 +579,12 @@ namespace Mobile.ViewModels
         {
             get
             {
-                return new Command<Tipovi>(async (Tipovi id) =>
+                return new Command<Tipovi>(async (Tipovi tip) =>
                 {
                     // A "-" odds value means the tip is unavailable, so taps on it are ignored.
-                    if (id.K != "-")
+                    if (tip.K != "-")
                     {
-                        await ExecuteTipSelectOrDeselect(id);
+                        await ExecuteTipSelectOrDeselect(tip);
                     }
                 });
             }
