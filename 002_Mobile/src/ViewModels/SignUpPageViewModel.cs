@@ -765,17 +765,17 @@ namespace Mobile.ViewModels
                 newItem.IsNotPublicOfficial = this.IsNotPublicOfficial;
                 newItem.SelectCardToDelivery = this.CityID;
             }
-            string ins=await DataStore.SignUp(newItem);
+            string reply=await DataStore.SignUp(newItem);
             // Login runs only when the reply matches this exact text; any other reply is passed
             // back to the caller unchanged.
-            if (ins== "Uspesno kreiran user")
+            if (reply== "Uspesno kreiran user")
             {
                 // Uses the same username and password just sent, so the player is logged in
                 // without typing them again.
                 await DataStoreLogin.Login(this.Username, this.Password);
             }
 
-            return ins;
+            return reply;
         }
            catch (Exception)
             {

@@ -243,9 +243,9 @@ namespace Mobile.ViewModels
                     index = 0;
                 }
 
-                string picIndex = ListPicker().Where(x => x.Index == index).FirstOrDefault().Name;
+                string topicName = ListPicker().Where(x => x.Index == index).FirstOrDefault().Name;
 
-                    object response = await DataStore.SendMessageToAdmin(App.CurrentUser.id, text, picIndex, App.CurrentUser.id.ToString(), null);
+                    object response = await DataStore.SendMessageToAdmin(App.CurrentUser.id, text, topicName, App.CurrentUser.id.ToString(), null);
 
                     if (response as string == "OK")
                     {

@@ -55,15 +55,15 @@ namespace Mobile.Views
             if (App.IsOnline)
             {
                 var tappedEventArgs = e as TappedEventArgs;
-                MessageDtoMobile msdto = tappedEventArgs.Parameter as MessageDtoMobile;
+                MessageDtoMobile message = tappedEventArgs.Parameter as MessageDtoMobile;
                 // Only unread messages are marked read, and this is awaited before the details
                 // page opens.
-                if(!msdto.Procitana)
+                if(!message.Procitana)
                 {
-                   await vm.ExecuteMarkAsReadMessage(msdto.ID);
+                   await vm.ExecuteMarkAsReadMessage(message.ID);
                 }
                
-                await Navigation.PushAsync(new MessegeDetailsPage(msdto));
+                await Navigation.PushAsync(new MessegeDetailsPage(message));
             }
         }
 
