@@ -31,20 +31,20 @@ namespace Mobile.ContentViews
 
 		private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			var tap = e.CurrentSelection.FirstOrDefault() as Voucher;
-			if (tap != null)
+			var voucher = e.CurrentSelection.FirstOrDefault() as Voucher;
+			if (voucher != null)
 			{
 				var popupVM = this.BindingContext as BetslipVouchersViewModel;
 
 				// Vouchers flagged as already used today are refused with an alert, and the popup
 				// stays open.
-				if(tap.IskoristenDnevenVaucer)
+				if(voucher.IskoristenDnevenVaucer)
 				{
 					await Application.Current.MainPage.DisplayAlert(TranslationsStatic.Poraka, TranslationsStatic.Invalid_Voucher, "OK");
 				}
 				else
 				{
-					popupVM?.ExecuteCalculateWithVoucher(tap);
+					popupVM?.ExecuteCalculateWithVoucher(voucher);
 					popupVM?.ClosePopup();
 				}
 				

@@ -24,26 +24,26 @@ namespace Mobile.ContentViews
 
         private void checkPogolemi_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            bool f = (sender as CheckBox).IsChecked;
-            if (f == true)
+            bool isChecked = (sender as CheckBox).IsChecked;
+            if (isChecked == true)
             {
                 // Unticking the other box fires its handler with false, which only stores false
                 // and does not recurse further.
                 checkPromeni.IsChecked = false;
                 App.PrifakjamPromenetiKvoti = false;
             }
-            App.PrifakjamPogolemiKvoti = f;
+            App.PrifakjamPogolemiKvoti = isChecked;
         }
 
         private void checkPromeni_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            bool f = (sender as CheckBox).IsChecked;
-            if (f == true)
+            bool isChecked = (sender as CheckBox).IsChecked;
+            if (isChecked == true)
             {
                 checkPogolemi.IsChecked = false;
                 App.PrifakjamPogolemiKvoti = false;
             }
-            App.PrifakjamPromenetiKvoti = f;
+            App.PrifakjamPromenetiKvoti = isChecked;
         }
 
         private void Button_Clicked(object sender, EventArgs e)
