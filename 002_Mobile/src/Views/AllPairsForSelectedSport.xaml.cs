@@ -34,17 +34,17 @@ namespace Mobile.Views
         {
             base.OnAppearing();
             App.firstRunStartPage = false;
-            // Defaults used when no route value was given: sport 24 and id 0.
-            var sportIdFromRoute = 24;
-            var idFromRoute = 0;
+            // Defaults used when no route value was given: 24 hours and sport 0.
+            var hoursFromRoute = 24;
+            var sportIdFromRoute = 0;
             if (SportId != null)
                 
             {
-                // The route value is expected as "id,sportId"; sportId is taken from the second
+                // The route value is expected as "sportId,hours"; hours is taken from the second
                 // part with leading spaces trimmed. A value without a comma or with non-numeric
                 // parts throws here, since Convert.ToInt32 and the index are not guarded.
-                sportIdFromRoute = System.Convert.ToInt32(SportId.Split(',')[1].TrimStart());
-                idFromRoute = System.Convert.ToInt32(SportId.Split(',')[0]);
+                hoursFromRoute = System.Convert.ToInt32(SportId.Split(',')[1].TrimStart());
+                sportIdFromRoute = System.Convert.ToInt32(SportId.Split(',')[0]);
             }
            
             // Items are loaded only on the first appearance; later appearances just refresh which
@@ -52,7 +52,7 @@ namespace Mobile.Views
             if (firstRun)
             {
 
-                if (!await vm.ExecuteLoadItemsCommand(idFromRoute, sportIdFromRoute))
+                if (!await vm.ExecuteLoadItemsCommand(sportIdFromRoute, hoursFromRoute))
                 {
                     labelEmptyView.IsVisible = true;
                     listView.IsVisible = false;

@@ -39,13 +39,13 @@ namespace Mobile.Views
         {
             base.OnAppearing();
 
-            // Expects "<leagueId>,<sportName>". A missing comma throws on index 1 and a
+            // Expects "<sportId>,<leagueName>". A missing comma throws on index 1 and a
             // non-numeric first part throws in Convert.ToInt32.
             var leagueNameIdValues = LeagueNameAndSportId.Split(',');
-            var leagueId = Convert.ToInt32(leagueNameIdValues[0]);
-            var sportName = leagueNameIdValues[1];
+            var sportId = Convert.ToInt32(leagueNameIdValues[0]);
+            var leagueName = leagueNameIdValues[1];
 
-            viewModel.ExecuteLeaguesPairs(sportName, leagueId);
+            viewModel.ExecuteLeaguesPairs(leagueName, sportId);
 
             // Subscribed on each appearance and removed in OnDisappearing, so timer ticks refresh
             // odds only while the page is visible and never register twice.

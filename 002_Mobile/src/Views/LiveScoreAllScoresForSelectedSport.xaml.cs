@@ -33,10 +33,10 @@ namespace Mobile.Views
             base.OnAppearing();
             // Both parts must be integers; a missing comma or non-numeric part throws here.
             var array = Convert.ToString(LeagueIdAndSport).Split(',');
-            int leagueId = Convert.ToInt32(array[0]);
-            int sportId = Convert.ToInt32(array[1]);
+            int sportId = Convert.ToInt32(array[0]);
+            int onlyLive = Convert.ToInt32(array[1]);
 
-            var exec = viewModel.ExecuteAllLeaguesPairs(leagueId, sportId);
+            var exec = viewModel.ExecuteAllLeaguesPairs(sportId, onlyLive);
 
             if (!exec)
             {
