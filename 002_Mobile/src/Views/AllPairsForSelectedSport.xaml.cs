@@ -70,13 +70,13 @@ namespace Mobile.Views
         async void Button_Clicked(object sender, EventArgs e)
         {
 
-        Button value = sender as Button;
+        Button button = sender as Button;
 
-        Tipovi tip = (value).CommandParameter as Tipovi;
+        Tipovi tip = (button).CommandParameter as Tipovi;
 
             
 
-            if (value.Text != "-")
+            if (button.Text != "-")
             {
 
                 Pair selectedPar = vm.DataPairs.FirstOrDefault(p => p.PID == tip.PID);
@@ -127,7 +127,7 @@ namespace Mobile.Views
 
         async void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            int mId = Convert.ToInt32(((TappedEventArgs)e).Parameter);
+            int matchId = Convert.ToInt32(((TappedEventArgs)e).Parameter);
 
             if (App.IsOnline)
             {
@@ -135,7 +135,7 @@ namespace Mobile.Views
                 // not push it twice.
                 if (Navigation.NavigationStack.Last().GetType() != typeof(MatchDetailsPage))
                 {
-                    await Shell.Current.GoToAsync($"MatchDetailsPage?matchId={mId}");
+                    await Shell.Current.GoToAsync($"MatchDetailsPage?matchId={matchId}");
                     return;
                 }
             }

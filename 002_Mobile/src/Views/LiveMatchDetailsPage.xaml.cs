@@ -78,8 +78,8 @@ namespace Mobile.Views
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var tapGestureRecognizer = e as TappedEventArgs;
-            int Id = Convert.ToInt32(tapGestureRecognizer.Parameter);
+            var tapArgs = e as TappedEventArgs;
+            int Id = Convert.ToInt32(tapArgs.Parameter);
             // Both filter fields get the tapped id before regrouping.
             viewModel.SelectedIdFilter = Id;
             viewModel.Filter = Id;
@@ -88,11 +88,11 @@ namespace Mobile.Views
 
         private async void kvotaTapped(object sender, EventArgs e)
         {
-            var tapGestureRecognizer = (e as TappedEventArgs);
+            var tapArgs = (e as TappedEventArgs);
             // The parameter is the odd's TipIgraGranica, split on commas into tip id, game and
             // border, so it needs at least three parts. For example, "5,1,0" gives tip 5, game 1
             // and border 0. The border is parsed with the invariant culture.
-            string[] tipIgraGranica = Convert.ToString(tapGestureRecognizer.Parameter).Split(',');
+            string[] tipIgraGranica = Convert.ToString(tapArgs.Parameter).Split(',');
             int selectedTipId = Convert.ToInt32(tipIgraGranica[0]);
             int selectedIgra = Convert.ToInt32(tipIgraGranica[1]);
             decimal selectedGranica = Convert.ToDecimal(Convert.ToDouble(tipIgraGranica[2], System.Globalization.CultureInfo.InvariantCulture));
@@ -100,7 +100,7 @@ namespace Mobile.Views
             LiveModels.LivePairMatchDetails livePair = viewModel.Data;
             int parId = viewModel.Data.ParId;
             int sportId = Helpers.FromShortSportToIntSportID.ConvertSportShortToInt(viewModel.Data.SportShort);
-            LiveModels.LiveOddMatchDetails liveOdd = livePair.Odds.FirstOrDefault(t => t.TipIgraGranica == (Convert.ToString(tapGestureRecognizer.Parameter)));
+            LiveModels.LiveOddMatchDetails liveOdd = livePair.Odds.FirstOrDefault(t => t.TipIgraGranica == (Convert.ToString(tapArgs.Parameter)));
 
 
 

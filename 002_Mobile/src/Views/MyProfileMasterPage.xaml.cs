@@ -20,30 +20,30 @@ namespace Mobile.Views
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var tapGestureRecognizer = e as TappedEventArgs;
+            var tapArgs = e as TappedEventArgs;
             // The tab parameter comes from each item's IntTab via CommandParameter; the "0" to "4"
             // strings below must match those values.
-            vm.SelectFirstTab(tapGestureRecognizer.Parameter.ToString());
+            vm.SelectFirstTab(tapArgs.Parameter.ToString());
             // Cleared first, so the "4" branch leaves the area empty while redirecting to
             // withdrawal.
             sl.Content = null;
-            if (tapGestureRecognizer.Parameter.ToString() == "0")
+            if (tapArgs.Parameter.ToString() == "0")
             {
                 sl.Content = new UserDetailsContentView();
             }
-            else if (tapGestureRecognizer.Parameter.ToString() == "1")
+            else if (tapArgs.Parameter.ToString() == "1")
             {
                 sl.Content = new BetsContentView();
             }
-            else if (tapGestureRecognizer.Parameter.ToString() == "2")
+            else if (tapArgs.Parameter.ToString() == "2")
             {
                 sl.Content = new VouchersContentView();
             }
-            else if (tapGestureRecognizer.Parameter.ToString() == "3")
+            else if (tapArgs.Parameter.ToString() == "3")
             {
                 sl.Content = new DepositContentView();
             }
-            else if (tapGestureRecognizer.Parameter.ToString() == "4")
+            else if (tapArgs.Parameter.ToString() == "4")
             {
                 await vm.ExecuteRedirectToWithDrawal();
             }
