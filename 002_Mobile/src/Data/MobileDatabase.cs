@@ -129,7 +129,7 @@ namespace Mobile.Data
         /// </summary>
         public async Task<int> InsertAllTranslations(Dictionary<string, string> trans)
         {
-            int b = 0;
+            int insertedCount = 0;
             await _database.DeleteAllAsync<Translations>();
           
             List<Translations> tList = new List<Translations>();
@@ -139,13 +139,13 @@ namespace Mobile.Data
                 {
                     tList.Add(new Translations { Key = kvp.Key, Value = kvp.Value});
                 }
-                b = await _database.InsertAllAsync(tList);
+                insertedCount = await _database.InsertAllAsync(tList);
             }
             catch (Exception)
             {
-                b = 0;
+                insertedCount = 0;
             }
-            return b;
+            return insertedCount;
         }
         /// <summary>
         /// An empty table gives an empty dictionary. A duplicate Key makes Dictionary.Add throw
@@ -155,9 +155,9 @@ namespace Mobile.Data
         {
             var list = await _database.Table<Translations>().ToListAsync();
             var dict = new Dictionary<string, string>();
-            foreach (var trs in list)
+            foreach (var translation in list)
             {
-                dict.Add(trs.Key, trs.Value);
+                dict.Add(translation.Key, translation.Value);
             }
             return dict;
         }
@@ -288,14 +288,14 @@ namespace Mobile.Data
 
             else
             {
-                var test = allSelectedTips.Where(x => x.ParId == selectedTipLocale.ParId && x.TipId == selectedTipLocale.TipId && x.Border == selectedTipLocale.Border).FirstOrDefault();
-                if (test == null)
+                var existing = allSelectedTips.Where(x => x.ParId == selectedTipLocale.ParId && x.TipId == selectedTipLocale.TipId && x.Border == selectedTipLocale.Border).FirstOrDefault();
+                if (existing == null)
                 {
                     await AddSelectedTip(selectedTipLocale);
                 }
                 else
                 {
-                    await RemoveSelectedTip(test);
+                    await RemoveSelectedTip(existing);
                 }
                 return true;
             }
