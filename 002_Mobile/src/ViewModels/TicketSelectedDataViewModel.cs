@@ -336,20 +336,20 @@ namespace Mobile.ViewModels
                 pJs.DatumNaIgranje = tp.DI;
                 pJs.PID = tp.PID;
 
-                pJs.T1 = tp.tipoviTemp.FirstOrDefault().TID.ToString() ?? "";
-                pJs.T1ID = tp.tipoviTemp.FirstOrDefault().TID.ToString() ?? "";
+                pJs.T1 = tp.tipoviTemp.FirstOrDefault().TID ?? "";
+                pJs.T1ID = tp.tipoviTemp.FirstOrDefault().TID ?? "";
                 pJs.K1 = tp.K1;
                 pJs.G1 = tp.G1.ToString();
                 pJs.Z1 = "0";
-                pJs.TID1 = tp.Sifra.ToString() + "-" + pJs.T1;
+                pJs.TID1 = tp.Sifra + "-" + pJs.T1;
 
                 if (tp.tipoviTemp.ElementAtOrDefault(1) != null)
                 {
                     pJs.K2 = tp.K2;
                     pJs.G2 = tp.G2.ToString();
-                    pJs.T2 = tp.tipoviTemp.ElementAtOrDefault(1).TID.ToString() ?? "";
-                    pJs.T2ID = tp.tipoviTemp.ElementAtOrDefault(1).TID.ToString();
-                    pJs.TID2 = tp.Sifra.ToString() + "-" + pJs.T2;
+                    pJs.T2 = tp.tipoviTemp.ElementAtOrDefault(1).TID ?? "";
+                    pJs.T2ID = tp.tipoviTemp.ElementAtOrDefault(1).TID;
+                    pJs.TID2 = tp.Sifra + "-" + pJs.T2;
                     pJs.Z2 = "0";
                 }
                 else
@@ -366,9 +366,9 @@ namespace Mobile.ViewModels
                 {
                     pJs.K3 = tp.K3;
                     pJs.G3 = tp.G3.ToString();
-                    pJs.T3 = tp.tipoviTemp.ElementAtOrDefault(2).TID.ToString() ?? "";
-                    pJs.T3ID = tp.tipoviTemp.ElementAtOrDefault(2).TID.ToString();
-                    pJs.TID3 = tp.Sifra.ToString() + "-" + pJs.T3;
+                    pJs.T3 = tp.tipoviTemp.ElementAtOrDefault(2).TID ?? "";
+                    pJs.T3ID = tp.tipoviTemp.ElementAtOrDefault(2).TID;
+                    pJs.TID3 = tp.Sifra + "-" + pJs.T3;
                     pJs.Z3 = "0";
                 }
                 else
