@@ -318,7 +318,7 @@ namespace Mobile.Views
             var rb = (Plugin.InputKit.Shared.Controls.RadioButton)sender;
 
 
-            bool tempIsSelected = (bool)rb.IsChecked;
+            bool tempIsSelected = rb.IsChecked;
 
             SystemField systemField = (SystemField)rb.BindingContext;
 

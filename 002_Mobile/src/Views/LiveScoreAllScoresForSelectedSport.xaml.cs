@@ -32,7 +32,7 @@ namespace Mobile.Views
         {
             base.OnAppearing();
             // Both parts must be integers; a missing comma or non-numeric part throws here.
-            var array = Convert.ToString(LeagueIdAndSport).Split(',');
+            var array = LeagueIdAndSport.Split(',');
             int sportId = Convert.ToInt32(array[0]);
             int onlyLive = Convert.ToInt32(array[1]);
 
