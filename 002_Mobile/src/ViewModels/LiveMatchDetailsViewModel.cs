@@ -201,7 +201,7 @@ namespace Mobile.ViewModels
         /// </summary>
         public CollectionView FilterHeadersGrid()
         {
-            var collectionView = new CollectionView
+            return new CollectionView
             {
                 ItemsUpdatingScrollMode = ItemsUpdatingScrollMode.KeepItemsInView,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -242,7 +242,6 @@ namespace Mobile.ViewModels
 
 
             };
-            return collectionView;
         }
 
         /// <summary>

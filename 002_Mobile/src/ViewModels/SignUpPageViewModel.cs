@@ -251,7 +251,7 @@ namespace Mobile.ViewModels
         /// </summary>
         public List<Country> GetCountries()
         {
-            var countries = new List<Country>()
+            return new List<Country>()
                 {
                     new Country()
                     {   
@@ -284,14 +284,13 @@ namespace Mobile.ViewModels
                         Value = "Serbia (Србија)"
                     },
                 };
-            return countries;
         }
         /// <summary>
         /// This list is not used by the constructor, which loads only the language "4" list.
         /// </summary>
         public List<City> GetCities()
         {
-            var cities = new List<City>()
+            return new List<City>()
                 {
                     new City()
                     {
@@ -324,14 +323,13 @@ namespace Mobile.ViewModels
                         Value = "Strumica"
                     }
                 };
-            return cities;
         }
         
         public List<City> GetCitiesSr()
         {
             // Labels must stay unique because ExecuteSetCityID finds the id by label; some keys
             // repeat, such as 66 and 68, so two labels can send the same id.
-            var cities = new List<City>() 
+            return new List<City>() 
             {
                 new City()
                 {
@@ -716,8 +714,6 @@ namespace Mobile.ViewModels
                     Value = "Kucna adresа"
                 }
             };
-
-            return cities;
         }
 
     /// <summary>

@@ -308,8 +308,7 @@ namespace Mobile.ViewModels
                 var myImage = doc.DocumentNode.Descendants("img").FirstOrDefault().GetAttributes("src");
                 if (myImage != null)
                 {
-                    var b = myImage.FirstOrDefault()?.Value;
-                    return b ?? "";
+                    return myImage.FirstOrDefault()?.Value ?? "";
                 }
                 return "";
             }
