@@ -153,8 +153,7 @@ namespace Mobile.ViewModels
         {
             try
             {
-                IEnumerable<Sport> temp = DataStore.GetItems(true);
-                SportList = new ObservableCollection<Sport>(temp);
+                SportList = new ObservableCollection<Sport>(DataStore.GetItems(true));
                 SelectedSport = SportList.FirstOrDefault(x => x.SID == App.SelectedSportMaster);
             }
             catch (Exception)

@@ -154,8 +154,7 @@ namespace Mobile.ViewModels
                 // reads App.SelectedSportLiveMatch rather than sID.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                            LiveSelectedSportView lssv = new LiveSelectedSportView(App.SelectedSportLiveMatch);
-                            cw.Content = lssv;
+                            cw.Content = new LiveSelectedSportView(App.SelectedSportLiveMatch);
                 });
 
 

@@ -41,10 +41,8 @@ namespace Mobile.ViewModels
             {
                 if (App.IsOnline)
                 {
-                    string urlService = App.ConnectivityProbeUrl;
-
                     var res = await App.Broker.client.GetAsync
-                        ($"{urlService}/api/OfferEx/GetAllSportovi?jazik={App.Language}");
+                        ($"{App.ConnectivityProbeUrl}/api/OfferEx/GetAllSportovi?jazik={App.Language}");
 
                     // A failed probe throws into the empty catch, so the user stays on this page.
                     res.EnsureSuccessStatusCode();

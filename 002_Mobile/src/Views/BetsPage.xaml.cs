@@ -28,8 +28,7 @@ namespace Mobile.Views {
 			var item = sender as StackLayout;
 			// The row template declares only this tap recognizer; its CommandParameter is bound to
 			// the row's ticket.
-			var test = item.GestureRecognizers[0];
-			var tap = (TapGestureRecognizer)test;
+			var tap = (TapGestureRecognizer)item.GestureRecognizers[0];
 			var ticket = tap.CommandParameter.ToString();
 			var ticket_b = tap.CommandParameter;
 
