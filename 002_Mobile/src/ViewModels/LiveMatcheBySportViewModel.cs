@@ -1,4 +1,5 @@
 using Mobile.ContentViews;
+using Mobile.Enums;
 using Mobile.LiveModels;
 using Mobile.Models;
 using Mobile.Services;
@@ -92,7 +93,7 @@ namespace Mobile.ViewModels
             // The flags follow SelctedSportID, which holds App.SelectedSportLiveMatch, not the
             // fallback sport picked above. The same five IDs are checked in
             // ExecuteLoadSelectedSportLive, so the two lists must change together.
-            if (SelctedSportID == 37 || SelctedSportID == 38 || SelctedSportID == 39 || SelctedSportID==45 || SelctedSportID==43)
+            if (SelctedSportID == (int)EnumSport.Tennis || SelctedSportID == (int)EnumSport.Volleyball || SelctedSportID == (int)EnumSport.Baseball || SelctedSportID==(int)EnumSport.TableTennis || SelctedSportID==43)
             {
                 IsTwoWay = true;
                 IsThreeWay = false;
@@ -136,7 +137,7 @@ namespace Mobile.ViewModels
         internal Task ExecuteLoadSelectedSportLive(int sID, ContentView cw)
         {
             IsBusy = true;
-            if (sID == 37 || sID == 38 || sID == 39 || sID == 45 || sID == 43)
+            if (sID == (int)EnumSport.Tennis || sID == (int)EnumSport.Volleyball || sID == (int)EnumSport.Baseball || sID == (int)EnumSport.TableTennis || sID == 43)
             {
                 IsTwoWay = true;
                 IsThreeWay = false;
