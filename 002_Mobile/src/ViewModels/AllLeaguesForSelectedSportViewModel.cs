@@ -3,6 +3,7 @@ using System.Linq;
 
 using Xamarin.Forms;
 using System.Windows.Input;
+using Mobile.Enums;
 using Mobile.Models;
 using Mobile.Helpers;
 using System.Threading.Tasks;
@@ -124,7 +125,7 @@ namespace Mobile.ViewModels
 
                     // Only these sport ids are split by TM; every other sport is shown as one
                     // group.
-                    if(SelectedSportId == 0 || SelectedSportId == 25 || SelectedSportId == 37)
+                    if(SelectedSportId == (int)EnumSport.Football || SelectedSportId == 25 || SelectedSportId == (int)EnumSport.Tennis)
                     {
                         // GroupBy keeps groups in order of each TM's first appearance, and every
                         // group gets an empty key.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Mobile.Enums;
 using Mobile.Helpers;
 using Mobile.Models;
 using Mobile.Services;
@@ -189,7 +190,7 @@ namespace Mobile.ViewModels
                     // Cannot be null because DataPairs.Any() holds here. Every league shares the
                     // headers picked from this one pair, even when its SID differs.
                     var par = tempgroup.FirstOrDefault().FirstOrDefault();
-                    if (par.SID == 37 || par.SID == 38 || par.SID == 39 || par.SID == 43 || par.SID == 45)
+                    if (par.SID == (int)EnumSport.Tennis || par.SID == (int)EnumSport.Volleyball || par.SID == (int)EnumSport.Baseball || par.SID == 43 || par.SID == (int)EnumSport.TableTennis)
                     {
                         ThreeTwoOneWayOrOverUnder = 1;
                         PositionOneTip = null;
@@ -203,7 +204,7 @@ namespace Mobile.ViewModels
                         PositionTwoTip = null;
                         PositionThreeTip = "1";
                     }
-                    else if (par.SID == 22 || par.SID == 7)
+                    else if (par.SID == (int)EnumSport.Basketball || par.SID == (int)EnumSport.Handball)
                     {
                         // This branch keeps whatever tip headers the previous load left.
                         if (par.LN.Contains("Player"))

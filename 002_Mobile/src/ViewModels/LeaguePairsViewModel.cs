@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Mobile.Enums;
 using Mobile.Models;
 using Mobile.Services;
 using Mobile.Helpers;
@@ -314,7 +315,7 @@ namespace Mobile.ViewModels
                     PositionTwoShortName = tip1.TPGDisplay;
                     PositionThreeShortName = tip2.TPGDisplay;
 
-                    if (SelectedSportID == 0)
+                    if (SelectedSportID == (int)EnumSport.Football)
                     {
                         var tip3 = new Tipovi();
 
@@ -335,7 +336,7 @@ namespace Mobile.ViewModels
                             pair.Border = tip2.Granica;
                         }
                     }
-                    if (SelectedSportID == 22)
+                    if (SelectedSportID == (int)EnumSport.Basketball)
                     {
                         // For these sport-22 tip IDs the pair is shown as over/under (layout 3).
                         if (tipID1 == 103 || tipID1 == 121 || tipID1 == 455)
@@ -426,11 +427,11 @@ namespace Mobile.ViewModels
                 SportName = Items[0].SN;
                 Title = LeagueName;
 
-                if (SelectedSportID == 0 || SelectedSportID == 22)
+                if (SelectedSportID == (int)EnumSport.Football || SelectedSportID == (int)EnumSport.Basketball)
                 {
                     // Player-prop leagues in sport 22 skip the most-played picker and show only
                     // the over/under default.
-                    if (SelectedSportID == 22 && LeagueName.Contains("Player"))
+                    if (SelectedSportID == (int)EnumSport.Basketball && LeagueName.Contains("Player"))
                     {
                         IsVisibleMostPlayedBets = false;
                         IsVisibleDefaultBetGame = true;
@@ -461,7 +462,7 @@ namespace Mobile.ViewModels
 
                 // These sports use a two-way 1/2 layout. This block runs after the picker setup
                 // and can overwrite it.
-                if (SelectedSportID == 37 || SelectedSportID == 38 || SelectedSportID == 39 || SelectedSportID == 43 || SelectedSportID == 45)
+                if (SelectedSportID == (int)EnumSport.Tennis || SelectedSportID == (int)EnumSport.Volleyball || SelectedSportID == (int)EnumSport.Baseball || SelectedSportID == 43 || SelectedSportID == (int)EnumSport.TableTennis)
                 {
                     PositionOneShortName = null;
                     PositionTwoShortName = "1";
@@ -477,7 +478,7 @@ namespace Mobile.ViewModels
                     ThreeTwoOneWayOrOverUnder = 2;
                     SetTemplateOptionsAndDefaultOptions(1);//1
                 }
-                else if (SelectedSportID == 22 || SelectedSportID == 7)
+                else if (SelectedSportID == (int)EnumSport.Basketball || SelectedSportID == (int)EnumSport.Handball)
                 {
                     if (LeagueName.Contains("Player"))// IF PLAYER PROPS
                     {
@@ -495,7 +496,7 @@ namespace Mobile.ViewModels
                         ThreeTwoOneWayOrOverUnder = 0; //3W
                         // Sport 22 non-prop leagues keep the most-played picker built above. Only
                         // other sports fall back to the default option.
-                        if (SelectedSportID != 22)
+                        if (SelectedSportID != (int)EnumSport.Basketball)
                         {
                             SetTemplateOptionsAndDefaultOptions(0);
                         }
@@ -509,7 +510,7 @@ namespace Mobile.ViewModels
                     ThreeTwoOneWayOrOverUnder = 0; //3W 
                     // Sport 0 keeps its most-played picker. Every other sport gets the single
                     // default option.
-                    if (SelectedSportID != 0)
+                    if (SelectedSportID != (int)EnumSport.Football)
                     {
                         SetTemplateOptionsAndDefaultOptions(0);
                     }
