@@ -1,4 +1,5 @@
 using Mobile.Helpers;
+using Mobile.Enums;
 using Mobile.Models;
 using Mobile.Services;
 using System;
@@ -672,7 +673,7 @@ namespace Mobile.ViewModels
                     target.StatusID = score.SID;
                     rezultatBuilder.Append("FT ");
 
-                    if (score.SPID == 0)
+                    if (score.SPID == (int)EnumSport.Football)
                     {
                         rezultatBuilder.Append("(");
                         rezultatBuilder.Append(score.PT1);
@@ -683,7 +684,7 @@ namespace Mobile.ViewModels
                         rezultatBuilder.Append(":");
                         rezultatBuilder.Append(score.KT2);
                     }
-                    else if (score.SPID == 37)
+                    else if (score.SPID == (int)EnumSport.Tennis)
                     {
                         rezultatBuilder.Append(score.KT1);
                         rezultatBuilder.Append(":");
@@ -703,7 +704,7 @@ namespace Mobile.ViewModels
                 }
                 else
                 {
-                    if (score.SPID == 0)
+                    if (score.SPID == (int)EnumSport.Football)
                     {
                         if (score.SID == 2)
                         {
@@ -757,13 +758,13 @@ namespace Mobile.ViewModels
                             rezultatBuilder.Append(score.KT2);
                         }
                     }
-                    else if (score.SPID == 37 && score.SET != null && score.SET != string.Empty)
+                    else if (score.SPID == (int)EnumSport.Tennis && score.SET != null && score.SET != string.Empty)
                     {
                         rezultatBuilder.Append("(");
                         rezultatBuilder.Append(score.SET);
                         rezultatBuilder.Append(")");
                     }
-                    else if (score.SPID == 8 && score.SET != null && score.SET != string.Empty)
+                    else if (score.SPID == (int)EnumSport.IceHockey && score.SET != null && score.SET != string.Empty)
                     {
                         rezultatBuilder.Append("(");
                         rezultatBuilder.Append(score.SET);
@@ -772,7 +773,7 @@ namespace Mobile.ViewModels
                         rezultatBuilder.Append(":");
                         rezultatBuilder.Append(score.KT2);
                     }
-                    else if (score.SPID == 45 || score.SPID == 38 || score.SPID == 39)
+                    else if (score.SPID == (int)EnumSport.TableTennis || score.SPID == (int)EnumSport.Volleyball || score.SPID == (int)EnumSport.Baseball)
                     {
                         if (score.KT1 != null && score.KT1 != string.Empty)
                         {
