@@ -257,7 +257,7 @@ namespace Mobile.ViewModels
 
                 // Cash-out is offered only for status 1 or 5. Status 3 turns on the payout text
                 // above.
-                if (Data.StatusInt == 5 || Data.StatusInt == 1)
+                if (Data.StatusInt == (int)SportRadar.DAL.Enums.TicketStateEnum.Validated || Data.StatusInt == (int)SportRadar.DAL.Enums.TicketStateEnum.Processing)
                 {
                     await CashoutRepeater();
                 }
