@@ -174,14 +174,14 @@ namespace Mobile.Views
             {
                 if (App.IsOnlineBettingEnabled == false)
                 {
-                    App.SelectedPaymentMethod = 0;
+                    App.SelectedPaymentMethod = (int)PaymentMethodEnum.Terminal;
                 }
 
 
                 // Index 0 is paying in a shop, which turns off free bets and vouchers.
                 if (index == 0)
                 {
-                    App.SelectedPaymentMethod = 0;
+                    App.SelectedPaymentMethod = (int)PaymentMethodEnum.Terminal;
                     viewModel.IsFreeBetEnabledBetslip = false;
                     viewModel.IsVouchersShow =   false;
                     viewModel.IsVouchersForUserEnabled = false;
@@ -198,7 +198,7 @@ namespace Mobile.Views
                         await PopupNavigation.Instance.PushAsync(new LogInPage(), true);
                         return;
                     }
-                    App.SelectedPaymentMethod = 1;
+                    App.SelectedPaymentMethod = (int)PaymentMethodEnum.Online;
                     viewModel.PlaceholderPaymentMethod = TranslationsStatic.OnlineTrans;
                     dropDownPaymentOption.SelectedItem = TranslationsStatic.OnlineTrans;
 
