@@ -24,18 +24,18 @@ namespace Mobile.ContentViews
 
         async void TicketDetail_Clicked_sl(object sender, EventArgs e)
         {
-            StackLayout button = sender as StackLayout;
+            StackLayout row = sender as StackLayout;
             // The row's first recognizer carries the tapped item, bound as CommandParameter to the
             // whole row.
-            TapGestureRecognizer tapGestureRecognizer = button.GestureRecognizers[0] as TapGestureRecognizer;
-            object TicketGuid = tapGestureRecognizer.CommandParameter;
+            TapGestureRecognizer tapGestureRecognizer = row.GestureRecognizers[0] as TapGestureRecognizer;
+            object bet = tapGestureRecognizer.CommandParameter;
             // Disabling the row until PushAsync completes stops a repeated tap from pushing the
             // details page twice.
-            if (button.IsEnabled)
+            if (row.IsEnabled)
             {
-                button.IsEnabled = false;
-                await Navigation.PushAsync(new BetsTicketDetailPage(TicketGuid));
-                button.IsEnabled = true;
+                row.IsEnabled = false;
+                await Navigation.PushAsync(new BetsTicketDetailPage(bet));
+                row.IsEnabled = true;
             }
         }
     }

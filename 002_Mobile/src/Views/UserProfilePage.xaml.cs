@@ -44,20 +44,20 @@ namespace Mobile.Views
 
         private async void TicketDetail_Clicked_sl(object sender, EventArgs e)
         {
-            StackLayout button = sender as StackLayout;
+            StackLayout layout = sender as StackLayout;
 
             // The ticket id comes from the first gesture recognizer's CommandParameter.
-            TapGestureRecognizer gestureRecognizer = (TapGestureRecognizer)button.GestureRecognizers[0];
+            TapGestureRecognizer gestureRecognizer = (TapGestureRecognizer)layout.GestureRecognizers[0];
 
             string data = gestureRecognizer.CommandParameter.ToString();
 
             // The layout stays disabled while the detail page is pushed, so repeated taps open
             // only one page.
-            if (button.IsEnabled)
+            if (layout.IsEnabled)
             {
-                button.IsEnabled = false;
+                layout.IsEnabled = false;
                 await this.Navigation.PushAsync(new BetsTicketDetailPage(data));
-                button.IsEnabled = true;
+                layout.IsEnabled = true;
             }
         }
 
