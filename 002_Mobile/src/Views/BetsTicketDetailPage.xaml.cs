@@ -57,9 +57,9 @@ namespace Mobile.Views
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var btn = sender as StackLayout;
+            var layout = sender as StackLayout;
             // Taps on a disabled layout are ignored.
-            if (btn.IsEnabled == false)
+            if (layout.IsEnabled == false)
                 return;
             await viewModel.ExecuteCashoutCommand();
         }
