@@ -54,11 +54,11 @@ namespace Mobile.ViewModels
             trequest.tempIdMods = new List<int>();
             trequest.tempIdMods.Add(ttm.TiketId);
           
-            var tiketService = (await App.database.GetTikets()).FirstOrDefault(x => x.NameOrCode == ttm.Kod);
+            var localTicket = (await App.database.GetTikets()).FirstOrDefault(x => x.NameOrCode == ttm.Kod);
             
-            if (tiketService != null)
+            if (localTicket != null)
             {
-                await App.database.DeleteTiket(tiketService);
+                await App.database.DeleteTiket(localTicket);
             }
 
             await DataStore.DeleteTiketTmplByUserId(trequest);
@@ -105,12 +105,12 @@ namespace Mobile.ViewModels
                     ticketIdModes.Add(Convert.ToInt32(item.NameOrCode));
                 }
 
-                var service = new TempTicketsRequest();
-                service.jazik = App.Language;
-                service.tempIdMods = new List<int>();
-                service.tempIdMods = ticketIdModes;
+                var request = new TempTicketsRequest();
+                request.jazik = App.Language;
+                request.tempIdMods = new List<int>();
+                request.tempIdMods = ticketIdModes;
 
-                var TempTiketsInRange = await DataStore.GetTiketTmplByUserId(service);
+                var TempTiketsInRange = await DataStore.GetTiketTmplByUserId(request);
 
                 foreach (var item in TempTiketsInRange.OrderByDescending(x => x.UplatenNa))
                 {
