@@ -50,27 +50,27 @@ namespace Mobile.ViewModels
             {
                 IsBusy = true;
                 Data.Clear();
-                IEnumerable<MyBet> temp;
+                IEnumerable<MyBet> bets;
                 // The flag picks the source: online bets or the other ticket store. Both calls
                 // pass true.
                 if (App.IsOnlineBettingEnabled)
                 {
-                    temp = await DataStore.GetItemsOnlineBetsAsync(true);
+                    bets = await DataStore.GetItemsOnlineBetsAsync(true);
                 }
                 else
                 {
-                    temp = await DataStore.GetItemsKartickaAsync(true);
+                    bets = await DataStore.GetItemsKartickaAsync(true);
                 }
 
                 // IsEmptySource is only ever set to true here, never back to false, so it stays
                 // set after a later non-empty load.
-                if (temp.Count() == 0)
+                if (bets.Count() == 0)
                 {
                     IsEmptySource = true;
                 }
                 // Status codes are compared exactly and are case-sensitive. An unlisted code keeps
                 // its text fields unchanged but is still added.
-                foreach (var p in temp)
+                foreach (var p in bets)
                 {
                     if (p.Type == "PROMASEN")
                     {

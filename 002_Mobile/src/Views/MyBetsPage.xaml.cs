@@ -28,15 +28,15 @@ namespace Mobile.Views
             TappedEventArgs tap = e as TappedEventArgs;
             Grid grid = sender as Grid;
 
-            TiketTmplMin tmp = tap.Parameter as TiketTmplMin;
-            if(tmp != null)
+            TiketTmplMin ticket = tap.Parameter as TiketTmplMin;
+            if(ticket != null)
             {
                 // Disabling the tapped row until the push completes stops a double tap from
                 // opening two detail pages.
                 if (grid.IsEnabled)
                 {
                     grid.IsEnabled = false;
-                    await Navigation.PushAsync(new MyBetTicketDetailPage(tmp));
+                    await Navigation.PushAsync(new MyBetTicketDetailPage(ticket));
                     grid.IsEnabled = true;
                 }
             }  
@@ -48,8 +48,8 @@ namespace Mobile.Views
             if(imgBtn != null)
             {
                 // CommandParameter is bound to the row's item.
-                TiketTmplMin tmp = imgBtn.CommandParameter as TiketTmplMin;
-                await vm.EcexuteDeleteItem(tmp);
+                TiketTmplMin ticket = imgBtn.CommandParameter as TiketTmplMin;
+                await vm.EcexuteDeleteItem(ticket);
 
             }
 
