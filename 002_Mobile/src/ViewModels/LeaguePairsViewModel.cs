@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Mobile.Enums;
 using Mobile.Models;
 using Mobile.Services;
 using Mobile.Helpers;
@@ -280,7 +281,7 @@ namespace Mobile.ViewModels
                 var tipID3 = ids[2];
 
                 var ltipovi = new List<Tipovi>();
-                foreach (var vpar in Items)
+                foreach (var pair in Items)
                 {
                     // One list instance is reused across matches. Each match gets its own copy at
                     // the end, so clearing it here does not affect earlier matches.
@@ -288,25 +289,25 @@ namespace Mobile.ViewModels
 
                     // Placeholders stay in place if a fetch throws partway. The button command
                     // ignores "-" taps.
-                    vpar.K0 = "-";
-                    vpar.K1 = "-";
-                    vpar.K2 = "-";
+                    pair.K0 = "-";
+                    pair.K1 = "-";
+                    pair.K2 = "-";
 
                     // Each match resets the shared layout properties, so the last match processed
                     // decides the header labels for the whole list.
                     ThreeTwoOneWayOrOverUnder = 1;
                     PositionOneShortName = null;
 
-                    var tip1 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID1);
-                    var tip2 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID2);
+                    var tip1 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID1);
+                    var tip2 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID2);
                     tip1.IN = App.Broker.GetIgraNaziv(tipID1, App.Language);
 
                     // K1 (middle column) is left at "-" for two-way markets. Only a third tip
                     // fills it.
-                    vpar.K0 = tip1.K;
-                    vpar.K2 = tip2.K;
+                    pair.K0 = tip1.K;
+                    pair.K2 = tip2.K;
                     
-                    vpar.Border = tip1.G.ToString();
+                    pair.Border = tip1.G.ToString();
 
                     ltipovi.Add(tip1);
                     ltipovi.Add(tip2);
@@ -314,13 +315,13 @@ namespace Mobile.ViewModels
                     PositionTwoShortName = tip1.TPGDisplay;
                     PositionThreeShortName = tip2.TPGDisplay;
 
-                    if (SelectedSportID == 0)
+                    if (SelectedSportID == (int)EnumSport.Football)
                     {
                         var tip3 = new Tipovi();
 
                         if (tipID3 != 0)
                         {
-                            tip3 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID3);
+                            tip3 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID3);
                             ltipovi.Add(tip3);
 
                             ThreeTwoOneWayOrOverUnder = 0;
@@ -330,21 +331,21 @@ namespace Mobile.ViewModels
 
                             // With three tips the odds shift one column: the second tip goes in
                             // the middle and the third on the right.
-                            vpar.K1 = tip2.K;
-                            vpar.K2 = tip3.K;
-                            vpar.Border = tip2.Granica;
+                            pair.K1 = tip2.K;
+                            pair.K2 = tip3.K;
+                            pair.Border = tip2.Granica;
                         }
                     }
-                    if (SelectedSportID == 22)
+                    if (SelectedSportID == (int)EnumSport.Basketball)
                     {
                         // For these sport-22 tip IDs the pair is shown as over/under (layout 3).
                         if (tipID1 == 103 || tipID1 == 121 || tipID1 == 455)
                         {
                             ThreeTwoOneWayOrOverUnder = 3;
 
-                            vpar.Border = tip1.Granica.ToString();
-                            vpar.KOver = tip1.K;
-                            vpar.KUnder = tip2.K;
+                            pair.Border = tip1.Granica.ToString();
+                            pair.KOver = tip1.K;
+                            pair.KUnder = tip2.K;
 
                             PositionOneShortName = "-";
                             PositionTwoShortName = null;
@@ -359,8 +360,8 @@ namespace Mobile.ViewModels
                             // For this ID the labels change to combined outcomes.
                             if (tipID1 == 455)
                             {
-                                vpar.KUnder = tip2.K;
-                                vpar.KOver = tip1.K;
+                                pair.KUnder = tip2.K;
+                                pair.KOver = tip1.K;
                                 PositionOneShortName = null;
                                 PositionTwoShortName = "1 & +";
                                 PositionThreeShortName = "2 & +";
@@ -373,10 +374,10 @@ namespace Mobile.ViewModels
                             if (tipID3 != 0)
                             {
                                 ThreeTwoOneWayOrOverUnder = 0;
-                                tip3 = await DataStoreParovi.GetItemsTipoviByTipID(vpar.PID, tipID3);
-                                vpar.K1 = tip2.K;
-                                vpar.K2 = tip3.K;
-                                vpar.Border = tip2.Granica;
+                                tip3 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID3);
+                                pair.K1 = tip2.K;
+                                pair.K2 = tip3.K;
+                                pair.Border = tip2.Granica;
                                 ltipovi.Add(tip3);
 
                                 PositionOneShortName = tip1.TPGDisplay;
@@ -385,7 +386,7 @@ namespace Mobile.ViewModels
                             }
                         }
                     }
-                    vpar.ListCoefficients = new ObservableCollection<Tipovi>(ltipovi);
+                    pair.ListCoefficients = new ObservableCollection<Tipovi>(ltipovi);
                 }
             }
             catch (Exception)
@@ -426,11 +427,11 @@ namespace Mobile.ViewModels
                 SportName = Items[0].SN;
                 Title = LeagueName;
 
-                if (SelectedSportID == 0 || SelectedSportID == 22)
+                if (SelectedSportID == (int)EnumSport.Football || SelectedSportID == (int)EnumSport.Basketball)
                 {
                     // Player-prop leagues in sport 22 skip the most-played picker and show only
                     // the over/under default.
-                    if (SelectedSportID == 22 && LeagueName.Contains("Player"))
+                    if (SelectedSportID == (int)EnumSport.Basketball && LeagueName.Contains("Player"))
                     {
                         IsVisibleMostPlayedBets = false;
                         IsVisibleDefaultBetGame = true;
@@ -461,7 +462,7 @@ namespace Mobile.ViewModels
 
                 // These sports use a two-way 1/2 layout. This block runs after the picker setup
                 // and can overwrite it.
-                if (SelectedSportID == 37 || SelectedSportID == 38 || SelectedSportID == 39 || SelectedSportID == 43 || SelectedSportID == 45)
+                if (SelectedSportID == (int)EnumSport.Tennis || SelectedSportID == (int)EnumSport.Volleyball || SelectedSportID == (int)EnumSport.Baseball || SelectedSportID == 43 || SelectedSportID == (int)EnumSport.TableTennis)
                 {
                     PositionOneShortName = null;
                     PositionTwoShortName = "1";
@@ -477,7 +478,7 @@ namespace Mobile.ViewModels
                     ThreeTwoOneWayOrOverUnder = 2;
                     SetTemplateOptionsAndDefaultOptions(1);//1
                 }
-                else if (SelectedSportID == 22 || SelectedSportID == 7)
+                else if (SelectedSportID == (int)EnumSport.Basketball || SelectedSportID == (int)EnumSport.Handball)
                 {
                     if (LeagueName.Contains("Player"))// IF PLAYER PROPS
                     {
@@ -495,7 +496,7 @@ namespace Mobile.ViewModels
                         ThreeTwoOneWayOrOverUnder = 0; //3W
                         // Sport 22 non-prop leagues keep the most-played picker built above. Only
                         // other sports fall back to the default option.
-                        if (SelectedSportID != 22)
+                        if (SelectedSportID != (int)EnumSport.Basketball)
                         {
                             SetTemplateOptionsAndDefaultOptions(0);
                         }
@@ -509,7 +510,7 @@ namespace Mobile.ViewModels
                     ThreeTwoOneWayOrOverUnder = 0; //3W 
                     // Sport 0 keeps its most-played picker. Every other sport gets the single
                     // default option.
-                    if (SelectedSportID != 0)
+                    if (SelectedSportID != (int)EnumSport.Football)
                     {
                         SetTemplateOptionsAndDefaultOptions(0);
                     }
@@ -579,12 +580,12 @@ namespace Mobile.ViewModels
         {
             get
             {
-                return new Command<Tipovi>(async (Tipovi id) =>
+                return new Command<Tipovi>(async (Tipovi tip) =>
                 {
                     // A "-" odds value means the tip is unavailable, so taps on it are ignored.
-                    if (id.K != "-")
+                    if (tip.K != "-")
                     {
-                        await ExecuteTipSelectOrDeselect(id);
+                        await ExecuteTipSelectOrDeselect(tip);
                     }
                 });
             }

@@ -201,7 +201,7 @@ namespace Mobile.ViewModels
         /// </summary>
         public CollectionView FilterHeadersGrid()
         {
-            var collectionView = new CollectionView
+            return new CollectionView
             {
                 ItemsUpdatingScrollMode = ItemsUpdatingScrollMode.KeepItemsInView,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -242,7 +242,6 @@ namespace Mobile.ViewModels
 
 
             };
-            return collectionView;
         }
 
         /// <summary>
@@ -288,9 +287,9 @@ namespace Mobile.ViewModels
             if (IsBusyFilter)
             {
                 IsBusyFilter = false;
-                var ii = Convert.ToInt32(((TappedEventArgs)e).Parameter);
-                SelectedIdFilter = ii;
-                Filter = ii;
+                var filterId = Convert.ToInt32(((TappedEventArgs)e).Parameter);
+                SelectedIdFilter = filterId;
+                Filter = filterId;
                 BuildGroupedCollection();
                 IsBusyFilter = true;
             }
@@ -361,9 +360,9 @@ namespace Mobile.ViewModels
                 if (Filter != 0)
                 {
 
-                    string s = App.Broker.igriWebGrupi.FirstOrDefault(x => x.Id == Filter).IgriIds;
+                    string igriIds = App.Broker.igriWebGrupi.FirstOrDefault(x => x.Id == Filter).IgriIds;
 
-                    List<string> listIgraWebIds = s.Split(',').ToList();
+                    List<string> listIgraWebIds = igriIds.Split(',').ToList();
                     selectedIetemsNew = selectedIetemsNew.Where(x => listIgraWebIds.Contains(Convert.ToString(x.IgraWebId)));
                 }
 
