@@ -12,7 +12,7 @@ namespace MobileCommon.Helpers
         {
             if (value != null)
             {
-                string convertedValue = OddsFormatters.FormatQuote(value.ToString());
+                string convertedValue = OddsFormatters.FormatQuote(value);
 
                 // Guards a "-" result by mapping it to "0.00".
                 if (convertedValue == "-")

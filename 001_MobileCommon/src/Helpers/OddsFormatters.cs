@@ -42,7 +42,7 @@ namespace MobileCommon.Helpers
             if (string.IsNullOrEmpty(quote))
             { return "0.00"; }
 
-            if (decimal.TryParse(quote.ToString(),
+            if (decimal.TryParse(quote,
                                   System.Globalization.NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
@@ -100,7 +100,7 @@ namespace MobileCommon.Helpers
 
             // Like OddsFormatters, this parse uses the invariant culture, so "2.5" is read
             // with a decimal point whatever the device settings.
-            if (decimal.TryParse(quote.ToString(),
+            if (decimal.TryParse(quote,
                                   System.Globalization.NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
