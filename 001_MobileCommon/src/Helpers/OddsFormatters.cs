@@ -43,7 +43,7 @@ namespace MobileCommon.Helpers
             { return "0.00"; }
 
             if (decimal.TryParse(quote,
-                                  System.Globalization.NumberStyles.Number,
+                                  NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
             {
@@ -101,7 +101,7 @@ namespace MobileCommon.Helpers
             // Like OddsFormatters, this parse uses the invariant culture, so "2.5" is read
             // with a decimal point whatever the device settings.
             if (decimal.TryParse(quote,
-                                  System.Globalization.NumberStyles.Number,
+                                  NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
             {

@@ -63,7 +63,7 @@ namespace Mobile.Services
                 }
             }
 
-            catch (System.Exception)
+            catch (Exception)
             {
                 // Network errors and timeouts report the gateway as unavailable rather than
                 // propagating.

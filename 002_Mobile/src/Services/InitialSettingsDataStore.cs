@@ -71,7 +71,7 @@ namespace Mobile.Services
 
                 return true;
             }
-            catch (System.Exception)
+            catch (Exception)
             {
 
                 return false;
@@ -105,7 +105,7 @@ namespace Mobile.Services
                     }
                 }
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 // Unlike the other methods here, failures are passed on to the caller.
                 throw;
@@ -177,7 +177,7 @@ namespace Mobile.Services
 
                 return listVouchers;
             }
-            catch (System.Exception)
+            catch (Exception)
             {
 
                 return new List<Voucher>();
