@@ -23,8 +23,7 @@ namespace Mobile.Helpers
                     item.Remove();
                 }
             }
-            html = doc.DocumentNode.OuterHtml;
-            return html;
+            return doc.DocumentNode.OuterHtml;
         }
 
     }

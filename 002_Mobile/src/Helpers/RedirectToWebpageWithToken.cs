@@ -23,8 +23,7 @@ namespace Mobile.Helpers
 
                 string redirectUrl = App.RegistrationApi + url;
 
-                Uri changeProfileUrl = new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(newLoginAccount) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
-                return changeProfileUrl;
+                return new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(newLoginAccount) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
             }
             else
             {

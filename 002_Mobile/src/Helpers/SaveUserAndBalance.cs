@@ -32,8 +32,7 @@ namespace Mobile.Helpers
                 }
                 else if (claim.Type.Equals("id"))
                 {
-                    System.Guid value = System.Guid.Parse(claim.Value);
-                    App.CurrentUser.id = value;
+                    App.CurrentUser.id = System.Guid.Parse(claim.Value);
                 }
                 else if (claim.Type.Equals("firstname"))
                 {
