@@ -28,8 +28,7 @@ namespace Mobile.Services
                 if (response.IsSuccessStatusCode)
                 {
                     var result = await response.Content.ReadAsStringAsync();
-                    ProverkaKodResult proverkaKodResult = JsonConvert.DeserializeObject<ProverkaKodResult>(result);
-                    return proverkaKodResult;
+                    return JsonConvert.DeserializeObject<ProverkaKodResult>(result);
                 }
                 else
                 {

@@ -39,9 +39,7 @@ namespace Mobile.Services
                 {
                     var bonusListResult = await responseBonusApi.Content.ReadAsStringAsync();
 
-                    var betListResult = JsonConvert.DeserializeObject<List<BonusDTO>>(bonusListResult);
-
-                    return betListResult;
+                    return JsonConvert.DeserializeObject<List<BonusDTO>>(bonusListResult);
                 }
                 else
                 {
@@ -209,8 +207,7 @@ namespace Mobile.Services
                     // The body is returned whatever the status code. An empty string means there
                     // was no jwt or the request failed.
                     var responseApi = await client.GetAsync($"api/Bonus/GetBonusDescription?key={key}&language={language}");
-                    var getAllLog = await responseApi.Content.ReadAsStringAsync();
-                    return getAllLog;
+                    return await responseApi.Content.ReadAsStringAsync();
                 }
                 else
                 {

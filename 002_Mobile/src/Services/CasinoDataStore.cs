@@ -29,9 +29,7 @@ namespace Mobile.Services
             if (responseBonusApi.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 var bonusListResult = await responseBonusApi.Content.ReadAsStringAsync();
-                var casinoTitlesURLallList = JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(bonusListResult);
-
-                return casinoTitlesURLallList;
+                return JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(bonusListResult);
             }
             else
             {

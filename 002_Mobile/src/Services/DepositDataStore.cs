@@ -48,8 +48,7 @@ namespace Mobile.Services
             }), Encoding.UTF8, "application/json");
             try
             {
-                string uri = App.CardGatewayUrl;
-                HttpResponseMessage responseMessage = await client.GetAsync(uri);
+                HttpResponseMessage responseMessage = await client.GetAsync(App.CardGatewayUrl);
 
                 // Any 2xx reply counts as available; the body is read but not inspected.
                 if (responseMessage.IsSuccessStatusCode)

@@ -665,8 +665,7 @@ namespace Mobile.Services
                 allLeaguesForSelectedSport.Add(liga);
             }
 
-            allLeaguesForSelectedSport = allLeaguesForSelectedSport.OrderBy(x => x.LeagueName).ToList();
-            return allLeaguesForSelectedSport;
+            return allLeaguesForSelectedSport.OrderBy(x => x.LeagueName).ToList();
         }
 
 
