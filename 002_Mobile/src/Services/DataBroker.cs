@@ -306,10 +306,7 @@ namespace Mobile.Services
         public int GetParoviZaliga(List<MobileCommon.ParSync> results, int LigaID)
         {
 
-            var count = results.Count(x => x.LigaID == LigaID);
-
-
-            return count;
+            return results.Count(x => x.LigaID == LigaID);
         }
 
         private System.Threading.ReaderWriterLockSlim paroviLock = new System.Threading.ReaderWriterLockSlim();
@@ -781,9 +778,7 @@ namespace Mobile.Services
                 response.EnsureSuccessStatusCode();
 
                 var content = await response.Content.ReadAsStringAsync();
-                var psp = Newtonsoft.Json.JsonConvert.DeserializeObject<MobileCommon.ParSync>(content);
-
-                return psp;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<MobileCommon.ParSync>(content);
             }
             catch (Exception)
             {
@@ -807,9 +802,7 @@ namespace Mobile.Services
                 // returned.
                 var response = await client.GetStringAsync("api/OfferEx/GetParTip?parId=" + ParId.ToString() + "&&tipId=" + TipID.ToString());
                                               
-                var psp = Newtonsoft.Json.JsonConvert.DeserializeObject<MobileCommon.ParTip>(response);
-             
-                return psp;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<MobileCommon.ParTip>(response);
             }
             catch (Exception)
             {
