@@ -22,22 +22,15 @@ namespace Mobile.Services
         /// </summary>
         public async Task<ProverkaKodResult> GetActualStatusTicket(string ticketCode)
         {
-            try
+            var response = await client.GetAsync($"/Tickets/IsTicketWinning?ticketCode={ticketCode}&jazik={App.Language}");
+            if (response.IsSuccessStatusCode)
             {
-                var response = await client.GetAsync($"/Tickets/IsTicketWinning?ticketCode={ticketCode}&jazik={App.Language}");
-                if (response.IsSuccessStatusCode)
-                {
-                    var result = await response.Content.ReadAsStringAsync();
-                    return JsonConvert.DeserializeObject<ProverkaKodResult>(result);
-                }
-                else
-                {
-                    return new ProverkaKodResult();
-                }
+                var result = await response.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<ProverkaKodResult>(result);
             }
-            catch (Exception)
+            else
             {
-                throw;
+                return new ProverkaKodResult();
             }
 
         }
