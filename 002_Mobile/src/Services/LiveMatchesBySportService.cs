@@ -198,73 +198,59 @@ namespace Mobile.Services
 
         private void AddOrUpdateLivePair(LivePair activeLivePair)
         {
-            try
+            // A sport seen for the first time gets its own grouped collection, which is added
+            // to the dictionary after it already holds the match.
+            if (DictionaryBySportPairsGrouped.TryGetValue(activeLivePair.SportId, out ObservableCollection<Grouping<string, LivePair>> pairsBySport))
             {
-                // A sport seen for the first time gets its own grouped collection, which is added
-                // to the dictionary after it already holds the match.
-                if (DictionaryBySportPairsGrouped.TryGetValue(activeLivePair.SportId, out ObservableCollection<Grouping<string, LivePair>> pairsBySport))
-                {
-                    AddOrUpdatePairBySport(activeLivePair, pairsBySport);
-                }
-                else
-                {
-                    var newPairsBySport = new ObservableCollection<Grouping<string, LivePair>>();
-                    AddOrUpdatePairBySport(activeLivePair, newPairsBySport);
-                    DictionaryBySportPairsGrouped.Add(activeLivePair.SportId, newPairsBySport);
-                }
+                AddOrUpdatePairBySport(activeLivePair, pairsBySport);
             }
-            catch (Exception e)
+            else
             {
-                throw;
+                var newPairsBySport = new ObservableCollection<Grouping<string, LivePair>>();
+                AddOrUpdatePairBySport(activeLivePair, newPairsBySport);
+                DictionaryBySportPairsGrouped.Add(activeLivePair.SportId, newPairsBySport);
             }
         }
 
         private static void AddOrUpdatePairBySport(LivePair ativeLivePair, ObservableCollection<Grouping<string, LivePair>> pairsBySport)
         {
-            try
+            // League groups are matched by the exact LigaNaziv text, so differently spelled
+            // names form separate groups.
+            var gr = pairsBySport.FirstOrDefault(x => x.Key == ativeLivePair.LigaNaziv);
+
+            if (gr == null)
             {
-                // League groups are matched by the exact LigaNaziv text, so differently spelled
-                // names form separate groups.
-                var gr = pairsBySport.FirstOrDefault(x => x.Key == ativeLivePair.LigaNaziv);
-
-                if (gr == null)
-                {
-                    gr = new Grouping<string, LivePair>(ativeLivePair.LigaNaziv, new List<LivePair>());
-                    pairsBySport.Add(gr);
-                }
-
-                var currentItem = gr.FirstOrDefault(par => par.ParId == ativeLivePair.ParId);
-
-                if (currentItem == null)
-                {
-                    gr.Add(ativeLivePair);
-                }
-                else
-                {
-                    // The match is replaced at the same index rather than removed and re-added, so
-                    // it keeps its position inside the league.
-                    var index = gr.IndexOf(currentItem);
-
-                    // The previous poll's new prices become this poll's old prices, so colours
-                    // show the change since the last poll only.
-                    ativeLivePair.CoefficientOneOld = currentItem.CoefficientOneNew;
-                    ativeLivePair.CoefficientTwoOld = currentItem.CoefficientTwoNew;
-                    ativeLivePair.CoefficientThreeOld = currentItem.CoefficientThreeNew;
-
-                    // Old colours are carried over first so that SetColorOlderAndNew can leave a
-                    // colour unchanged when the price did not move.
-                    ativeLivePair.CoefficcientOneTextColor = currentItem.CoefficcientOneTextColor;
-                    ativeLivePair.CoefficcientTwoTextColor = currentItem.CoefficcientTwoTextColor;
-                    ativeLivePair.CoefficcientThreeTextColor = currentItem.CoefficcientThreeTextColor;
-
-                    SetTextColorToCoefficcient(ativeLivePair);
-
-                    gr[index] = ativeLivePair;
-                }
+                gr = new Grouping<string, LivePair>(ativeLivePair.LigaNaziv, new List<LivePair>());
+                pairsBySport.Add(gr);
             }
-            catch (Exception e)
+
+            var currentItem = gr.FirstOrDefault(par => par.ParId == ativeLivePair.ParId);
+
+            if (currentItem == null)
             {
-                throw;
+                gr.Add(ativeLivePair);
+            }
+            else
+            {
+                // The match is replaced at the same index rather than removed and re-added, so
+                // it keeps its position inside the league.
+                var index = gr.IndexOf(currentItem);
+
+                // The previous poll's new prices become this poll's old prices, so colours
+                // show the change since the last poll only.
+                ativeLivePair.CoefficientOneOld = currentItem.CoefficientOneNew;
+                ativeLivePair.CoefficientTwoOld = currentItem.CoefficientTwoNew;
+                ativeLivePair.CoefficientThreeOld = currentItem.CoefficientThreeNew;
+
+                // Old colours are carried over first so that SetColorOlderAndNew can leave a
+                // colour unchanged when the price did not move.
+                ativeLivePair.CoefficcientOneTextColor = currentItem.CoefficcientOneTextColor;
+                ativeLivePair.CoefficcientTwoTextColor = currentItem.CoefficcientTwoTextColor;
+                ativeLivePair.CoefficcientThreeTextColor = currentItem.CoefficcientThreeTextColor;
+
+                SetTextColorToCoefficcient(ativeLivePair);
+
+                gr[index] = ativeLivePair;
             }
         }
 
