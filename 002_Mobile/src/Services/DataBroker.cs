@@ -1159,296 +1159,275 @@ namespace Mobile.Services
         {
             var pairsParMin = new List<MobileCommon.ParMin>();
             var pairsLastMinute = new List<Pair>();
-            try
+            pairsParMin = Newtonsoft.Json.JsonConvert.DeserializeObject<List<MobileCommon.ParMin>>(await client.GetStringAsync("api/OfferEx/GetLastMinute?jazik=" + App.Language));
+
+            foreach (MobileCommon.ParMin paritem in pairsParMin)
             {
-                pairsParMin = Newtonsoft.Json.JsonConvert.DeserializeObject<List<MobileCommon.ParMin>>(await client.GetStringAsync("api/OfferEx/GetLastMinute?jazik=" + App.Language));
+                pairsLastMinute.Add(await this.CreateParFromParMin(paritem));
+            }
 
-                foreach (MobileCommon.ParMin paritem in pairsParMin)
+            foreach (Pair item in pairsLastMinute)
+            {
+                if (item.ThreeTwoOneWayOrOverUnder == 3)
                 {
-                    pairsLastMinute.Add(await this.CreateParFromParMin(paritem));
-                }
 
-                foreach (Pair item in pairsLastMinute)
-                {
-                    if (item.ThreeTwoOneWayOrOverUnder == 3)
+                    // The read lock is released in the finally block, so an exception while
+                    // reading the cached tips does not leave it held.
+                    paroviLock.EnterReadLock();
+                    try
                     {
+                    MobileCommon.ParSync ParovBase = parovi.FirstOrDefault(x => x.ParID == item.PID);
 
-                        // The read lock is released in the finally block, so an exception while
-                        // reading the cached tips does not leave it held.
-                        paroviLock.EnterReadLock();
-                        try
+                    if (ParovBase != null)
+                    {
+                        var K0T = "< " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Granica.ToString();
+                        var K2T = "> " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Granica.ToString();
+
+                        item.K0Tid = K0T;
+                        item.K2Tid = K2T;
+
+
+                        item.ListCoefficients.Add(new Mobile.Models.Tipovi
                         {
-                        MobileCommon.ParSync ParovBase = parovi.FirstOrDefault(x => x.ParID == item.PID);
+                            PID = item.PID,
+                            K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(),
+                            G = ParovBase.ParTipovi.FirstOrDefault().Granica,
+                            TID = ParovBase.ParTipovi.FirstOrDefault().TipID,
+                            TP = this.GetTipNaziv(ParovBase.ParTipovi.FirstOrDefault().TipID, App.Language)
+                        });
 
-                        if (ParovBase != null)
+                        item.ListCoefficients.Add(new Mobile.Models.Tipovi
                         {
-                            var K0T = "< " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Granica.ToString();
-                            var K2T = "> " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Granica.ToString();
-
-                            item.K0Tid = K0T;
-                            item.K2Tid = K2T;
-
-
-                            item.ListCoefficients.Add(new Mobile.Models.Tipovi
-                            {
-                                PID = item.PID,
-                                K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(),
-                                G = ParovBase.ParTipovi.FirstOrDefault().Granica,
-                                TID = ParovBase.ParTipovi.FirstOrDefault().TipID,
-                                TP = this.GetTipNaziv(ParovBase.ParTipovi.FirstOrDefault().TipID, App.Language)
-                            });
-
-                            item.ListCoefficients.Add(new Mobile.Models.Tipovi
-                            {
-                                PID = item.PID,
-                                K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(),
-                                G = ParovBase.ParTipovi.ElementAtOrDefault(1).Granica,
-                                TID = ParovBase.ParTipovi.ElementAtOrDefault(1).TipID,
-                                TP = this.GetTipNaziv(ParovBase.ParTipovi.ElementAtOrDefault(1).TipID, App.Language)
-                            });
+                            PID = item.PID,
+                            K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(),
+                            G = ParovBase.ParTipovi.ElementAtOrDefault(1).Granica,
+                            TID = ParovBase.ParTipovi.ElementAtOrDefault(1).TipID,
+                            TP = this.GetTipNaziv(ParovBase.ParTipovi.ElementAtOrDefault(1).TipID, App.Language)
+                        });
 
 
-                            item.KOver = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Kvota.ToString() ?? "-";
-                            item.KUnder = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Kvota.ToString() ?? "-";
-                        }
-                        }
-                        finally
-                        {
-                            paroviLock.ExitReadLock();
-                        }
+                        item.KOver = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Kvota.ToString() ?? "-";
+                        item.KUnder = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Kvota.ToString() ?? "-";
+                    }
+                    }
+                    finally
+                    {
+                        paroviLock.ExitReadLock();
                     }
                 }
+            }
 
-            }
-            catch (Exception)
-            {
-                throw;
-            }
             return pairsLastMinute;
         }
 
         private async Task<Pair> CreateParFromParMin(MobileCommon.ParMin parMin)
         {
-            try
+            var p = new Pair
             {
-                var p = new Pair
+                PID = parMin.ParID,
+                Sifra = parMin.Sifra,
+                PN = parMin.ParNaziv,
+                S = parMin.Sifra,
+                LN = parMin.LigaNaziv,
+                BT = parMin.BrojNaTipovi,
+                DI = parMin.DatumNaIgranje,
+                SID = parMin.SportID
+            };
+
+            var k1 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 1);
+            var kX = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 2);
+            var k2 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 10);
+
+            var ov = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 103);
+            var un = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 105);
+
+            p.ListCoefficients = new ObservableCollection<Mobile.Models.Tipovi>();
+
+            // ThreeTwoOneWayOrOverUnder is read from Pair. 0 builds three outcomes from tips
+            // 1, 2 and 10. 1 builds two outcomes from tips 1 and 10. 2 builds only tip 1. 3
+            // loads tips 103 and 105 from the cache.
+            if (p.ThreeTwoOneWayOrOverUnder != 3)
+            {
+                if (p.ThreeTwoOneWayOrOverUnder == 0)
                 {
-                    PID = parMin.ParID,
-                    Sifra = parMin.Sifra,
-                    PN = parMin.ParNaziv,
-                    S = parMin.Sifra,
-                    LN = parMin.LigaNaziv,
-                    BT = parMin.BrojNaTipovi,
-                    DI = parMin.DatumNaIgranje,
-                    SID = parMin.SportID
-                };
-
-                var k1 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 1);
-                var kX = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 2);
-                var k2 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 10);
-
-                var ov = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 103);
-                var un = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 105);
-
-                p.ListCoefficients = new ObservableCollection<Mobile.Models.Tipovi>();
-
-                // ThreeTwoOneWayOrOverUnder is read from Pair. 0 builds three outcomes from tips
-                // 1, 2 and 10. 1 builds two outcomes from tips 1 and 10. 2 builds only tip 1. 3
-                // loads tips 103 and 105 from the cache.
-                if (p.ThreeTwoOneWayOrOverUnder != 3)
-                {
-                    if (p.ThreeTwoOneWayOrOverUnder == 0)
+                    var t0 = new Mobile.Models.Tipovi();
+                    if (k1 != null)
                     {
-                        var t0 = new Mobile.Models.Tipovi();
-                        if (k1 != null)
-                        {
-                            t0.PID = k1.ParID;
-                            // The raw odd is stored with the invariant culture, so the decimal
-                            // separator is always a dot. K0, K1 and K2 hold the display format.
-                            t0.K = k1.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t0.TID = k1.TipID;
-                            t0.G = k1.Granica;
-                            t0.IN = this.GetIgraNaziv(k1.TipID, App.Language);
-                            t0.TP = this.GetTipNaziv(k1.TipID, App.Language);
-                            p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
-                            t0.TO = k1.TipOrder;
-                        }
-                        else
-                        {
-                            t0.PID = parMin.ParID;
-                            t0.K = "-";
-                            p.K0 = "-";
-                            t0.TID = 2;
-                        }
-
-                        var t1 = new Mobile.Models.Tipovi();
-                        if (kX != null)
-                        {
-                            t1.PID = kX.ParID;
-                            t1.K = kX.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t1.TID = kX.TipID;
-                            t1.G = kX.Granica;
-                            t1.IN = this.GetIgraNaziv(kX.TipID, App.Language);
-                            t1.TP = this.GetTipNaziv(kX.TipID, App.Language);
-                            p.K1 = OddsFormatters.FormatQuote(kX.Kvota, "");
-                            t1.TO = kX.TipOrder;
-                        }
-                        else
-                        {
-                            t1.PID = parMin.ParID;
-                            t1.K = "-";
-                            t1.TID = 2;
-                            p.K1 = "-";
-                        }
-
-                        var t2 = new Mobile.Models.Tipovi();
-                        if (k2 != null)
-                        {
-                            t2.PID = k2.ParID;
-                            t2.K = k2.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t2.TID = k2.TipID;
-                            t2.G = k2.Granica;
-                            t2.IN = this.GetIgraNaziv(k2.TipID, App.Language);
-                            t2.TP = this.GetTipNaziv(k2.TipID, App.Language);
-                            p.K2 = OddsFormatters.FormatQuote(k2.Kvota, "");
-                            t2.TO = k2.TipOrder;
-                        }
-                        else
-                        {
-                            t2.PID = parMin.ParID;
-                            t2.K = "-";
-                            t2.TID = 10;
-                            p.K2 = "-";
-                        }
-
-                        p.ListCoefficients.Add(t0);
-                        p.ListCoefficients.Add(t1);
-                        p.ListCoefficients.Add(t2);
+                        t0.PID = k1.ParID;
+                        // The raw odd is stored with the invariant culture, so the decimal
+                        // separator is always a dot. K0, K1 and K2 hold the display format.
+                        t0.K = k1.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t0.TID = k1.TipID;
+                        t0.G = k1.Granica;
+                        t0.IN = this.GetIgraNaziv(k1.TipID, App.Language);
+                        t0.TP = this.GetTipNaziv(k1.TipID, App.Language);
+                        p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
+                        t0.TO = k1.TipOrder;
+                    }
+                    else
+                    {
+                        t0.PID = parMin.ParID;
+                        t0.K = "-";
+                        p.K0 = "-";
+                        t0.TID = 2;
                     }
 
-                    if (p.ThreeTwoOneWayOrOverUnder == 1)
+                    var t1 = new Mobile.Models.Tipovi();
+                    if (kX != null)
                     {
-                        var k12 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 1);
-                        var t0 = new Mobile.Models.Tipovi();
-                        if (k12 != null)
-                        {
-                            t0.PID = k12.ParID;
-                            t0.K = k12.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t0.TID = k12.TipID;
-                            t0.G = k12.Granica;
-                            t0.IN = this.GetIgraNaziv(k12.TipID, App.Language);
-                            t0.TP = this.GetTipNaziv(k12.TipID, App.Language);
-                            t0.TO = k12.TipOrder;
-                            p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
-                        }
-                        else
-                        {
-                            t0.PID = parMin.ParID;
-                            t0.K = "-";
-                            t0.TID = 2;
-                            p.K0 = "-";
-                        }
-
-                        var kX2 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 10);
-                        var t1 = new Mobile.Models.Tipovi();
-                        if (kX2 != null)
-                        {
-                            t1.PID = kX2.ParID;
-                            t1.K = kX2.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t1.TID = kX2.TipID;
-                            t1.G = kX2.Granica;
-                            t1.IN = this.GetIgraNaziv(kX2.TipID, App.Language);
-                            t1.TP = this.GetTipNaziv(kX2.TipID, App.Language);
-                            t1.TO = kX2.TipOrder;
-                            p.K2 = OddsFormatters.FormatQuote(k2.Kvota, "");
-                        }
-                        else
-                        {
-                            t1.PID = parMin.ParID;
-                            t1.K = "-";
-                            t1.TID = 10;
-                            p.K2 = "-";
-                        }
-                        p.ListCoefficients.Add(t0);
-                        p.ListCoefficients.Add(t1);
+                        t1.PID = kX.ParID;
+                        t1.K = kX.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t1.TID = kX.TipID;
+                        t1.G = kX.Granica;
+                        t1.IN = this.GetIgraNaziv(kX.TipID, App.Language);
+                        t1.TP = this.GetTipNaziv(kX.TipID, App.Language);
+                        p.K1 = OddsFormatters.FormatQuote(kX.Kvota, "");
+                        t1.TO = kX.TipOrder;
+                    }
+                    else
+                    {
+                        t1.PID = parMin.ParID;
+                        t1.K = "-";
+                        t1.TID = 2;
+                        p.K1 = "-";
                     }
 
-                    if (p.ThreeTwoOneWayOrOverUnder == 2)
+                    var t2 = new Mobile.Models.Tipovi();
+                    if (k2 != null)
                     {
-                        var t1 = new Mobile.Models.Tipovi();
-                        if (k1 != null)
-                        {
-                            t1.PID = k1.ParID;
-                            t1.K = k1.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
-                            t1.TID = k1.TipID;
-                            t1.G = k1.Granica;
-                            t1.IN = this.GetIgraNaziv(k1.TipID, App.Language);
-                            t1.TP = this.GetTipNaziv(k1.TipID, App.Language);
-                            t1.TO = k1.TipOrder;
-                            p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
-                        }
-                        else
-                        {
-                            t1.PID = parMin.ParID;
-                            t1.K = "-";
-                            t1.TID = 2;
-                            p.K0 = "-";
-                        }
-                        p.ListCoefficients.Add(t1);
+                        t2.PID = k2.ParID;
+                        t2.K = k2.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t2.TID = k2.TipID;
+                        t2.G = k2.Granica;
+                        t2.IN = this.GetIgraNaziv(k2.TipID, App.Language);
+                        t2.TP = this.GetTipNaziv(k2.TipID, App.Language);
+                        p.K2 = OddsFormatters.FormatQuote(k2.Kvota, "");
+                        t2.TO = k2.TipOrder;
                     }
-                }
-                else
-                {
-                    // Either of these can be null when GetTipoviByParTipID fails, for example when
-                    // the match is not cached, and the null is added to ListCoefficients as it is.
-                    Mobile.Models.Tipovi over = await GetTipoviByParTipID(p.PID, 103);
-                    Mobile.Models.Tipovi unvder = await GetTipoviByParTipID(p.PID, 105);
-                    p.ListCoefficients.Add(over);
-                    p.ListCoefficients.Add(unvder);
+                    else
+                    {
+                        t2.PID = parMin.ParID;
+                        t2.K = "-";
+                        t2.TID = 10;
+                        p.K2 = "-";
+                    }
+
+                    p.ListCoefficients.Add(t0);
+                    p.ListCoefficients.Add(t1);
+                    p.ListCoefficients.Add(t2);
                 }
 
-                return p;
+                if (p.ThreeTwoOneWayOrOverUnder == 1)
+                {
+                    var k12 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 1);
+                    var t0 = new Mobile.Models.Tipovi();
+                    if (k12 != null)
+                    {
+                        t0.PID = k12.ParID;
+                        t0.K = k12.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t0.TID = k12.TipID;
+                        t0.G = k12.Granica;
+                        t0.IN = this.GetIgraNaziv(k12.TipID, App.Language);
+                        t0.TP = this.GetTipNaziv(k12.TipID, App.Language);
+                        t0.TO = k12.TipOrder;
+                        p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
+                    }
+                    else
+                    {
+                        t0.PID = parMin.ParID;
+                        t0.K = "-";
+                        t0.TID = 2;
+                        p.K0 = "-";
+                    }
+
+                    var kX2 = parMin.ParTipovi.FirstOrDefault(x => x.TipID == 10);
+                    var t1 = new Mobile.Models.Tipovi();
+                    if (kX2 != null)
+                    {
+                        t1.PID = kX2.ParID;
+                        t1.K = kX2.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t1.TID = kX2.TipID;
+                        t1.G = kX2.Granica;
+                        t1.IN = this.GetIgraNaziv(kX2.TipID, App.Language);
+                        t1.TP = this.GetTipNaziv(kX2.TipID, App.Language);
+                        t1.TO = kX2.TipOrder;
+                        p.K2 = OddsFormatters.FormatQuote(k2.Kvota, "");
+                    }
+                    else
+                    {
+                        t1.PID = parMin.ParID;
+                        t1.K = "-";
+                        t1.TID = 10;
+                        p.K2 = "-";
+                    }
+                    p.ListCoefficients.Add(t0);
+                    p.ListCoefficients.Add(t1);
+                }
+
+                if (p.ThreeTwoOneWayOrOverUnder == 2)
+                {
+                    var t1 = new Mobile.Models.Tipovi();
+                    if (k1 != null)
+                    {
+                        t1.PID = k1.ParID;
+                        t1.K = k1.Kvota.ToString(provider: System.Globalization.CultureInfo.InvariantCulture);
+                        t1.TID = k1.TipID;
+                        t1.G = k1.Granica;
+                        t1.IN = this.GetIgraNaziv(k1.TipID, App.Language);
+                        t1.TP = this.GetTipNaziv(k1.TipID, App.Language);
+                        t1.TO = k1.TipOrder;
+                        p.K0 = OddsFormatters.FormatQuote(k1.Kvota, "");
+                    }
+                    else
+                    {
+                        t1.PID = parMin.ParID;
+                        t1.K = "-";
+                        t1.TID = 2;
+                        p.K0 = "-";
+                    }
+                    p.ListCoefficients.Add(t1);
+                }
             }
-            catch (Exception)
+            else
             {
-                throw;
+                // Either of these can be null when GetTipoviByParTipID fails, for example when
+                // the match is not cached, and the null is added to ListCoefficients as it is.
+                Mobile.Models.Tipovi over = await GetTipoviByParTipID(p.PID, 103);
+                Mobile.Models.Tipovi unvder = await GetTipoviByParTipID(p.PID, 105);
+                p.ListCoefficients.Add(over);
+                p.ListCoefficients.Add(unvder);
             }
+
+            return p;
         }
 
         public IEnumerable<Mobile.Models.Liga> GetLigiPopularni()
         {
             var list = new List<Mobile.Models.Liga>();
-            try
+            foreach (Ligi item in popularniLigi)
             {
-                foreach (Ligi item in popularniLigi)
+                // Counts only matches that have not started yet. Leagues with no upcoming
+                // matches are left out, so the -1 entry disappears when none remain.
+                IEnumerable<MobileCommon.ParSync> pomlist = parovi.Where(x => x.LigaID == item.LigaId && x.DatumNaIgranje > App.MkTIme());
+
+                if (pomlist.Count() > 0)
                 {
-                    // Counts only matches that have not started yet. Leagues with no upcoming
-                    // matches are left out, so the -1 entry disappears when none remain.
-                    IEnumerable<MobileCommon.ParSync> pomlist = parovi.Where(x => x.LigaID == item.LigaId && x.DatumNaIgranje > App.MkTIme());
-
-                    if (pomlist.Count() > 0)
+                    Mobile.Models.Liga l = new Mobile.Models.Liga
                     {
-                        Mobile.Models.Liga l = new Mobile.Models.Liga
-                        {
-                            LID = item.LigaId,
-                            LN = item.Naziv,
-                            PC = pomlist.Count(),
-                            IsPopular = true,
-                            SportID = item.SportId,
-                            TM = item.TezMaster,
-                            TG = item.TezGrupa
-                        };
+                        LID = item.LigaId,
+                        LN = item.Naziv,
+                        PC = pomlist.Count(),
+                        IsPopular = true,
+                        SportID = item.SportId,
+                        TM = item.TezMaster,
+                        TG = item.TezGrupa
+                    };
 
-                        list.Add(l);
+                    list.Add(l);
 
-                    }
                 }
-                return list.OrderBy(s => s.SportID).ThenBy(l => l.TM).ThenBy(m => m.TG);
             }
-            catch (Exception)
-            {
-                throw;
-            }
+            return list.OrderBy(s => s.SportID).ThenBy(l => l.TM).ThenBy(m => m.TG);
         }
 
         public int GetParoviSyncCount()
