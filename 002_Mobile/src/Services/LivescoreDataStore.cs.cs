@@ -464,181 +464,174 @@ namespace Mobile.Services
         /// <summary>
         /// Asks the service for changes since App.SPLIDLIvescore and merges them into both
         /// dictionaries. Nothing is fetched while that number is still 0, so AllOnStart must have
-        /// recorded one first. Unlike the loaders, errors are rethrown to the caller.
+        /// recorded one first. Unlike the loaders, errors reach the caller.
         /// </summary>
         public async Task<bool> PullOddsChanges()
         {
-            try
-            {
-                if (App.SPLIDLIvescore != 0)
+            if (App.SPLIDLIvescore != 0)
+                {
+
+                HttpResponseMessage response = await client.GetAsync($"{App.LivescoreApi}/Results/GetAllFlatSkr?ChangeNO={App.SPLIDLIvescore.ToString()}");
+                response.EnsureSuccessStatusCode();
+
+                    string jsonResponse = await response.Content.ReadAsStringAsync();
+                    ObservableCollection<LiveScore> livescores = JsonConvert.DeserializeObject<ObservableCollection<LiveScore>>(jsonResponse);
+               
+                // The live view drops not-started, off and SID 9 matches; the full view below
+                // takes every changed record.
+                var liveScoreFilteredEvents = livescores.Where(x => x.SID != 0 && x.SID != 7 && x.SID != 9);
+
+                foreach (var s in livescores)
+                {
+                    LivescorePair migratedPair = LivescoreDataStore.CreateLivescorePair(s);
+
+                    if (DictionaryGrouped.TryGetValue(migratedPair.SID, out ObservableCollection<Grouping<string, LivescorePair>> pairsBySport))
                     {
-
-                    HttpResponseMessage response = await client.GetAsync($"{App.LivescoreApi}/Results/GetAllFlatSkr?ChangeNO={App.SPLIDLIvescore.ToString()}");
-                    response.EnsureSuccessStatusCode();
-
-                        string jsonResponse = await response.Content.ReadAsStringAsync();
-                        ObservableCollection<LiveScore> livescores = JsonConvert.DeserializeObject<ObservableCollection<LiveScore>>(jsonResponse);
-                   
-                    // The live view drops not-started, off and SID 9 matches; the full view below
-                    // takes every changed record.
-                    var liveScoreFilteredEvents = livescores.Where(x => x.SID != 0 && x.SID != 7 && x.SID != 9);
-
-                    foreach (var s in livescores)
-                    {
-                        LivescorePair migratedPair = LivescoreDataStore.CreateLivescorePair(s);
-
-                        if (DictionaryGrouped.TryGetValue(migratedPair.SID, out ObservableCollection<Grouping<string, LivescorePair>> pairsBySport))
-                        {
-                            AddOrUpdatePairBySport(migratedPair, pairsBySport);
-                        }
-                        else
-                        {
-                            pairsBySport = new ObservableCollection<Grouping<string, LivescorePair>>();
-                            AddOrUpdatePairBySport(migratedPair, pairsBySport);
-                            DictionaryGrouped.Add(migratedPair.SID, pairsBySport);
-                        }
-
-                        if (s.CNO != null && s.CNO != "")
-                        {
-                            SPLID = Convert.ToInt32(s.CNO);
-                            if (SPLID > App.SPLIDLIvescore) App.SPLIDLIvescore = SPLID;
-                        }
-
+                        AddOrUpdatePairBySport(migratedPair, pairsBySport);
                     }
-                    
-                    
-                    foreach (var livescoreEvent in liveScoreFilteredEvents)
+                    else
                     {
-                        LivescorePair migratedPair = LivescoreDataStore.CreateLivescorePair(livescoreEvent);
-
-                        if (DictionaryGroupedOnlyLive.TryGetValue(migratedPair.SID, out ObservableCollection<Grouping<string, LivescorePair>> pairsBySport))
-                        {
-                            AddOrUpdatePairBySport(migratedPair, pairsBySport);
-                        }
-                        else
-                        {
-                            pairsBySport = new ObservableCollection<Grouping<string, LivescorePair>>();
-                            AddOrUpdatePairBySport(migratedPair, pairsBySport);
-                            DictionaryGroupedOnlyLive.Add(migratedPair.SID, pairsBySport);
-                        }
-
-                        // The change number only moves forward to a larger CNO; empty values are
-                        // skipped.
-                        if (!string.IsNullOrEmpty(livescoreEvent.CNO) && Convert.ToInt32(livescoreEvent.CNO) > App.SPLIDLIvescore)
-                            App.SPLIDLIvescore = Convert.ToInt32(livescoreEvent.CNO);
+                        pairsBySport = new ObservableCollection<Grouping<string, LivescorePair>>();
+                        AddOrUpdatePairBySport(migratedPair, pairsBySport);
+                        DictionaryGrouped.Add(migratedPair.SID, pairsBySport);
                     }
 
-                    //Remove Invisible parovi
-                    foreach (var pair in DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => !v.IsActive))).ToList())
+                    if (s.CNO != null && s.CNO != "")
                     {
-                        var sportPairs = DictionaryGroupedOnlyLive[pair.SID];
-
-                        var ligaPairs = sportPairs.FirstOrDefault(x => x.Key == pair.LeagueName);
-                        ligaPairs.Remove(pair);
-
-                        if (!ligaPairs.Any())
-                            sportPairs.Remove(ligaPairs);
-                        if (!sportPairs.Any())
-                            DictionaryGroupedOnlyLive.Remove(pair.SID);
-
+                        SPLID = Convert.ToInt32(s.CNO);
+                        if (SPLID > App.SPLIDLIvescore) App.SPLIDLIvescore = SPLID;
                     }
-                    // Both sequences are lazy and re-evaluated in the loops below. They select SID
-                    // 0 matches in SI 1 or SI 3, so their minutes can be refreshed
-                    // without a new fetch.
-                    var liveEvents = DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
-                    var groupedEvents = DictionaryGrouped.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
-
-                    //novo minuti
-
-                    foreach (var ev in liveEvents)
-                    {
-                        if (ev.SI == 1 || ev.SI == 3)
-                        {
-                            if (ev.SI == 1)
-                            {
-
-                                DateTime vreme = DateTime.Now;
-                                TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(ev.PocetokFH));
-                                Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1;
-                                if (MINUTI > 51)
-                                {
-                                    ev.ActualStatisInfo = "IA";
-
-                                }
-                                else
-                                {
-                                    ev.ActualStatisInfo = MINUTI + "'";
-                                }
-
-                                
-                            }
-                            if (ev.SI == 3)
-                            {
-                                DateTime vreme = DateTime.Now;
-                                TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(ev.PocetokSH));
-                                Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1 + 45;
-
-                                if (MINUTI > 100)
-                                {
-                                    ev.ActualStatisInfo = "IA";
-
-                                }
-                                else
-                                {
-                                    ev.ActualStatisInfo = MINUTI + "'";
-                                }
-                                
-                            }
-                        }
-                    }
-
-                    foreach (var evTwo in groupedEvents)
-                    {
-                        if (evTwo.SI == 1 || evTwo.SI == 3)
-                        {
-                            if (evTwo.SI == 1)
-                            {
-                                DateTime vreme = DateTime.Now;
-                                TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(evTwo.PocetokFH));
-                                Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1;
-
-                                if (MINUTI > 51)
-                                {
-                                    evTwo.ActualStatisInfo = "IA";
-
-                                }
-                                else
-                                {
-                                    evTwo.ActualStatisInfo = MINUTI + "'";
-                                }
-                            }
-                            if (evTwo.SI == 3)
-                            {
-                                DateTime vreme = DateTime.Now;
-                                TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(evTwo.PocetokSH));
-                                Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1 + 45;
-
-                                if (MINUTI > 100)
-                                {
-                                    evTwo.ActualStatisInfo = "IA";
-
-                                }
-                                else
-                                {
-                                    evTwo.ActualStatisInfo = MINUTI + "'";
-                                }
-
-                                
-                            }
-                        }
-                    }
-
 
                 }
-            }
-            catch (Exception ex)
-            {
-                throw;
+                
+                
+                foreach (var livescoreEvent in liveScoreFilteredEvents)
+                {
+                    LivescorePair migratedPair = LivescoreDataStore.CreateLivescorePair(livescoreEvent);
+
+                    if (DictionaryGroupedOnlyLive.TryGetValue(migratedPair.SID, out ObservableCollection<Grouping<string, LivescorePair>> pairsBySport))
+                    {
+                        AddOrUpdatePairBySport(migratedPair, pairsBySport);
+                    }
+                    else
+                    {
+                        pairsBySport = new ObservableCollection<Grouping<string, LivescorePair>>();
+                        AddOrUpdatePairBySport(migratedPair, pairsBySport);
+                        DictionaryGroupedOnlyLive.Add(migratedPair.SID, pairsBySport);
+                    }
+
+                    // The change number only moves forward to a larger CNO; empty values are
+                    // skipped.
+                    if (!string.IsNullOrEmpty(livescoreEvent.CNO) && Convert.ToInt32(livescoreEvent.CNO) > App.SPLIDLIvescore)
+                        App.SPLIDLIvescore = Convert.ToInt32(livescoreEvent.CNO);
+                }
+
+                //Remove Invisible parovi
+                foreach (var pair in DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => !v.IsActive))).ToList())
+                {
+                    var sportPairs = DictionaryGroupedOnlyLive[pair.SID];
+
+                    var ligaPairs = sportPairs.FirstOrDefault(x => x.Key == pair.LeagueName);
+                    ligaPairs.Remove(pair);
+
+                    if (!ligaPairs.Any())
+                        sportPairs.Remove(ligaPairs);
+                    if (!sportPairs.Any())
+                        DictionaryGroupedOnlyLive.Remove(pair.SID);
+
+                }
+                // Both sequences are lazy and re-evaluated in the loops below. They select SID
+                // 0 matches in SI 1 or SI 3, so their minutes can be refreshed
+                // without a new fetch.
+                var liveEvents = DictionaryGroupedOnlyLive.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
+                var groupedEvents = DictionaryGrouped.SelectMany(x => x.Value.SelectMany(z => z.Where(v => v.SID == 0 && (v.SI == 1 || v.SI == 3))));
+
+                //novo minuti
+
+                foreach (var ev in liveEvents)
+                {
+                    if (ev.SI == 1 || ev.SI == 3)
+                    {
+                        if (ev.SI == 1)
+                        {
+
+                            DateTime vreme = DateTime.Now;
+                            TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(ev.PocetokFH));
+                            Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1;
+                            if (MINUTI > 51)
+                            {
+                                ev.ActualStatisInfo = "IA";
+
+                            }
+                            else
+                            {
+                                ev.ActualStatisInfo = MINUTI + "'";
+                            }
+
+                            
+                        }
+                        if (ev.SI == 3)
+                        {
+                            DateTime vreme = DateTime.Now;
+                            TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(ev.PocetokSH));
+                            Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1 + 45;
+
+                            if (MINUTI > 100)
+                            {
+                                ev.ActualStatisInfo = "IA";
+
+                            }
+                            else
+                            {
+                                ev.ActualStatisInfo = MINUTI + "'";
+                            }
+                            
+                        }
+                    }
+                }
+
+                foreach (var evTwo in groupedEvents)
+                {
+                    if (evTwo.SI == 1 || evTwo.SI == 3)
+                    {
+                        if (evTwo.SI == 1)
+                        {
+                            DateTime vreme = DateTime.Now;
+                            TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(evTwo.PocetokFH));
+                            Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1;
+
+                            if (MINUTI > 51)
+                            {
+                                evTwo.ActualStatisInfo = "IA";
+
+                            }
+                            else
+                            {
+                                evTwo.ActualStatisInfo = MINUTI + "'";
+                            }
+                        }
+                        if (evTwo.SI == 3)
+                        {
+                            DateTime vreme = DateTime.Now;
+                            TimeSpan razlika = vreme.Subtract(Convert.ToDateTime(evTwo.PocetokSH));
+                            Int32 MINUTI = Convert.ToInt32(razlika.TotalMinutes) + 1 + 45;
+
+                            if (MINUTI > 100)
+                            {
+                                evTwo.ActualStatisInfo = "IA";
+
+                            }
+                            else
+                            {
+                                evTwo.ActualStatisInfo = MINUTI + "'";
+                            }
+
+                            
+                        }
+                    }
+                }
+
+
             }
             return true;
         }
