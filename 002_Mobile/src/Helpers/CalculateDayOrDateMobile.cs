@@ -58,15 +58,15 @@ namespace Mobile.Helpers
             // Parsed with the current culture; unparseable text throws FormatException.
             var date_njekame = Convert.ToDateTime(date).Date;
             // Whole-day gap from local today, e.g. a Friday seen on a Wednesday gives 2.
-            int vikend = (int)(date_njekame - DateTime.Now.Date).TotalDays;
+            int dayOffset = (int)(date_njekame - DateTime.Now.Date).TotalDays;
 
-            if (vikend == 0)
+            if (dayOffset == 0)
                 return AllDays[0];
-            else if (vikend == 1)
+            else if (dayOffset == 1)
                 return AllDays[1];
-            else if (vikend == -1)
+            else if (dayOffset == -1)
                 return AllDays[2];
-            else if (vikend >= 2 && vikend < 7)
+            else if (dayOffset >= 2 && dayOffset < 7)
                 if (Math.Round((date_njekame - DateTime.Now.Date).TotalDays) > 0)
                 {
                     // Only dates two to six days ahead reach here, so the weekday name always

@@ -41,8 +41,8 @@ namespace Mobile.Helpers
         public static TiketViewModel Mapper(Int32 fiks, String system, System.Collections.ObjectModel.ObservableCollection<TiketParoviTmplMin> tiketParoviTmpl)
         {
             List<HeadersItemCounters> headerList = new List<HeadersItemCounters>();
-            TiketViewModel tcl = new TiketViewModel();
-            tcl.TiketParovi = new System.Collections.ObjectModel.ObservableCollection<TiketParoviViewModel>();
+            TiketViewModel tiket = new TiketViewModel();
+            tiket.TiketParovi = new System.Collections.ObjectModel.ObservableCollection<TiketParoviViewModel>();
 
             int fix = fiks;
             bool allKnow = true;
@@ -161,10 +161,10 @@ namespace Mobile.Helpers
                     tiketModel.TiketHeaderHeight = 40;
                 }
 
-                tcl.TiketParovi.Add(tiketModel);
+                tiket.TiketParovi.Add(tiketModel);
             }
 
-            return tcl;
+            return tiket;
         }
 
 

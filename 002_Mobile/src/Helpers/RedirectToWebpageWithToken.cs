@@ -19,11 +19,11 @@ namespace Mobile.Helpers
         {
             if (App.IsLoggedUser)
             {
-                string newLoginAccount = await AuthDataStore.UriTokenGet();
+                string urlToken = await AuthDataStore.UriTokenGet();
 
                 string redirectUrl = App.RegistrationApi + url;
 
-                return new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(newLoginAccount) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
+                return new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(urlToken) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
             }
             else
             {

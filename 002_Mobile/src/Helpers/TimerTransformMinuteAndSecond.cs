@@ -248,8 +248,8 @@ namespace Mobile.Helpers
             {
                 if (item.Key.Contains("Q") || item.Key.Contains("SET") || item.Key.Contains("I") || item.Key.Contains("P"))
                 {
-                    var cijenaKvota = new string(item.Key.Where(char.IsDigit).ToArray());
-                    if (!string.IsNullOrEmpty(cijenaKvota))
+                    var periodDigits = new string(item.Key.Where(char.IsDigit).ToArray());
+                    if (!string.IsNullOrEmpty(periodDigits))
                     {
                         //Add to collection
                         ResultPeriodHostVisitor keyVal = new ResultPeriodHostVisitor();
@@ -260,7 +260,7 @@ namespace Mobile.Helpers
                         list.Add(keyVal);
                         // Keys sharing the same digits, such as Q1 and P1, make Add throw
                         // ArgumentException. Digits beyond Int32 range throw OverflowException.
-                        orderByPeriodsNumber.Add(Int32.Parse(cijenaKvota), item.Value);
+                        orderByPeriodsNumber.Add(Int32.Parse(periodDigits), item.Value);
                     }
                 }
             }
