@@ -96,11 +96,11 @@ namespace Mobile.Services
                 {
                     content = await response.Content.ReadAsStringAsync();
 
-                    IEnumerable<Voucher> vvv = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Voucher>>(content));
+                    IEnumerable<Voucher> vouchers = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Voucher>>(content));
                     // userVouchers is replaced only on success. When the response cannot be read,
                     // the catch returns a new empty list and the cached vouchers stay as they
                     // were.
-                    userVouchers = vvv.ToList();
+                    userVouchers = vouchers.ToList();
                 }
 
                 return userVouchers;
@@ -241,24 +241,24 @@ namespace Mobile.Services
         public string GetIgraNazivDetail(int TipID, int sportId, string jazik)
         {
             var igranaziv = string.Empty;
-            var ttt = tipovi.FirstOrDefault(x => x.TipId == TipID);
-            if (ttt == null)
+            var tip = tipovi.FirstOrDefault(x => x.TipId == TipID);
+            if (tip == null)
             {
                 return string.Empty;
             }
             else
             {
-                var ttiii = igriweb.FirstOrDefault(x => x.IgraWebId == ttt.IgraWebId);
+                var igraWeb = igriweb.FirstOrDefault(x => x.IgraWebId == tip.IgraWebId);
                 // IgraWebId 1 keeps its name unchanged. All other games are renamed per sport
                 // through HeaderFiltersMatchDetailAdjust. This assumes the tip's IgraWebId exists
                 // in igriweb.
-                if (ttiii.IgraWebId != 1)
+                if (igraWeb.IgraWebId != 1)
                 {
-                    return HeaderFiltersMatchDetailAdjust.ChangeIgraNazivForAnySport(sportId, ttiii.Naziv);
+                    return HeaderFiltersMatchDetailAdjust.ChangeIgraNazivForAnySport(sportId, igraWeb.Naziv);
                 }
                 else
                 {
-                    return ttiii.Naziv;
+                    return igraWeb.Naziv;
                 }
             }
         }
@@ -266,27 +266,27 @@ namespace Mobile.Services
         public string GetIgraNaziv(int TipID, string jazik)
         {
             var igranaziv = string.Empty;
-            var ttt = tipovi.FirstOrDefault(x => x.TipId == TipID);
-            if (ttt == null)
+            var tip = tipovi.FirstOrDefault(x => x.TipId == TipID);
+            if (tip == null)
             {
                 return string.Empty;
             }
             else
             {
-                return igriweb.FirstOrDefault(x => x.IgraWebId == ttt.IgraWebId).Naziv;
+                return igriweb.FirstOrDefault(x => x.IgraWebId == tip.IgraWebId).Naziv;
             }
         }
 
         public int? GetIgraWebOrderNumber(int TipID)
         {
-            var ttt = tipovi.FirstOrDefault(x => x.TipId == TipID);
-            if (ttt == null)
+            var tip = tipovi.FirstOrDefault(x => x.TipId == TipID);
+            if (tip == null)
             {
                 return default(int?);
             }
             else
             {
-                return igriweb.FirstOrDefault(x => x.IgraWebId == ttt.IgraWebId).OrderNumber;
+                return igriweb.FirstOrDefault(x => x.IgraWebId == tip.IgraWebId).OrderNumber;
             }
         }
 
@@ -491,8 +491,8 @@ namespace Mobile.Services
                 }
                 var customSortSportovi = AllSports.Where(x => sportoviIds.Contains(x.SportId)).OrderBy(s => s.TezinskiFaktor).ToList();
 
-                var ttt = customSortSportovi.Select(x => new Sport { SID = x.SportId, SN = x.Naziv }).ToList();
-                AllSportsCurrently.AddRange(ttt);
+                var sports = customSortSportovi.Select(x => new Sport { SID = x.SportId, SN = x.Naziv }).ToList();
+                AllSportsCurrently.AddRange(sports);
 
 
             }
@@ -548,7 +548,7 @@ namespace Mobile.Services
 
                 // Leagues keep the order of the sorted results, because DistinctBy keeps the first
                 // occurrence. PC counts every match in that league that passed the date window.
-                var vrr = results.Where(l => l.SportID == model.id)
+                var leagues = results.Where(l => l.SportID == model.id)
                         .DistinctBy(l => l.LigaID)
                         .Select(x =>
                         {
@@ -567,7 +567,7 @@ namespace Mobile.Services
 
                             return ligaNew;
                         });
-                return vrr.ToList();
+                return leagues.ToList();
             }
             finally
             {
@@ -645,10 +645,10 @@ namespace Mobile.Services
                         G = parTip.Granica,
                         TO = parTip.TipOrder
                     };
-                    var where = await App.Database.GetAllSelectedTips();
-                    if (where != null)
+                    var selectedTips = await App.Database.GetAllSelectedTips();
+                    if (selectedTips != null)
                     {
-                        foreach (SelectedTipLocale item in where)
+                        foreach (SelectedTipLocale item in selectedTips)
                         {
                             if (item.ParId == t.PID && item.TipId == t.TID && item.Border == t.G)
                             {
@@ -790,15 +790,15 @@ namespace Mobile.Services
         {
             try
             {
-                var localTest = parovi.FirstOrDefault(x => x.ParID == ParId);
-                var localTest2 = localTest.ParTipovi.FirstOrDefault(x => x.TipID == TipID);
-                if (localTest2 != null)
+                var par = parovi.FirstOrDefault(x => x.ParID == ParId);
+                var parTip = par.ParTipovi.FirstOrDefault(x => x.TipID == TipID);
+                if (parTip != null)
                 {
-                    return localTest2;
+                    return parTip;
                 }
 
                 // Only a tip missing from a cached match is fetched from the backend. When the
-                // match itself is not cached, localTest.ParTipovi throws and an empty ParTip is
+                // match itself is not cached, par.ParTipovi throws and an empty ParTip is
                 // returned.
                 var response = await client.GetStringAsync("api/OfferEx/GetParTip?parId=" + ParId.ToString() + "&&tipId=" + TipID.ToString());
                                               
@@ -895,8 +895,8 @@ namespace Mobile.Services
                         else if (par.ParID == 0)
                         {
                             var alredindb = parovi.FirstOrDefault(x => x.ParNaziv == parName && x.Sifra == sifraId);
-                            var parrr = await this.GetParDetail(alredindb.ParID);
-                            parovi.Add(parrr);
+                            var parDetail = await this.GetParDetail(alredindb.ParID);
+                            parovi.Add(parDetail);
                         }
                         else
                         {
@@ -905,7 +905,7 @@ namespace Mobile.Services
                     }
                     catch (Exception ex)
                     {
-                        var aa = ex.StackTrace;
+                        var stackTrace = ex.StackTrace;
                     }
                     finally
                     {
