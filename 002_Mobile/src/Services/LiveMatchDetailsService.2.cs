@@ -20,7 +20,7 @@ namespace Mobile.Services
         {
             // Status name is captured before the refresh so a change made while applying the new
             // data can be detected and announced afterwards.
-            string sl = StatusNameTemp;
+            string statusNameBefore = StatusNameTemp;
             // Switching to another match discards the cursor and current match, so the next
             // request starts from SLID 0 instead of reusing the previous match's position.
             if (ParId != parIds)
@@ -77,7 +77,7 @@ namespace Mobile.Services
                             AddOrUpdate(liveMatchDetails);
                         }
 
-                        if (sl != StatusNameTemp)
+                        if (statusNameBefore != StatusNameTemp)
                         {
                             MessagingCenter.Send(this, "LiveMatchChangesStatus");
                         }

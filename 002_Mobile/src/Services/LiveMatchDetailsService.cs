@@ -128,7 +128,7 @@ namespace Mobile.Services
                 // by comparing these strings.
                 List<string> newTipIds = LiveParTemp.Odds.Select(t => t.TipId.ToString() + "," + t.Granica.ToString()).ToList();
 
-                var odds2 = LiveParTemp.Odds.Select((f, index) => new { TipIDGranica = f.TipId.ToString() + "," + f.Granica.ToString(), Index = index })
+                var missingOdds = LiveParTemp.Odds.Select((f, index) => new { TipIDGranica = f.TipId.ToString() + "," + f.Granica.ToString(), Index = index })
                            .Where(r => !newTipIds.Contains(r.TipIDGranica))
                            .Select(r => new
                            {
@@ -136,9 +136,9 @@ namespace Mobile.Services
                                r.Index
                            }).ToList();
 
-                if (odds2.Count() != 0)
+                if (missingOdds.Count() != 0)
                 {
-                    foreach (var item in odds2)
+                    foreach (var item in missingOdds)
                     {
                         // LastChange is stamped only when an odd first drops to 0. Later passes
                         // leave it alone, so the removal delay counts from the moment it closed.
@@ -152,20 +152,20 @@ namespace Mobile.Services
 
                 // Odds are grouped by IgraWebId and Granica. A group is removed only when every
                 // odd in it has Kvota 0.
-                var kk = LiveParTemp.Odds.Select(m => new
+                var groupKeys = LiveParTemp.Odds.Select(m => new
                 {
                     m.IgraWebId,
                     m.Granica
                 }).Distinct().ToList();
 
-                foreach (var item in kk.ToList())
+                foreach (var item in groupKeys.ToList())
                 {
                     var matches = LiveParTemp.Odds.Where(x => x.IgraWebId == item.IgraWebId && x.Granica == item.Granica);
-                    var testBoolean = matches.Count() == matches.Where(x => x.Kvota == 0.00M).Count();
+                    var allClosed = matches.Count() == matches.Where(x => x.Kvota == 0.00M).Count();
 
                     // delay of remove
-                    var testDuplicated = LiveParTemp.Odds.Where(x => x.IgraWebId == item.IgraWebId && x.Kvota != 0.00M).Select(x => x.IgraWebId.ToString() + "," + x.Granica.ToString()).Distinct().Count() > 0;
-                    if (testBoolean && testDuplicated)
+                    var hasOpenSibling = LiveParTemp.Odds.Where(x => x.IgraWebId == item.IgraWebId && x.Kvota != 0.00M).Select(x => x.IgraWebId.ToString() + "," + x.Granica.ToString()).Distinct().Count() > 0;
+                    if (allClosed && hasOpenSibling)
                     {
                         var lastDateTime = matches.Max(x => x.LastChange);
                         var timeMinus1half = DateTime.Now.AddMinutes(-1.5);
@@ -174,16 +174,16 @@ namespace Mobile.Services
                         // 1.5 minutes old. For example, a group closed at 10:00:00 goes after
                         // 10:01:30, or at once if another line of the same IgraWebId is still
                         // open.
-                        if (lastDateTime < timeMinus1half || testDuplicated)
+                        if (lastDateTime < timeMinus1half || hasOpenSibling)
                         {
                             // The lazy query is copied to a list first, because removing items
                             // while enumerating the live query would change the sequence being
                             // read.
-                            var temp3 = matches.ToList();
-                            foreach (var t in temp3)
+                            var toRemove = matches.ToList();
+                            foreach (var t in toRemove)
                             {
-                                var index2 = LiveParTemp.Odds.IndexOf(t);
-                                LiveParTemp.Odds.RemoveAt(index2);
+                                var index = LiveParTemp.Odds.IndexOf(t);
+                                LiveParTemp.Odds.RemoveAt(index);
                             }
                         }
                         IsUpdated = true;
