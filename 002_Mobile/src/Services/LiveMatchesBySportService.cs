@@ -21,7 +21,7 @@ namespace Mobile.Services
     public class LiveMatchesBySportService : IDataGetAllLiveMatchesBySport<LivePair>
     {
         public HttpClient client;
-        List<int> li = new List<int>();
+        List<int> sportIdsSeen = new List<int>();
         public Dictionary<int, ObservableCollection<LivePair>> DictionaryBySportPairs = new Dictionary<int, ObservableCollection<LivePair>>();
         public Dictionary<int, ObservableCollection<Grouping<string, LivePair>>> DictionaryBySportPairsGrouped = new Dictionary<int, ObservableCollection<Grouping<string, LivePair>>>();
         public ObservableCollection<LiveSport> LivesportsSportIDs = new ObservableCollection<LiveSport>();
@@ -160,13 +160,13 @@ namespace Mobile.Services
                     {
                         LivesportsSportIDs.Clear();
 
-                        foreach (var sLID in LN)
+                        foreach (var sportId in LN)
                         {
                             LivesportsSportIDs.Add(new LiveSport()
                             {
-                                SID = sLID,
-                                SN = FromShortSportToIntSportID.ConvertIntToSportName(sLID),
-                                SportIcon = App.ThemePrefix + "HorizontalMenu_2_" + sLID.ToString() + ".png"
+                                SID = sportId,
+                                SN = FromShortSportToIntSportID.ConvertIntToSportName(sportId),
+                                SportIcon = App.ThemePrefix + "HorizontalMenu_2_" + sportId.ToString() + ".png"
                             });
                         }
 
@@ -189,7 +189,7 @@ namespace Mobile.Services
                     return true;
                 }
             }
-            catch (Exception ee)
+            catch (Exception)
             {
                 return false;
             }
@@ -265,7 +265,7 @@ namespace Mobile.Services
 
         /// <summary>
         /// Builds a LivePair from one feed root. It also stores the pair in the lp field and adds
-        /// its sport id to li on every call.
+        /// its sport id to sportIdsSeen on every call.
         /// </summary>
         private LivePair CreateLivePair(Root item)
         {
@@ -359,7 +359,7 @@ namespace Mobile.Services
                     && (item.H.S == "F" || item.H.S == "FU" || item.H.S == "H"
                     || item.H.S == "WP" || item.H.S == "EF"))
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
@@ -382,7 +382,7 @@ namespace Mobile.Services
                             strMinute = min + ":" + sec;
                         }
 
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseFootball(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseFootball(item.P.N, strMinute);
                     }
 
                     if (item.H.S == "F")
@@ -393,33 +393,33 @@ namespace Mobile.Services
                         lp.RedCardsVisitor = item.R.RedCardsVisitor;
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.T != null && item.H.S == "IH")
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
                         string strMinute = TimeSpan.FromSeconds(Convert.ToInt32(item.P.T.M) * 60 + Convert.ToInt32(item.P.T.S)).ToString(@"mm\:ss");
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseIceHockey(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseIceHockey(item.P.N, strMinute);
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.T != null && (item.H.S == "B" || item.H.S == "AF"))
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
                         string strMinute = TimeSpan.FromSeconds(Convert.ToInt32(item.P.T.M) * 60 + Convert.ToInt32(item.P.T.S)).ToString(@"mm\:ss");
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseBasketball(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseBasketball(item.P.N, strMinute);
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.N != null && (item.H.S == "T" || item.H.S == "TT" || item.H.S == "V"))
@@ -507,32 +507,32 @@ namespace Mobile.Services
 
                     // The three outcomes are always added, even when the feed sent no price, so
                     // selection marking can rely on TIDs 1, 2 and 10 being present.
-                    LiveTipovi res = new LiveTipovi();
-                    res.PID = lp.ParId;
-                    res.TID = 1;
-                    res.K = lp.CoefficientOneNew;
-                    lp.Tipovi.Add(res);
+                    LiveTipovi tipOne = new LiveTipovi();
+                    tipOne.PID = lp.ParId;
+                    tipOne.TID = 1;
+                    tipOne.K = lp.CoefficientOneNew;
+                    lp.Tipovi.Add(tipOne);
 
-                    LiveTipovi res1 = new LiveTipovi();
-                    res1.PID = lp.ParId;
-                    res1.TID = 2;
-                    res1.K = lp.CoefficientTwoNew;
-                    lp.Tipovi.Add(res1);
+                    LiveTipovi tipTwo = new LiveTipovi();
+                    tipTwo.PID = lp.ParId;
+                    tipTwo.TID = 2;
+                    tipTwo.K = lp.CoefficientTwoNew;
+                    lp.Tipovi.Add(tipTwo);
 
-                    LiveTipovi res2 = new LiveTipovi();
-                    res2.PID = lp.ParId;
-                    res2.TID = 10;
-                    res2.K = lp.CoefficientThreeNew;
-                    lp.Tipovi.Add(res2);
+                    LiveTipovi tipThree = new LiveTipovi();
+                    tipThree.PID = lp.ParId;
+                    tipThree.TID = 10;
+                    tipThree.K = lp.CoefficientThreeNew;
+                    lp.Tipovi.Add(tipThree);
                 }
 
                 lp.TimeStampReceived = item.TimeStampReceived;
 
-                li.Add(lp.SportId);
+                sportIdsSeen.Add(lp.SportId);
 
                 return lp;
             }
-            catch (Exception ee)
+            catch (Exception)
             {
             }
 
