@@ -81,9 +81,9 @@ namespace Mobile.Services
 
                     if (responseApi.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        var getAllLog = await responseApi.Content.ReadAsStringAsync();
+                        var responseBody = await responseApi.Content.ReadAsStringAsync();
 
-                        if (getAllLog == "true")
+                        if (responseBody == "true")
                         {
                             return true;
                         }
@@ -150,10 +150,10 @@ namespace Mobile.Services
 
                     if (responseApi.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        var getAllLog = await responseApi.Content.ReadAsStringAsync();
+                        var responseBody = await responseApi.Content.ReadAsStringAsync();
                         // The body must be a JSON boolean. Anything else throws, and the catch
                         // reports it as false.
-                        bool finalResultApi = JsonConvert.DeserializeObject<bool>(getAllLog);
+                        bool finalResultApi = JsonConvert.DeserializeObject<bool>(responseBody);
                         if (finalResultApi == true)
                         {
                             return true;

@@ -24,12 +24,12 @@ namespace Mobile.Services
         /// </summary>
         public async Task<List<KeyValuePair<string, string>>> GetAllCasinoTitlesWithurlLinks(string language)
         {
-            var responseBonusApi = await client.GetAsync($"api/Postavki/MobileCasinoMenuSet?language={language}");
+            var responseCasinoApi = await client.GetAsync($"api/Postavki/MobileCasinoMenuSet?language={language}");
 
-            if (responseBonusApi.StatusCode == System.Net.HttpStatusCode.OK)
+            if (responseCasinoApi.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                var bonusListResult = await responseBonusApi.Content.ReadAsStringAsync();
-                return JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(bonusListResult);
+                var casinoMenuJson = await responseCasinoApi.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(casinoMenuJson);
             }
             else
             {

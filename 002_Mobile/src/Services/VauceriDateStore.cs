@@ -33,21 +33,21 @@ namespace Mobile.Services
                 if (forceRefresh)
                 {
                     //Preuzmi JWT
-                    string json = string.Empty;
+                    string jwt = string.Empty;
                     // A missing or empty stored token returns null rather than an empty list, so
                     // callers must handle both.
                     if (Application.Current.Properties.ContainsKey("jwt"))
                     {
-                        json = Convert.ToString(Application.Current.Properties["jwt"]);
+                        jwt = Convert.ToString(Application.Current.Properties["jwt"]);
 
-                        if (json == string.Empty)
+                        if (jwt == string.Empty)
                             return null;
                         else
                         {
                             // Removing before adding leaves one Authorization header when this
                             // client is reused across refreshes.
                             client.DefaultRequestHeaders.Remove("Authorization");
-                            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + json);
+                            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + jwt);
                         }
                     }
                     else
