@@ -127,12 +127,12 @@ namespace Mobile.Services
                                 {
                                     foreach (var bet in sodrzina.S)
                                     {
-                                        int SID = bet.N;
+                                        int tipId = bet.N;
 
                                         // Only the first matching outcome per slot is used. Later
                                         // markets with the same ID and line cannot overwrite it
                                         // within one pass.
-                                        if (!isKoefAssigned && livePair.T1ID == SID && livePair.G1 == B)
+                                        if (!isKoefAssigned && livePair.T1ID == tipId && livePair.G1 == B)
                                         {
                                             // K1 is parsed with the invariant culture, so a
                                             // decimal point is expected whatever the device locale
@@ -149,7 +149,7 @@ namespace Mobile.Services
                                             livePair.K1 = bet.O;
                                             isKoefAssigned = true;
                                         }
-                                        if (!isKoefXAssigned && livePair.T2ID == SID && livePair.G2 == B)
+                                        if (!isKoefXAssigned && livePair.T2ID == tipId && livePair.G2 == B)
                                         {
                                             var liveKoeficienti = Convert.ToDecimal(livePair.K2, CultureInfo.InvariantCulture);
                                             decimal apiKoeficient = bet.O;
@@ -160,7 +160,7 @@ namespace Mobile.Services
                                             livePair.K2 = bet.O;
                                             isKoefXAssigned = true;
                                         }
-                                        if (!isKoefKAssigned && livePair.T3ID == SID && livePair.G3 == B)
+                                        if (!isKoefKAssigned && livePair.T3ID == tipId && livePair.G3 == B)
                                         {
                                             var liveKoeficienti = Convert.ToDecimal(livePair.K3, CultureInfo.InvariantCulture);
                                             decimal apiKoeficient = bet.O;

@@ -644,10 +644,10 @@ namespace Mobile.Services
         /// </summary>
         public IEnumerable<LivescoreLeague> GetAllLeaguesNameForSelectedSport(int selectedSport)
         {
-            var FirstPairTwo = DictionaryGrouped.FirstOrDefault(x => x.Key == selectedSport);
+            var selectedSportEntry = DictionaryGrouped.FirstOrDefault(x => x.Key == selectedSport);
                             
 
-            var ListPairsBySelectedSport = FirstPairTwo.Value;
+            var ListPairsBySelectedSport = selectedSportEntry.Value;
 
             var allLeaguesForSelectedSport = new List<LivescoreLeague>();
             foreach (var timovi in ListPairsBySelectedSport)
@@ -702,18 +702,18 @@ namespace Mobile.Services
             {
                 SportsIds.Add(sport.Key);
             }
-            var FirstSorting = SportsIds.Distinct().ToList();
-            FirstSorting.Sort();
+            var sortedSportIds = SportsIds.Distinct().ToList();
+            sortedSportIds.Sort();
 
-            var sportsIds = new List<Sport>();
-            foreach (var item in FirstSorting)
+            var sports = new List<Sport>();
+            foreach (var item in sortedSportIds)
             {
                 Sport s = new Sport();
                 s.SID = item;
                 s.SN = App.Broker.GetSportNaziv(item, App.Language);
-                sportsIds.Add(s);
+                sports.Add(s);
             }
-            return sportsIds;
+            return sports;
         }
 
         /// <summary>
