@@ -1,3 +1,4 @@
+using Mobile.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace Mobile.Helpers
         {
             // Edits dh in place and returns the same instance. Ids follow ConvertSportShortToInt:
             // 0 FU, 7 H, 8 IH, 37 T, 38 V, 45 TT, 39 BB, 22 B.
-            if (sportId == 0 || sportId == 7 || sportId == 8) //Fudbal.H,(IH) Hokej
+            if (sportId == (int)EnumSport.Football || sportId == (int)EnumSport.Handball || sportId == (int)EnumSport.IceHockey) //Fudbal.H,(IH) Hokej
             {
                 int key;
 
@@ -29,13 +30,13 @@ namespace Mobile.Helpers
                     dh[key] = TranslationsStatic.Goals;
                 }
                 // HTMobileGroup and Teams are compared in upper case, and sportPointsORG as given.
-                if (sportId == 8 && (dh.ContainsValue(TranslationsStatic.HTMobileGroup.ToUpper())))
+                if (sportId == (int)EnumSport.IceHockey && (dh.ContainsValue(TranslationsStatic.HTMobileGroup.ToUpper())))
                 {
                     int key2 = dh.FirstOrDefault(x => x.Value == TranslationsStatic.HTMobileGroup.ToUpper()).Key;
                     dh[key2] = TranslationsStatic.RZ_Thirds;
                 }
             }
-            else if (sportId == 37) // Tenis
+            else if (sportId == (int)EnumSport.Tennis) // Tenis
             {
                 if(dh.ContainsValue(TranslationsStatic.sportPointsORG))
                 {
@@ -53,7 +54,7 @@ namespace Mobile.Helpers
                     dh[key] = TranslationsStatic.Players;
                 }
             }
-            else if (sportId == 38 || sportId == 45) // Odbojka
+            else if (sportId == (int)EnumSport.Volleyball || sportId == (int)EnumSport.TableTennis) // Odbojka
             {
                 if (dh.ContainsValue(TranslationsStatic.sportPointsORG))
                 {
@@ -66,13 +67,13 @@ namespace Mobile.Helpers
                     dh[key] = TranslationsStatic.PrvSet;
                 }
                 // Table tennis shares the volleyball branch but also renames teams to players.
-                if (sportId == 45 && dh.ContainsValue(TranslationsStatic.Teams.ToUpper()))
+                if (sportId == (int)EnumSport.TableTennis && dh.ContainsValue(TranslationsStatic.Teams.ToUpper()))
                 {
                     int key = dh.FirstOrDefault(x => x.Value == TranslationsStatic.Teams.ToUpper()).Key;
                     dh[key] = TranslationsStatic.Players;
                 }
             }
-            else if (sportId == 39) // Beibol
+            else if (sportId == (int)EnumSport.Baseball) // Beibol
             {
                 // 'Poluvreme' -> 'Ining'
                 if (dh.ContainsValue(TranslationsStatic.HTMobileGroup.ToUpper()))
@@ -82,7 +83,7 @@ namespace Mobile.Helpers
                     dh[key] = TranslationsStatic.PrvIning.ToUpper();
                 }
             }
-            else if(sportId == 22)
+            else if(sportId == (int)EnumSport.Basketball)
             {
                 if (dh.ContainsValue(TranslationsStatic.sportPointsORG))
                 {
@@ -98,7 +99,7 @@ namespace Mobile.Helpers
         {
             // Returns after the first replacement that applies. A null igraNaziv throws in the
             // handled sports, while unhandled sports return it unchanged.
-            if (sportId == 0 || sportId == 7 || sportId == 8) //Fudbal.H,(IH) Hokej
+            if (sportId == (int)EnumSport.Football || sportId == (int)EnumSport.Handball || sportId == (int)EnumSport.IceHockey) //Fudbal.H,(IH) Hokej
             {
                 var columnFirstMatch = igraNaziv.ToUpper();
                 var goals = TranslationsStatic.sportPointsORG.ToUpper();
@@ -108,7 +109,7 @@ namespace Mobile.Helpers
                     // them change the match. Replacement ignores case and hits every occurrence.
                     return Regex.Replace(igraNaziv, goals, TranslationsStatic.Goals, RegexOptions.IgnoreCase);
                 }
-                else if(sportId == 8 && igraNaziv.Contains(TranslationsStatic.Poluvreminja))
+                else if(sportId == (int)EnumSport.IceHockey && igraNaziv.Contains(TranslationsStatic.Poluvreminja))
                 {
                     // Reached only when Poluvreminja appears in its exact case; the baseball
                     // branch compares in upper case.
@@ -124,7 +125,7 @@ namespace Mobile.Helpers
                     }
                 }
             }
-            else if (sportId == 22)
+            else if (sportId == (int)EnumSport.Basketball)
             {
                 var goals = TranslationsStatic.Goals.ToUpper();
                 var points = TranslationsStatic.sportPointsORG.ToUpper();
@@ -138,7 +139,7 @@ namespace Mobile.Helpers
                     return Regex.Replace(igraNaziv, points, TranslationsStatic.MTPoeni, RegexOptions.IgnoreCase);
                 }
             }
-            else if (sportId == 39) // Beibol
+            else if (sportId == (int)EnumSport.Baseball) // Beibol
             {
                 if (igraNaziv.ToUpper().Contains(TranslationsStatic.Poluvreminja.ToUpper()))
                 {
@@ -160,10 +161,10 @@ namespace Mobile.Helpers
                     return Regex.Replace(igraNaziv, goals, TranslationsStatic.MTPoeni, RegexOptions.IgnoreCase);
                 }
             }
-            else if (sportId == 38 || sportId == 37) // Odbojka and Tennis
+            else if (sportId == (int)EnumSport.Volleyball || sportId == (int)EnumSport.Tennis) // Odbojka and Tennis
             {
                 // Tennis skips the points swap and goes straight to the half-to-set rename.
-                if (sportId == 38 && igraNaziv.ToUpper().Contains(TranslationsStatic.sportPointsORG.ToUpper()))
+                if (sportId == (int)EnumSport.Volleyball && igraNaziv.ToUpper().Contains(TranslationsStatic.sportPointsORG.ToUpper()))
                 {
                     var goals = TranslationsStatic.sportPointsORG.ToUpper();
                     var res = Regex.Replace(igraNaziv, goals, TranslationsStatic.MTPoeni, RegexOptions.IgnoreCase);
