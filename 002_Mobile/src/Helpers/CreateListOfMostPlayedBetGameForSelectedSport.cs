@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Mobile.Enums;
 using Mobile.Models;
 
 namespace Mobile.Helpers
@@ -17,14 +18,14 @@ namespace Mobile.Helpers
 
             // ConvertSportShortToInt also returns 0 for unknown codes, so those get the football
             // list.
-            if (sportId == 0) //Fudbal sportId
+            if (sportId == (int)EnumSport.Football) //Fudbal sportId
             {
                 mostPlayedListNames.Add(TranslationsStatic.DoubleChance);
                 mostPlayedListNames.Add(TranslationsStatic.vaVkupnoGolovi);
                 mostPlayedListNames.Add(TranslationsStatic.Oblozuvanje_GG); //TipovaID 112,113 (GG/NG)
                 mostPlayedListNames.Add(TranslationsStatic.Kombinacii);
             }
-            else if (sportId == 22) //Kosarka sportId
+            else if (sportId == (int)EnumSport.Basketball) //Kosarka sportId
             {
                 mostPlayedListNames.Add(TranslationsStatic.Handicaps);
                 mostPlayedListNames.Add(TranslationsStatic.vaVkupnoPoeni);
@@ -50,7 +51,7 @@ namespace Mobile.Helpers
                 TIPIDS = new List<int>(){ 1, 2, 10 }
             });
 
-            if (sportId == 0) //Fudbal sportId
+            if (sportId == (int)EnumSport.Football) //Fudbal sportId
             {
                 mostPlayedList.Add(new LeagueMostPlayedTemplate()
                 {
@@ -81,7 +82,7 @@ namespace Mobile.Helpers
                     TIPIDS = new List<int>(){ 131, 132, 0 }
                 });
             }
-            else if (sportId == 22) //Kosarka sportId
+            else if (sportId == (int)EnumSport.Basketball) //Kosarka sportId
             {
                 mostPlayedList.Add(new LeagueMostPlayedTemplate()
                 {

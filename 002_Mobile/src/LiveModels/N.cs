@@ -1,4 +1,5 @@
 using Mobile.Helpers;
+using Mobile.Enums;
 using Newtonsoft.Json;
 
 namespace Mobile.LiveModels
@@ -100,7 +101,7 @@ namespace Mobile.LiveModels
             {
                 if (S == "A")
                 {
-                    if (SportId == 37)
+                    if (SportId == (int)EnumSport.Tennis)
                         return "tennis_ball.webp";
                     return "volleyball_ball.png";
                 }
@@ -116,7 +117,7 @@ namespace Mobile.LiveModels
             {
                 if (S == "H")
                 {
-                    if (SportId == 37)
+                    if (SportId == (int)EnumSport.Tennis)
                         return "tennis_ball.webp";
                     return "volleyball_ball.png";
                 }

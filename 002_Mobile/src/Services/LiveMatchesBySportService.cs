@@ -1,5 +1,6 @@
 using MobileCommon.Helpers;
 using Mobile.Helpers;
+using Mobile.Enums;
 using Mobile.LiveModels;
 using Mobile.Models;
 using Newtonsoft.Json;
@@ -465,7 +466,7 @@ namespace Mobile.Services
                     lp.IsFinished = true;
                 }
 
-                if (item.P != null && (lp.SportId == 37 || lp.SportId == 38 || lp.SportId == 45))
+                if (item.P != null && (lp.SportId == (int)EnumSport.Tennis || lp.SportId == (int)EnumSport.Volleyball || lp.SportId == (int)EnumSport.TableTennis))
                 {
                     lp.HostServeIcon = item.P.HostServeIcon;
                     lp.VisitorServeIcon = item.P.VisitorServeIcon;
