@@ -42,8 +42,8 @@ namespace MobileCommon.Helpers
             if (string.IsNullOrEmpty(quote))
             { return "0.00"; }
 
-            if (decimal.TryParse(quote.ToString(),
-                                  System.Globalization.NumberStyles.Number,
+            if (decimal.TryParse(quote,
+                                  NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
             {
@@ -100,8 +100,8 @@ namespace MobileCommon.Helpers
 
             // Like OddsFormatters, this parse uses the invariant culture, so "2.5" is read
             // with a decimal point whatever the device settings.
-            if (decimal.TryParse(quote.ToString(),
-                                  System.Globalization.NumberStyles.Number,
+            if (decimal.TryParse(quote,
+                                  NumberStyles.Number,
                                   CultureInfo.InvariantCulture,
                                  out Amount))
             {

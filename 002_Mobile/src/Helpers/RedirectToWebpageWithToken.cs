@@ -19,12 +19,11 @@ namespace Mobile.Helpers
         {
             if (App.IsLoggedUser)
             {
-                string newLoginAccount = await AuthDataStore.UriTokenGet();
+                string urlToken = await AuthDataStore.UriTokenGet();
 
                 string redirectUrl = App.RegistrationApi + url;
 
-                Uri changeProfileUrl = new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(newLoginAccount) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
-                return changeProfileUrl;
+                return new Uri(App.RegistrationApi + "/Account/OpenUrlWithToken.aspx?Token=" + System.Web.HttpUtility.UrlEncode(urlToken) + "&Url=" + System.Web.HttpUtility.UrlEncode(redirectUrl));
             }
             else
             {

@@ -39,9 +39,7 @@ namespace Mobile.Services
                 {
                     var bonusListResult = await responseBonusApi.Content.ReadAsStringAsync();
 
-                    var betListResult = JsonConvert.DeserializeObject<List<BonusDTO>>(bonusListResult);
-
-                    return betListResult;
+                    return JsonConvert.DeserializeObject<List<BonusDTO>>(bonusListResult);
                 }
                 else
                 {
@@ -83,9 +81,9 @@ namespace Mobile.Services
 
                     if (responseApi.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        var getAllLog = await responseApi.Content.ReadAsStringAsync();
+                        var responseBody = await responseApi.Content.ReadAsStringAsync();
 
-                        if (getAllLog == "true")
+                        if (responseBody == "true")
                         {
                             return true;
                         }
@@ -152,10 +150,10 @@ namespace Mobile.Services
 
                     if (responseApi.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        var getAllLog = await responseApi.Content.ReadAsStringAsync();
+                        var responseBody = await responseApi.Content.ReadAsStringAsync();
                         // The body must be a JSON boolean. Anything else throws, and the catch
                         // reports it as false.
-                        bool finalResultApi = JsonConvert.DeserializeObject<bool>(getAllLog);
+                        bool finalResultApi = JsonConvert.DeserializeObject<bool>(responseBody);
                         if (finalResultApi == true)
                         {
                             return true;
@@ -209,8 +207,7 @@ namespace Mobile.Services
                     // The body is returned whatever the status code. An empty string means there
                     // was no jwt or the request failed.
                     var responseApi = await client.GetAsync($"api/Bonus/GetBonusDescription?key={key}&language={language}");
-                    var getAllLog = await responseApi.Content.ReadAsStringAsync();
-                    return getAllLog;
+                    return await responseApi.Content.ReadAsStringAsync();
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using MobileCommon.Helpers;
 using Mobile.Helpers;
+using Mobile.Enums;
 using Mobile.LiveModels;
 using Mobile.Models;
 using Newtonsoft.Json;
@@ -21,7 +22,7 @@ namespace Mobile.Services
     public class LiveMatchesBySportService : IDataGetAllLiveMatchesBySport<LivePair>
     {
         public HttpClient client;
-        List<int> li = new List<int>();
+        List<int> sportIdsSeen = new List<int>();
         public Dictionary<int, ObservableCollection<LivePair>> DictionaryBySportPairs = new Dictionary<int, ObservableCollection<LivePair>>();
         public Dictionary<int, ObservableCollection<Grouping<string, LivePair>>> DictionaryBySportPairsGrouped = new Dictionary<int, ObservableCollection<Grouping<string, LivePair>>>();
         public ObservableCollection<LiveSport> LivesportsSportIDs = new ObservableCollection<LiveSport>();
@@ -160,13 +161,13 @@ namespace Mobile.Services
                     {
                         LivesportsSportIDs.Clear();
 
-                        foreach (var sLID in LN)
+                        foreach (var sportId in LN)
                         {
                             LivesportsSportIDs.Add(new LiveSport()
                             {
-                                SID = sLID,
-                                SN = FromShortSportToIntSportID.ConvertIntToSportName(sLID),
-                                SportIcon = App.ThemePrefix + "HorizontalMenu_2_" + sLID.ToString() + ".png"
+                                SID = sportId,
+                                SN = FromShortSportToIntSportID.ConvertIntToSportName(sportId),
+                                SportIcon = App.ThemePrefix + "HorizontalMenu_2_" + sportId.ToString() + ".png"
                             });
                         }
 
@@ -189,7 +190,7 @@ namespace Mobile.Services
                     return true;
                 }
             }
-            catch (Exception ee)
+            catch (Exception)
             {
                 return false;
             }
@@ -198,73 +199,59 @@ namespace Mobile.Services
 
         private void AddOrUpdateLivePair(LivePair activeLivePair)
         {
-            try
+            // A sport seen for the first time gets its own grouped collection, which is added
+            // to the dictionary after it already holds the match.
+            if (DictionaryBySportPairsGrouped.TryGetValue(activeLivePair.SportId, out ObservableCollection<Grouping<string, LivePair>> pairsBySport))
             {
-                // A sport seen for the first time gets its own grouped collection, which is added
-                // to the dictionary after it already holds the match.
-                if (DictionaryBySportPairsGrouped.TryGetValue(activeLivePair.SportId, out ObservableCollection<Grouping<string, LivePair>> pairsBySport))
-                {
-                    AddOrUpdatePairBySport(activeLivePair, pairsBySport);
-                }
-                else
-                {
-                    var newPairsBySport = new ObservableCollection<Grouping<string, LivePair>>();
-                    AddOrUpdatePairBySport(activeLivePair, newPairsBySport);
-                    DictionaryBySportPairsGrouped.Add(activeLivePair.SportId, newPairsBySport);
-                }
+                AddOrUpdatePairBySport(activeLivePair, pairsBySport);
             }
-            catch (Exception e)
+            else
             {
-                throw;
+                var newPairsBySport = new ObservableCollection<Grouping<string, LivePair>>();
+                AddOrUpdatePairBySport(activeLivePair, newPairsBySport);
+                DictionaryBySportPairsGrouped.Add(activeLivePair.SportId, newPairsBySport);
             }
         }
 
         private static void AddOrUpdatePairBySport(LivePair ativeLivePair, ObservableCollection<Grouping<string, LivePair>> pairsBySport)
         {
-            try
+            // League groups are matched by the exact LigaNaziv text, so differently spelled
+            // names form separate groups.
+            var gr = pairsBySport.FirstOrDefault(x => x.Key == ativeLivePair.LigaNaziv);
+
+            if (gr == null)
             {
-                // League groups are matched by the exact LigaNaziv text, so differently spelled
-                // names form separate groups.
-                var gr = pairsBySport.FirstOrDefault(x => x.Key == ativeLivePair.LigaNaziv);
-
-                if (gr == null)
-                {
-                    gr = new Grouping<string, LivePair>(ativeLivePair.LigaNaziv, new List<LivePair>());
-                    pairsBySport.Add(gr);
-                }
-
-                var currentItem = gr.FirstOrDefault(par => par.ParId == ativeLivePair.ParId);
-
-                if (currentItem == null)
-                {
-                    gr.Add(ativeLivePair);
-                }
-                else
-                {
-                    // The match is replaced at the same index rather than removed and re-added, so
-                    // it keeps its position inside the league.
-                    var index = gr.IndexOf(currentItem);
-
-                    // The previous poll's new prices become this poll's old prices, so colours
-                    // show the change since the last poll only.
-                    ativeLivePair.CoefficientOneOld = currentItem.CoefficientOneNew;
-                    ativeLivePair.CoefficientTwoOld = currentItem.CoefficientTwoNew;
-                    ativeLivePair.CoefficientThreeOld = currentItem.CoefficientThreeNew;
-
-                    // Old colours are carried over first so that SetColorOlderAndNew can leave a
-                    // colour unchanged when the price did not move.
-                    ativeLivePair.CoefficcientOneTextColor = currentItem.CoefficcientOneTextColor;
-                    ativeLivePair.CoefficcientTwoTextColor = currentItem.CoefficcientTwoTextColor;
-                    ativeLivePair.CoefficcientThreeTextColor = currentItem.CoefficcientThreeTextColor;
-
-                    SetTextColorToCoefficcient(ativeLivePair);
-
-                    gr[index] = ativeLivePair;
-                }
+                gr = new Grouping<string, LivePair>(ativeLivePair.LigaNaziv, new List<LivePair>());
+                pairsBySport.Add(gr);
             }
-            catch (Exception e)
+
+            var currentItem = gr.FirstOrDefault(par => par.ParId == ativeLivePair.ParId);
+
+            if (currentItem == null)
             {
-                throw;
+                gr.Add(ativeLivePair);
+            }
+            else
+            {
+                // The match is replaced at the same index rather than removed and re-added, so
+                // it keeps its position inside the league.
+                var index = gr.IndexOf(currentItem);
+
+                // The previous poll's new prices become this poll's old prices, so colours
+                // show the change since the last poll only.
+                ativeLivePair.CoefficientOneOld = currentItem.CoefficientOneNew;
+                ativeLivePair.CoefficientTwoOld = currentItem.CoefficientTwoNew;
+                ativeLivePair.CoefficientThreeOld = currentItem.CoefficientThreeNew;
+
+                // Old colours are carried over first so that SetColorOlderAndNew can leave a
+                // colour unchanged when the price did not move.
+                ativeLivePair.CoefficcientOneTextColor = currentItem.CoefficcientOneTextColor;
+                ativeLivePair.CoefficcientTwoTextColor = currentItem.CoefficcientTwoTextColor;
+                ativeLivePair.CoefficcientThreeTextColor = currentItem.CoefficcientThreeTextColor;
+
+                SetTextColorToCoefficcient(ativeLivePair);
+
+                gr[index] = ativeLivePair;
             }
         }
 
@@ -279,7 +266,7 @@ namespace Mobile.Services
 
         /// <summary>
         /// Builds a LivePair from one feed root. It also stores the pair in the lp field and adds
-        /// its sport id to li on every call.
+        /// its sport id to sportIdsSeen on every call.
         /// </summary>
         private LivePair CreateLivePair(Root item)
         {
@@ -373,7 +360,7 @@ namespace Mobile.Services
                     && (item.H.S == "F" || item.H.S == "FU" || item.H.S == "H"
                     || item.H.S == "WP" || item.H.S == "EF"))
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
@@ -396,7 +383,7 @@ namespace Mobile.Services
                             strMinute = min + ":" + sec;
                         }
 
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseFootball(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseFootball(item.P.N, strMinute);
                     }
 
                     if (item.H.S == "F")
@@ -407,33 +394,33 @@ namespace Mobile.Services
                         lp.RedCardsVisitor = item.R.RedCardsVisitor;
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.T != null && item.H.S == "IH")
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
                         string strMinute = TimeSpan.FromSeconds(Convert.ToInt32(item.P.T.M) * 60 + Convert.ToInt32(item.P.T.S)).ToString(@"mm\:ss");
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseIceHockey(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseIceHockey(item.P.N, strMinute);
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.T != null && (item.H.S == "B" || item.H.S == "AF"))
                 {
-                    string minuteContinueple = "";
+                    string minuteOfPlay = "";
 
                     if (item.P.N != null && item.P.T.M != null && item.P.T.S != null)
                     {
                         string strMinute = TimeSpan.FromSeconds(Convert.ToInt32(item.P.T.M) * 60 + Convert.ToInt32(item.P.T.S)).ToString(@"mm\:ss");
-                        minuteContinueple = TimerTransformMinuteAndSecond.TransformTimerCaseBasketball(item.P.N, strMinute);
+                        minuteOfPlay = TimerTransformMinuteAndSecond.TransformTimerCaseBasketball(item.P.N, strMinute);
                     }
 
-                    lp.ActualMinuteOfPlay = minuteContinueple;
+                    lp.ActualMinuteOfPlay = minuteOfPlay;
                 }
 
                 if (item.P != null && item.P.N != null && (item.H.S == "T" || item.H.S == "TT" || item.H.S == "V"))
@@ -479,7 +466,7 @@ namespace Mobile.Services
                     lp.IsFinished = true;
                 }
 
-                if (item.P != null && (lp.SportId == 37 || lp.SportId == 38 || lp.SportId == 45))
+                if (item.P != null && (lp.SportId == (int)EnumSport.Tennis || lp.SportId == (int)EnumSport.Volleyball || lp.SportId == (int)EnumSport.TableTennis))
                 {
                     lp.HostServeIcon = item.P.HostServeIcon;
                     lp.VisitorServeIcon = item.P.VisitorServeIcon;
@@ -521,32 +508,32 @@ namespace Mobile.Services
 
                     // The three outcomes are always added, even when the feed sent no price, so
                     // selection marking can rely on TIDs 1, 2 and 10 being present.
-                    LiveTipovi res = new LiveTipovi();
-                    res.PID = lp.ParId;
-                    res.TID = 1;
-                    res.K = lp.CoefficientOneNew;
-                    lp.Tipovi.Add(res);
+                    LiveTipovi tipOne = new LiveTipovi();
+                    tipOne.PID = lp.ParId;
+                    tipOne.TID = 1;
+                    tipOne.K = lp.CoefficientOneNew;
+                    lp.Tipovi.Add(tipOne);
 
-                    LiveTipovi res1 = new LiveTipovi();
-                    res1.PID = lp.ParId;
-                    res1.TID = 2;
-                    res1.K = lp.CoefficientTwoNew;
-                    lp.Tipovi.Add(res1);
+                    LiveTipovi tipTwo = new LiveTipovi();
+                    tipTwo.PID = lp.ParId;
+                    tipTwo.TID = 2;
+                    tipTwo.K = lp.CoefficientTwoNew;
+                    lp.Tipovi.Add(tipTwo);
 
-                    LiveTipovi res2 = new LiveTipovi();
-                    res2.PID = lp.ParId;
-                    res2.TID = 10;
-                    res2.K = lp.CoefficientThreeNew;
-                    lp.Tipovi.Add(res2);
+                    LiveTipovi tipThree = new LiveTipovi();
+                    tipThree.PID = lp.ParId;
+                    tipThree.TID = 10;
+                    tipThree.K = lp.CoefficientThreeNew;
+                    lp.Tipovi.Add(tipThree);
                 }
 
                 lp.TimeStampReceived = item.TimeStampReceived;
 
-                li.Add(lp.SportId);
+                sportIdsSeen.Add(lp.SportId);
 
                 return lp;
             }
-            catch (Exception ee)
+            catch (Exception)
             {
             }
 
