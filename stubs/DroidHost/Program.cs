@@ -1,4 +1,4 @@
-// Stands in for the Android head (003_MobileDroid's MainActivity): registers the platform's services,
+// Stands in for the Android head (Mobile.Droid's MainActivity): registers the platform's services,
 // creates the app and then reads commands from standard input, one a line, printing what the screen shows.
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,5 @@
 // Stands in for Android.Runtime.ResourceIdManager (Mono.Android), the one member that the Android head's
-// generated Resource classes (003_MobileDroid/src) call. Off Android the ids are already final.
+// generated Resource classes (Mobile.Droid) call. Off Android the ids are already final.
 namespace Android.Runtime
 {
     public static class ResourceIdManager
