@@ -499,6 +499,8 @@ namespace Mobile.Services
                     if (s.CNO != null && s.CNO != "")
                     {
                         SPLID = Convert.ToInt32(s.CNO);
+                        // The change number only moves forward, to the largest CNO of all the
+                        // changed records (the live ones below included); empty values are skipped.
                         if (SPLID > App.SPLIDLIvescore) App.SPLIDLIvescore = SPLID;
                     }
 
@@ -519,11 +521,6 @@ namespace Mobile.Services
                         AddOrUpdatePairBySport(migratedPair, pairsBySport);
                         DictionaryGroupedOnlyLive.Add(migratedPair.SID, pairsBySport);
                     }
-
-                    // The change number only moves forward to a larger CNO; empty values are
-                    // skipped.
-                    if (!string.IsNullOrEmpty(livescoreEvent.CNO) && Convert.ToInt32(livescoreEvent.CNO) > App.SPLIDLIvescore)
-                        App.SPLIDLIvescore = Convert.ToInt32(livescoreEvent.CNO);
                 }
 
                 //Remove Invisible parovi
