@@ -1176,39 +1176,39 @@ namespace Mobile.Services
                     paroviLock.EnterReadLock();
                     try
                     {
-                    MobileCommon.ParSync ParovBase = parovi.FirstOrDefault(x => x.ParID == item.PID);
+                        MobileCommon.ParSync ParovBase = parovi.FirstOrDefault(x => x.ParID == item.PID);
 
-                    if (ParovBase != null)
-                    {
-                        var K0T = "< " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Granica.ToString();
-                        var K2T = "> " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Granica.ToString();
-
-                        item.K0Tid = K0T;
-                        item.K2Tid = K2T;
-
-
-                        item.ListCoefficients.Add(new Mobile.Models.Tipovi
+                        if (ParovBase != null)
                         {
-                            PID = item.PID,
-                            K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(),
-                            G = ParovBase.ParTipovi.FirstOrDefault().Granica,
-                            TID = ParovBase.ParTipovi.FirstOrDefault().TipID,
-                            TP = this.GetTipNaziv(ParovBase.ParTipovi.FirstOrDefault().TipID, App.Language)
-                        });
+                            var K0T = "< " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Granica.ToString();
+                            var K2T = "> " + parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Granica.ToString();
 
-                        item.ListCoefficients.Add(new Mobile.Models.Tipovi
-                        {
-                            PID = item.PID,
-                            K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(),
-                            G = ParovBase.ParTipovi.ElementAtOrDefault(1).Granica,
-                            TID = ParovBase.ParTipovi.ElementAtOrDefault(1).TipID,
-                            TP = this.GetTipNaziv(ParovBase.ParTipovi.ElementAtOrDefault(1).TipID, App.Language)
-                        });
+                            item.K0Tid = K0T;
+                            item.K2Tid = K2T;
 
 
-                        item.KOver = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Kvota.ToString() ?? "-";
-                        item.KUnder = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Kvota.ToString() ?? "-";
-                    }
+                            item.ListCoefficients.Add(new Mobile.Models.Tipovi
+                            {
+                                PID = item.PID,
+                                K = ParovBase.ParTipovi.FirstOrDefault().Kvota.ToString(),
+                                G = ParovBase.ParTipovi.FirstOrDefault().Granica,
+                                TID = ParovBase.ParTipovi.FirstOrDefault().TipID,
+                                TP = this.GetTipNaziv(ParovBase.ParTipovi.FirstOrDefault().TipID, App.Language)
+                            });
+
+                            item.ListCoefficients.Add(new Mobile.Models.Tipovi
+                            {
+                                PID = item.PID,
+                                K = ParovBase.ParTipovi.ElementAtOrDefault(1).Kvota.ToString(),
+                                G = ParovBase.ParTipovi.ElementAtOrDefault(1).Granica,
+                                TID = ParovBase.ParTipovi.ElementAtOrDefault(1).TipID,
+                                TP = this.GetTipNaziv(ParovBase.ParTipovi.ElementAtOrDefault(1).TipID, App.Language)
+                            });
+
+
+                            item.KOver = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.FirstOrDefault().Kvota.ToString() ?? "-";
+                            item.KUnder = parovi.FirstOrDefault(x => x.ParID == item.PID).ParTipovi.ElementAtOrDefault(1).Kvota.ToString() ?? "-";
+                        }
                     }
                     finally
                     {
