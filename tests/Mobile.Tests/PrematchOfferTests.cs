@@ -49,7 +49,7 @@ namespace Mobile.Tests
         {
             using var host = TestApp.Start();
             var screen = Do(host, "row sportCW 4", "tap Site", "tap 2.05", "show");
-            Assert.Contains("\"Djokovic N.\" \"Alcaraz C.\" \"Denes", screen);
+            Assert.Matches("\"Djokovic N\\.\" \"Alcaraz C\\.\" \"(Denes|Utre), ", screen); // an hour and a half on can be past midnight
             Assert.Contains("Tiket (1)", screen);
             Assert.True(Vm<AllPairsSelectedSportViewModel>(host).DataPairs[0].ListCoefficients[0].IsSelected);
             Assert.Contains("/AllPairsForSelectedSport/MatchDetailsPage", host.Execute("tap Djokovic N."));
@@ -64,7 +64,7 @@ namespace Mobile.Tests
             using var host = TestApp.Start();
             var screen = Do(host, "row sportCW 2", "tap Premier Liga", "pick betGamePicker Dvojna sansa", "tap 1.80", "show");
             Assert.Contains("Label: \"1X\"", screen);
-            Assert.Contains("[0] \"Arsenal\" \"Chelsea\" \"Denes", screen);
+            Assert.Matches("\\[0] \"Arsenal\" \"Chelsea\" \"(Denes|Utre), ", screen); // two and a half hours on can be past midnight
             Assert.Contains("\"1.14\" \"1.80\"", screen);
             Assert.Contains("Tiket (1)", screen);
             var tip = Vm<LeaguePairsViewModel>(host).Items[0].ListCoefficients[1];
