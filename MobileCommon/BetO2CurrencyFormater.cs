@@ -79,8 +79,8 @@ namespace MobileCommon
         }
 
         /// <summary>
-        /// A null or empty name selects the default. Other names are looked up exactly as given,
-        /// not lower-cased. A miss returns null.
+        /// A null or empty name selects the default. Other names are lower-cased, as AddCulture
+        /// stores them. A miss returns null.
         /// </summary>
         private NumberFormatInfo getCulture(string CultureName)
         {
@@ -91,7 +91,7 @@ namespace MobileCommon
             }
             else
             {
-                BO2Cultures.TryGetValue(CultureName, out retVal);
+                BO2Cultures.TryGetValue(CultureName.ToLower(), out retVal);
             }
             return retVal;
         }
@@ -121,15 +121,15 @@ namespace MobileCommon
 
         public string DecimalToIsoDecimalString(decimal value, string cultureName = "")
         {
-            // The clone keeps the stored format unchanged. Rounding uses the default culture's
-            // digits, and output uses this culture's digits. For example, 1234.5 with 2 digits
+            // The clone keeps the stored format unchanged. Rounding and output use this
+            // culture's digits. For example, 1234.5 with 2 digits
             // gives "1234.50".
             var ci = (NumberFormatInfo)getCulture(cultureName).Clone();
 
             ci.NumberGroupSeparator = "";
             ci.NumberDecimalSeparator = ".";
 
-            return String.Format(ci, "{0:n}", DecimalToNormalizedDecimal(value));
+            return String.Format(ci, "{0:n}", DecimalToNormalizedDecimal(value, cultureName));
 
         }
 

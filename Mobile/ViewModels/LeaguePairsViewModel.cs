@@ -21,6 +21,7 @@ namespace Mobile.ViewModels
         DataTemplate itemTemplate; 
         ObservableCollection<string> templateOptions;
         string selectedTemplate;
+        readonly System.Threading.SemaphoreSlim templateGate = new System.Threading.SemaphoreSlim(1, 1);
 
         public DataTemplate ItemTemplate
         {
@@ -56,12 +57,16 @@ namespace Mobile.ViewModels
                     selectedTemplate = value;
                     OnPropertyChanged("SelectedTemplate");
 
-                    // The template reload runs off the setter so the property change is not
-                    // blocked by the awaited odds fetches. Nothing awaits this task, so any
-                    // exception it throws is lost.
-                    Task.Run(() =>
+                    // The template reload is queued on the main thread, where the list is drawn,
+                    // so the property change is not blocked by the awaited odds fetches. The gate
+                    // runs one reload at a time, in the order the options were picked. Any
+                    // exception a reload throws is lost.
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
-                        return UpdateItemTemplate();
+                        await templateGate.WaitAsync();
+                        try { await UpdateItemTemplate(); }
+                        catch (Exception) { }
+                        finally { templateGate.Release(); }
                     });
                 }
             }
@@ -207,7 +212,9 @@ namespace Mobile.ViewModels
                 return new Command(() =>
                 {
                     // The command does not await the load. TaskFirst holds the running task so
-                    // callers can await it.
+                    // callers can await it. The picked option is cleared first, so the load's
+                    // option reloads the fresh matches even when it is the one already shown.
+                    selectedTemplate = null;
                     TaskFirst = ExecuteLoadParoviItemsCommand(SelectedLeagueID);
                 });
             }
@@ -300,6 +307,10 @@ namespace Mobile.ViewModels
 
                     var tip1 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID1);
                     var tip2 = await DataStoreParovi.GetItemsTipoviByTipID(pair.PID, tipID2);
+                    // A match no longer in the synced offer has no odds; it keeps the
+                    // placeholders and the next match is loaded.
+                    if (tip1 == null || tip2 == null)
+                        continue;
                     tip1.IN = App.Broker.GetIgraNaziv(tipID1, App.Language);
 
                     // K1 (middle column) is left at "-" for two-way markets. Only a third tip
@@ -517,7 +528,7 @@ namespace Mobile.ViewModels
                 }
                 IsEmptySource = Items.Count() == 0;
             }
-            catch (Exception) { }
+            catch (Exception) { VisibleLoad = false; }
         }
 
         /// <summary>

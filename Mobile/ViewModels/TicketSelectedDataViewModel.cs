@@ -65,7 +65,7 @@ namespace Mobile.ViewModels
             bool is3odd = pair.tipoviTemp.Count() < 3;
             if (pair != null)
             {
-                if (is3odd || parOddsSG.Contains(selectedTipId + "," + selectedGranica.ToString()))
+                if (is3odd || parOddsSG.Contains(selectedTipId + "," + selectedGranica?.ToString(CultureInfo.InvariantCulture)))
                     return true;
             }
 

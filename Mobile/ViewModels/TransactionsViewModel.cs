@@ -32,6 +32,9 @@ namespace Mobile.ViewModels
             FilterData = Data;
             PrevButtonCommand = new Xamarin.Forms.Command(async () =>
             {
+                // A tap while a page is loading is ignored, as the load would drop it.
+                if (IsBusy)
+                    return;
                 // On page 1 the button is only disabled, but the current page is still reloaded.
                 if (page == 1)
                     this.PrevIsEnabled = false;
@@ -47,6 +50,8 @@ namespace Mobile.ViewModels
             });
             NextButtonCommand = new Xamarin.Forms.Command(async () =>
             {
+                if (IsBusy)
+                    return;
                 // The last page is the ceiling of total / size, for example 41 items at 20 per
                 // page give 3 pages.
                 if (page == (total + size - 1) / size)
@@ -89,6 +94,9 @@ namespace Mobile.ViewModels
             }
             finally
             {
+                // A named filter is applied again to the page just loaded.
+                if (optionSelected != null && optionSelected != "ALL")
+                    FilterData = new ObservableCollection<Transaction>(Data.Where(i => i.Game.ToLower().Contains(optionSelected.ToLower())));
                 IsBusy = false;
             }
         }
@@ -151,8 +159,8 @@ namespace Mobile.ViewModels
             set
             {
                 // A named filter keeps transactions whose Game contains the option,
-                // case-insensitively. It builds a snapshot of the current page only, so it is not
-                // reapplied when the page changes.
+                // case-insensitively. It builds a snapshot of the current page only; each page
+                // load applies it again.
                 if (SetProperty(ref optionSelected, value))
                 {
                     // call filter function to edit ui

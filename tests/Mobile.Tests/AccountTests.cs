@@ -126,7 +126,7 @@ namespace Mobile.Tests
         [Fact]
         public void Transactions_page_opened_by_route_lists_the_balance_changes_a_page_at_a_time()
         {
-            var extra = Enumerable.Range(1, 20).Select(i => new MobileCommon.Transaction { WalletTransactionTitle = "Uplata " + i, Date = new DateTime(2024, 1, i), Game = "Uplata", Total = i }).ToList();
+            var extra = Enumerable.Range(1, 20).Select(i => new MobileCommon.Transaction { WalletTransactionTitle = "Uplata " + i, Date = new DateTime(2024, 1, i), Game = "Bet placed", Total = i }).ToList();
             lock (Server.Gate) Test.Transactions.AddRange(extra);
             using var host = LoggedIn();
             try
@@ -145,6 +145,17 @@ namespace Mobile.Tests
                 Assert.Contains("BtnNext: \"Next\" (disabled)", host.Execute("show"));
                 host.Execute("tap Prev");
                 Assert.DoesNotContain("BtnNext: \"Next\" (disabled)", host.Execute("show"));
+
+                // A tap while a page loads is ignored, and a named filter follows the pages.
+                var vm = host.Run(() => (TransactionsViewModel)host.CurrentPage.BindingContext);
+                host.Run(() => { vm.NextButtonCommand.Execute(null); vm.PrevButtonCommand.Execute(null); });
+                Assert.Equal(2, vm.CurrentPage);
+                Assert.Contains("\"Uplata 1\"", host.Execute("show"));
+                host.Run(() => vm.OptionSelected = "BET PLACED");
+                host.Execute("tap Prev");
+                var filtered = host.Execute("show");
+                Assert.Contains("\"Uplata 2\"", filtered);
+                Assert.DoesNotContain("Uplata na smetka", filtered);
             }
             finally
             {

@@ -79,6 +79,37 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public void A_league_reloads_its_odds_on_refresh_on_the_main_thread_in_the_order_picked_and_past_a_started_match()
+        {
+            using var host = TestApp.Start();
+            // Refresh of a league with one bet type, which is already shown, reloads it and ends the loading.
+            Do(host, "go LeaguePairsPage?leagueId=30");
+            var tennis = Vm<LeaguePairsViewModel>(host);
+            host.Run(() => tennis.RefreshCommand.Execute(null));
+            Assert.DoesNotContain("(busy)", host.Execute("show"));
+
+            Do(host, "go LeaguePairsPage?leagueId=10");
+            var vm = Vm<LeaguePairsViewModel>(host);
+
+            // A pick while the last one still loads: the list is written on the main thread, and the last pick's odds stay.
+            var offMain = 0;
+            vm.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(vm.ItemTemplate) && !host.Loop.IsMainThread) offMain++; };
+            Do(host, "pick betGamePicker Dvojna sansa");
+            host.Run(() => { vm.SelectedTemplate = "Konecen ishod"; Xamarin.Forms.Device.BeginInvokeOnMainThread(() => vm.SelectedTemplate = "Dvata tima davaat gol"); });
+            var screen = host.Execute("show");
+            Assert.Equal(0, offMain);
+            Assert.Contains("\"1.70\" \"2.05\"", screen);
+            Assert.Contains("\"1.60\" \"2.20\"", screen);
+
+            // Arsenal : Chelsea starts and leaves the synced offer; the matches after it still get the picked odds.
+            host.Run(() => { App.Broker.GetSelectedPar(1001).DatumNaIgranje = App.MkTIme().AddMinutes(-1); App.Broker.GetParoviIsAlredyStartedCount(); });
+            screen = Do(host, "pick betGamePicker Dvojna sansa", "show");
+            Assert.Contains("\"Arsenal\" \"Chelsea\"", screen);
+            Assert.Contains("\"1.02\" \"2.47\"", screen);
+            Assert.Contains("\"1.22\" \"1.58\"", screen);
+        }
+
+        [Fact]
         public void J5_a_promoted_odd_goes_on_the_slip_and_the_match_opens_its_details()
         {
             using var host = TestApp.Start();
@@ -183,6 +214,8 @@ namespace Mobile.Tests
                 var tips = TicketSelectedDataViewModel.TiketJsStatic.tiketParovi.Single().tipoviTemp;
                 Assert.Equal(new[] { "1:0.0:1.85", "2:0.0:3.6", "103:2.5:1.95" }, tips.Select(t => $"{t.TID}:{t.G}:{t.K}"));
 
+                // A third odd with a limit, already on the slip, can still be picked to come off.
+                Assert.True(host.Run(() => TicketSelectedDataViewModel.IsOddSelectable(1001, 103, 2.5m, 1.95m)));
                 Do(host, "tap 1.95");
                 Assert.Equal(new[] { "1", "2" }, tips.Select(t => t.TID));
 
