@@ -122,8 +122,7 @@ namespace MobileCommon
         public string DecimalToIsoDecimalString(decimal value, string cultureName = "")
         {
             // The clone keeps the stored format unchanged. Rounding and output use this
-            // culture's digits. For example, 1234.5 with 2 digits
-            // gives "1234.50".
+            // culture's digits. For example, 1234.5 with 2 digits gives "1234.50".
             var ci = (NumberFormatInfo)getCulture(cultureName).Clone();
 
             ci.NumberGroupSeparator = "";
